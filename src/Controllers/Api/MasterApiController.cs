@@ -1,0 +1,109 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using RFID_TMS.Models.Master;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Web;
+using System.Web.Http;
+
+namespace RFID_TMS.Controllers.Api
+{
+    public class MasterApiController : ApiController
+    {
+        [System.Web.Http.Route("api/MasterApi/UploadImgKaryawan")]
+        [System.Web.Http.HttpPost]
+        public IHttpActionResult UploadImgKaryawan(string id)
+        {
+            bool chk = false;
+            string error = "";
+            string filename_ = "";
+            try
+            {
+                var httpRequest = HttpContext.Current.Request;
+
+                if (httpRequest.Files.Count > 0)
+                {
+                    List<string> keys = new List<string>();
+                    foreach (string file in httpRequest.Files)
+                    {
+                        HttpPostedFile postedFile = httpRequest.Files[file];
+                        string file_name = ((id != null) && (id != "")) ? id : postedFile.FileName;
+                        var folder_path = HttpContext.Current.Server.MapPath("~/img/img-karyawan");
+                        if (!Directory.Exists(folder_path)) { DirectoryInfo f_no = Directory.CreateDirectory(folder_path); }
+                        var filePath = ResolvePathInside(folder_path, file_name);
+
+                        if (System.IO.File.Exists(filePath)) { System.IO.File.Delete(filePath); }
+
+                        postedFile.SaveAs(filePath);
+                        keys.Add(filePath);
+                        filename_ = file_name;
+                        chk = true;
+                    }
+                }
+                else
+                {
+                    error = "file not found";
+                }
+
+                return Json(new { chk = true, msg = error, filename = filename_ });
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message.ToString();
+                return Json(new { chk = false, msg = error, filename = "" });
+            }
+
+        }
+        [System.Web.Http.Route("api/Master/UploadFileImg/{folder}")]
+        [System.Web.Http.HttpPost]
+        public IHttpActionResult UploadFileImg(string folder)
+        {
+            HttpResponseMessage result = null;
+            var httpRequest = HttpContext.Current.Request;
+            if (httpRequest.Files.Count > 0)
+            {
+                try
+                {
+                    List<JObject> list = new List<JObject>();
+                    foreach (string file in httpRequest.Files)
+                    {
+                        var postedFile = httpRequest.Files[file];
+
+                        var folder_path = ResolvePathInside(HttpContext.Current.Server.MapPath("~/img/"), folder) + "/";
+                        if (!Directory.Exists(folder_path)) { Directory.CreateDirectory(folder_path); }
+
+                        postedFile.SaveAs(ResolvePathInside(folder_path, postedFile.FileName));
+
+                        dynamic json_one = new JObject();
+                        json_one.filename = postedFile.FileName;
+                        list.Add(json_one);
+
+                    }
+                    return Json(new { success = true, detail = "Successfully", rowItems = list });
+                }
+                catch (Exception ex)
+                {
+                    return Json(new { success = false, detail = ex.Message });
+                }
+            }
+            else
+            {
+                return Json(new { success = false, detail = "file not found" });
+            }
+        }
+
+        private static string ResolvePathInside(string basePath, string name)
+        {
+            string root = Path.GetFullPath(basePath);
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString())) { root += Path.DirectorySeparatorChar; }
+            string fullPath = Path.GetFullPath(Path.Combine(root, name ?? ""));
+            if (!fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+            {
+                throw new InvalidOperationException("Invalid file or folder name");
+            }
+            return fullPath;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace RFID_TMS.Models
+{
+    using System;
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// One right set per role and menu; each nullable flag can be null as well as true or false.
+    /// </summary>
+    public class ZMENU_ROLE
+    {
+        /// <summary>
+        /// Only RoleId is marked as the key, so Menu_ID is not part of it.
+        /// </summary>
+        [Key]
+        public string RoleId { get; set; }
+        public string Menu_ID { get; set; }
+        public Nullable<bool> View { get; set; }
+        public Nullable<bool> Insert { get; set; }
+        public Nullable<bool> Update { get; set; }
+        public Nullable<bool> Delete { get; set; }
+        public Nullable<bool> Submit { get; set; }
+        public Nullable<System.DateTime> Created_date { get; set; }
+        public string Created_user { get; set; }
+        public Nullable<System.DateTime> Delete_date { get; set; }
+        public string Delete_user { get; set; }
+        public Nullable<System.DateTime> Modify_date { get; set; }
+        public string Modify_user { get; set; }
+    }
+}
