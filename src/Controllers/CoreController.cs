@@ -1,12 +1,9 @@
 using System;
-using RFID_TMS.ViewModel;
 using System.Web.Script.Serialization;
 using System.Xml.Serialization;
 using System.Web.Mvc;
 using RFID_TMS.Models;
 using RFID_TMS.Dal;
-using RFID_TMS.Filters;
-using RFID_TMS.MenuConfig;
 using Dapper;
 using System.Web.Configuration;
 using System.Data.SqlClient;

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using RFID_TMS.Context;
 using RFID_TMS.Dal;
 using System.Configuration;
 using Dapper;

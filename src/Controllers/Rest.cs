@@ -1,6 +1,6 @@
 using System.Configuration;
 
-namespace RFID_TMS.Controllers
+namespace RFID_TMS
 {
     public class Rest
     {

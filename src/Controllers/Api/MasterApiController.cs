@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RFID_TMS.Models.Master;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.Linq;
+using Dapper;
+
+namespace RFID_TMS.Controllers
+{
+    /// <summary>
+    /// The menus a role may view, shared by every controller whose pages check their menu name.
+    /// </summary>
+    public static class MenuAccess
+    {
+        private const string RoleMenus = "FROM ZMENU_ROLE r JOIN ZMENU m ON m.Menu_ID = r.Menu_ID " +
+            "WHERE r.[View] = 1 AND m.Status = 1 AND isnull(m.Delete_flag, 0) = 0 ";
+
+        private static SqlConnection Open()
+        {
+            return new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ConnectionString);
+        }
+
+        public static List<string> getRoleMenu(string roleId)
+        {
+            using (var con = Open())
+            {
+                return con.Query<string>("SELECT m.Menu_Name " + RoleMenus + "AND r.RoleId = @roleId", new { roleId }).ToList();
+            }
+        }
+
+        public static string getOneMenuName(string userId)
+        {
+            using (var con = Open())
+            {
+                return con.Query<string>("SELECT m.Url " + RoleMenus + "AND m.Url IS NOT NULL AND r.RoleId IN " +
+                    "(SELECT RoleId FROM ZUSER_ROLES WHERE Id = @userId) ORDER BY m.Sorting, m.Menu_ID", new { userId }).FirstOrDefault();
+            }
+        }
+    }
+
+    public partial class AdminController
+    {
+        private List<string> getRoleMenu(string roleId) { return MenuAccess.getRoleMenu(roleId); }
+        private string getOneMenuName(string userId) { return MenuAccess.getOneMenuName(userId); }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="RFID_TMS.MvcApplication" Language="C#" %>
