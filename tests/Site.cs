@@ -22,6 +22,17 @@ public class Site
         return (r.StatusCode, await r.Content.ReadAsStringAsync());
     }
 
+    public async Task<JsonElement> PostJson(string path, object body)
+    {
+        var r = await Http.PostAsync(path, new StringContent(JsonSerializer.Serialize(body), System.Text.Encoding.UTF8, "application/json"));
+        var text = await r.Content.ReadAsStringAsync();
+        Assert.True(r.StatusCode == HttpStatusCode.OK, path + ": " + r.StatusCode + " " + text);
+        return JsonDocument.Parse(text).RootElement;
+    }
+
+    /// <summary>Runs SQL through the query tool (Query/getResultQuery) and returns its answer.</summary>
+    public Task<JsonElement> Sql(string sql) => GetJson("/Query/getResultQuery?id=" + Uri.EscapeDataString(sql));
+
     public async Task<JsonElement> GetJson(string path)
     {
         var (status, body) = await Get(path);
