@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+using System.Security.Claims;
+using System.Web.Helpers;
 using System.Web.Http;
 using System.Web.Mvc;
 using System.Web.Routing;
+using System.Web.Script.Serialization;
+using System.Web.Security;
 
 namespace RFID_TMS
 {
@@ -16,6 +21,22 @@ namespace RFID_TMS
             RouteTable.Routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             RouteTable.Routes.MapRoute("Default", "{controller}/{action}/{id}",
                 new { controller = "Home", action = "Index", id = UrlParameter.Optional });
+            AntiForgeryConfig.UniqueClaimTypeIdentifier = ClaimTypes.NameIdentifier;
+        }
+
+        /// <summary>
+        /// Turns the forms-authentication ticket into the claims the code reads: NameIdentifier
+        /// (AspNetUsers.Id, for GetUserId) and UserId, Name, JobPosition, Phone, Id.
+        /// </summary>
+        protected void Application_AuthenticateRequest(object sender, System.EventArgs e)
+        {
+            var forms = Context.User == null ? null : Context.User.Identity as FormsIdentity;
+            if (forms == null) return;
+            var identity = new ClaimsIdentity("Forms");
+            identity.AddClaim(new Claim(ClaimTypes.NameIdentifier, forms.Ticket.Name));
+            foreach (var claim in new JavaScriptSerializer().Deserialize<Dictionary<string, string>>(forms.Ticket.UserData))
+                identity.AddClaim(new Claim(claim.Key, claim.Value ?? ""));
+            Context.User = new ClaimsPrincipal(identity);
         }
     }
 }

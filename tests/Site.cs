@@ -22,6 +22,31 @@ public class Site
         return (r.StatusCode, await r.Content.ReadAsStringAsync());
     }
 
+    public const string AdminId = "7d0b8f3e-5a41-4c52-9a3e-1f6d2c8b0a11";
+
+    /// <summary>Posts the sign-in form; a refused sign-in answers 200 with the form again.</summary>
+    public Task<HttpResponseMessage> SignIn(string user = "admin", string password = "Admin#123") =>
+        Http.PostAsync("/Account/Login", new FormUrlEncodedContent(new Dictionary<string, string>
+            { ["UserName"] = user, ["Password"] = password, ["returnUrl"] = "" }));
+
+    /// <summary>Posts form fields with the page's antiforgery token in the header, as site.js does.</summary>
+    public async Task<(HttpStatusCode Status, string Body)> PostForm(string path, Dictionary<string, string> form, string token = null)
+    {
+        var request = new HttpRequestMessage(HttpMethod.Post, path) { Content = new FormUrlEncodedContent(form) };
+        if (token != null) request.Headers.Add("__RequestVerificationToken", token);
+        var r = await Http.SendAsync(request);
+        return (r.StatusCode, await r.Content.ReadAsStringAsync());
+    }
+
+    /// <summary>Opens a page (200 expected) and returns its antiforgery token.</summary>
+    public async Task<string> OpenPage(string path)
+    {
+        var (status, body) = await Get(path);
+        Assert.True(status == HttpStatusCode.OK, path + ": " + status + " " + body);
+        var m = System.Text.RegularExpressions.Regex.Match(body, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+        return m.Success ? m.Groups[1].Value : null;
+    }
+
     public async Task<JsonElement> PostJson(string path, object body)
     {
         var r = await Http.PostAsync(path, new StringContent(JsonSerializer.Serialize(body), System.Text.Encoding.UTF8, "application/json"));

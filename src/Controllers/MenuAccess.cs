@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
 using Dapper;
+using RFID_TMS.Models;
 
 namespace RFID_TMS.Controllers
 {
@@ -21,9 +22,15 @@ namespace RFID_TMS.Controllers
 
         public static List<string> getRoleMenu(string roleId)
         {
+            return getRoleMenuLinks(roleId).Select(m => m.Menu_Name).ToList();
+        }
+
+        /// <summary>The role's menus with their Url, for the layout's links.</summary>
+        public static List<ZMENU> getRoleMenuLinks(string roleId)
+        {
             using (var con = Open())
             {
-                return con.Query<string>("SELECT m.Menu_Name " + RoleMenus + "AND r.RoleId = @roleId", new { roleId }).ToList();
+                return con.Query<ZMENU>("SELECT m.Menu_Name, m.Url " + RoleMenus + "AND r.RoleId = @roleId ORDER BY m.Parent, m.Sorting", new { roleId }).ToList();
             }
         }
 

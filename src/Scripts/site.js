@@ -1,0 +1,85 @@
+// The one page script: fills tables from JSON actions and posts forms, as the views declare it.
+//   <table data-source="url" data-cols="a,b" data-filter="#form" data-key="a" data-delete="url" data-edit="#form">
+//   <form data-post="url" data-reload="#table">   posts its fields, shows the reply, reloads tables
+//   <form data-get="#table">                      a filter: reloads the table with its fields as query
+(function () {
+    function token() {
+        var t = document.querySelector('input[name=__RequestVerificationToken]');
+        return t ? t.value : '';
+    }
+    function fields(form) {
+        var p = new URLSearchParams();
+        new FormData(form).forEach(function (v, k) { if (k !== '__RequestVerificationToken') p.append(k, v); });
+        return p;
+    }
+    function post(url, params) {
+        return fetch(url, {
+            method: 'POST', credentials: 'same-origin', body: params,
+            headers: { '__RequestVerificationToken': token() }
+        }).then(function (r) { return r.text(); });
+    }
+    function rows(data) {
+        if (Array.isArray(data)) return data;
+        var keys = ['data', 'Data', 'result', 'rowItems'];
+        for (var i = 0; i < keys.length; i++) if (data && Array.isArray(data[keys[i]])) return data[keys[i]];
+        return data && typeof data === 'object' ? [data] : [];
+    }
+    function cell(v) {
+        if (v === null || v === undefined) return '';
+        var d = /^\/Date\((-?\d+)\)\/$/.exec(v);
+        return d ? new Date(+d[1]).toISOString().substring(0, 10) : typeof v === 'object' ? JSON.stringify(v) : String(v);
+    }
+    function load(table) {
+        var url = table.getAttribute('data-source');
+        var filter = table.getAttribute('data-filter');
+        if (filter) url += (url.indexOf('?') < 0 ? '?' : '&') + fields(document.querySelector(filter)).toString();
+        return fetch(url, { credentials: 'same-origin' }).then(function (r) { return r.json(); }).then(function (data) {
+            var list = rows(data);
+            var cols = table.getAttribute('data-cols') ? table.getAttribute('data-cols').split(',') : Object.keys(list[0] || {});
+            var html = '<thead><tr>' + cols.map(function (c) { return '<th>' + c + '</th>'; }).join('') + '<th></th></tr></thead><tbody>';
+            list.forEach(function (row, i) {
+                html += '<tr>' + cols.map(function (c) { return '<td>' + cell(row[c]).replace(/</g, '&lt;') + '</td>'; }).join('') + '<td>';
+                if (table.getAttribute('data-edit')) html += '<button type="button" data-row="' + i + '" data-act="edit">Edit</button>';
+                if (table.getAttribute('data-delete')) html += '<button type="button" data-row="' + i + '" data-act="delete">Delete</button>';
+                html += '</td></tr>';
+            });
+            table.innerHTML = html + '</tbody>';
+            table.rowsData = list;
+        });
+    }
+    function reload(selector) {
+        if (selector) document.querySelectorAll(selector).forEach(load);
+    }
+    document.addEventListener('click', function (e) {
+        var b = e.target;
+        var table = b.closest && b.closest('table[data-source]');
+        if (!table || !b.getAttribute('data-act')) return;
+        var row = table.rowsData[+b.getAttribute('data-row')];
+        if (b.getAttribute('data-act') === 'edit') {
+            var form = document.querySelector(table.getAttribute('data-edit'));
+            Object.keys(row).forEach(function (k) { if (form.elements[k]) form.elements[k].value = cell(row[k]); });
+            return;
+        }
+        var p = new URLSearchParams();
+        (table.getAttribute('data-key') || '').split(',').forEach(function (k) {
+            var name = k.split('=');
+            p.append(name[0], cell(row[name[1] || name[0]]));
+        });
+        post(table.getAttribute('data-delete'), p).then(function () { load(table); });
+    });
+    document.addEventListener('submit', function (e) {
+        var form = e.target;
+        if (form.getAttribute('data-get')) {
+            e.preventDefault();
+            reload(form.getAttribute('data-get'));
+        } else if (form.getAttribute('data-post')) {
+            e.preventDefault();
+            post(form.getAttribute('data-post'), fields(form)).then(function (text) {
+                var out = form.querySelector('.reply');
+                if (out) out.textContent = text;
+                reload(form.getAttribute('data-reload'));
+            });
+        }
+    });
+    document.addEventListener('DOMContentLoaded', function () { reload('table[data-source]'); });
+})();
