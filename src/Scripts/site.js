@@ -2,6 +2,7 @@
 //   <table data-source="url" data-cols="a,b" data-filter="#form" data-key="a" data-delete="url" data-edit="#form">
 //   <form data-post="url" data-reload="#table">   posts its fields, shows the reply, reloads tables
 //   <form data-get="#table">                      a filter: reloads the table with its fields as query
+//   data-key="name=column,..." names what a delete posts; data-field="column" on an input takes an edited row's value
 (function () {
     function token() {
         var t = document.querySelector('input[name=__RequestVerificationToken]');
@@ -32,7 +33,15 @@
     function load(table) {
         var url = table.getAttribute('data-source');
         var filter = table.getAttribute('data-filter');
-        if (filter) url += (url.indexOf('?') < 0 ? '?' : '&') + fields(document.querySelector(filter)).toString();
+        if (filter) {
+            // {name} in the url takes that field's value as a path segment; the rest go in the query.
+            var query = new URLSearchParams();
+            fields(document.querySelector(filter)).forEach(function (v, k) {
+                if (url.indexOf('{' + k + '}') >= 0) url = url.replace('{' + k + '}', encodeURIComponent(v || '0'));
+                else query.append(k, v);
+            });
+            url += (url.indexOf('?') < 0 ? '?' : '&') + query.toString();
+        }
         return fetch(url, { credentials: 'same-origin' }).then(function (r) { return r.json(); }).then(function (data) {
             var list = rows(data);
             var cols = table.getAttribute('data-cols') ? table.getAttribute('data-cols').split(',') : Object.keys(list[0] || {});
@@ -57,7 +66,10 @@
         var row = table.rowsData[+b.getAttribute('data-row')];
         if (b.getAttribute('data-act') === 'edit') {
             var form = document.querySelector(table.getAttribute('data-edit'));
-            Object.keys(row).forEach(function (k) { if (form.elements[k]) form.elements[k].value = cell(row[k]); });
+            Object.keys(row).forEach(function (k) {
+                var input = form.elements[k] || form.querySelector('[data-field="' + k + '"]');
+                if (input) input.value = cell(row[k]);
+            });
             return;
         }
         var p = new URLSearchParams();
