@@ -25,6 +25,22 @@ namespace RFID_TMS
         }
 
         /// <summary>
+        /// fastcgi-mono-server4 rebuilds header names from FastCGI params with '-' for every '_', so
+        /// the pages' "__RequestVerificationToken" header arrives as "--RequestVerificationToken";
+        /// this gives it back the name that the antiforgery checks read.
+        /// </summary>
+        protected void Application_BeginRequest(object sender, System.EventArgs e)
+        {
+            var token = Request.Headers["--RequestVerificationToken"];
+            if (token == null) return;
+            var readOnly = typeof(System.Collections.Specialized.NameObjectCollectionBase).GetProperty("IsReadOnly",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            readOnly.SetValue(Request.Headers, false);
+            Request.Headers.Set("__RequestVerificationToken", token);
+            readOnly.SetValue(Request.Headers, true);
+        }
+
+        /// <summary>
         /// Turns the forms-authentication ticket into the claims the code reads: NameIdentifier
         /// (AspNetUsers.Id, for GetUserId) and UserId, Name, JobPosition, Phone, Id.
         /// </summary>

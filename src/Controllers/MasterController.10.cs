@@ -8,8 +8,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Microsoft.Owin.Security;
-using Microsoft.AspNet.Identity.Owin;
 using Microsoft.AspNet.Identity;
 using RFID_TMS.Models.Extensions;
 using RFID_TMS.Models;

@@ -1,8 +1,4 @@
-using Microsoft.Owin;
-using Microsoft.Owin.Security;
 using Microsoft.AspNet.Identity;
-using Microsoft.AspNet.Identity.EntityFramework;
-using Microsoft.AspNet.Identity.Owin;
 
 using System;
 using System.Diagnostics;
@@ -18,11 +14,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Web.Configuration;
 
-using RFID_TMS.Areas.Tire.Models;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
 using System.Web.Script.Serialization;
-using RFID_TMS.Repository;
 using Dapper;
 
 namespace RFID_TMS.Controllers

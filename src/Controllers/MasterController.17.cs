@@ -11,7 +11,6 @@ using System.Web.Security;
 using RFID_TMS.Dal;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Work;
 using System.Diagnostics;
 using Newtonsoft.Json.Linq;
 using System.IO;

@@ -2,7 +2,6 @@ using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Models.Service;
 using System;
 using System.Linq;
 using System.Web;

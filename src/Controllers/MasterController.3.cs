@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
-using Microsoft.AspNet.Identity.Owin;
 using Microsoft.AspNet.Identity;
 using RFID_TMS.Models.Extensions;
 using Newtonsoft.Json;

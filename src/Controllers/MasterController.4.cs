@@ -1,8 +1,6 @@
 using Microsoft.AspNet.Identity;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Models.ProcessModels;
-using RFID_TMS.Utils;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -7,7 +7,6 @@ using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.ViewModels;
 
 namespace RFID_TMS.Controllers
 {

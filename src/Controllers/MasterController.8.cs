@@ -4,9 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
-using RFID.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Models.Process;
 namespace RFID_TMS.Controllers
 {
     public partial class MasterController : Controller

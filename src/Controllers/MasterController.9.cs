@@ -1,4 +1,3 @@
-using RFID_TMS.BLL;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +5,10 @@ using System.Net;
 using System.Web;
 using System.Web.Mvc;
 using RFID_TMS.Dal;
-using RFID_TMS.ViewModels;
 using System.Data.Entity;
 using System.IO;
 using System.Data.Entity.Migrations;
 using RFID_TMS.Models;
-using RFID_TMS.Models.DAL;
 using RFID_TMS.Models.Extensions;
 using Microsoft.AspNet.Identity;
 using System.Diagnostics;
@@ -19,7 +16,6 @@ using Newtonsoft.Json.Linq;
 
 using Newtonsoft.Json;
 using System.Web.Script.Serialization;
-using RFID_TMS.Dal.DWH;
 
 namespace RFID_TMS.Controllers
 {

@@ -4,12 +4,8 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using RFID_TMS.Models;
-using Microsoft.AspNet.Identity.Owin;
 using Microsoft.AspNet.Identity;
-using Microsoft.AspNet.Identity.EntityFramework;
 using System.Resources;
-using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 
 namespace RFID_TMS.Controllers
 {
@@ -17,7 +13,6 @@ namespace RFID_TMS.Controllers
     public partial class MasterController : Controller
     {
 
-        private ApplicationUserManager _userManager;
 
         private string GetErrorsStr()
         {

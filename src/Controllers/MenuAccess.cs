@@ -49,4 +49,10 @@ namespace RFID_TMS.Controllers
         private List<string> getRoleMenu(string roleId) { return MenuAccess.getRoleMenu(roleId); }
         private string getOneMenuName(string userId) { return MenuAccess.getOneMenuName(userId); }
     }
+
+    public partial class MasterController
+    {
+        private List<string> getRoleMenu(string roleId) { return MenuAccess.getRoleMenu(roleId); }
+        private string getOneMenuName(string userId) { return MenuAccess.getOneMenuName(userId); }
+    }
 }
