@@ -193,6 +193,7 @@ public class MasterTests
     {
         await site.SignIn();
         await site.OpenPage("/UserLog/Index");
+        await site.OpenPage("/Process/UserLog");
         Assert.True((await site.GetJson("/Master/setUserLog?activity=Opened%20tyres")).GetProperty("Flag").GetBoolean());
         var today = DateTime.Today.ToString("yyyy-MM-dd");
         Assert.True(Has(await List($"getListUserLog?StartDate={today}&EndDate={today}"), "activity", "Opened tyres"));

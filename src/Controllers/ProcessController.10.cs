@@ -741,27 +741,5 @@ namespace RFID_TMS.Controllers
                 return jsonResultObj;
             }
         }
-
-        /// <summary>
-        /// Escapes one value so it stays a single path segment in the back-end URL. Null becomes an
-        /// empty segment, so "a", null, "b" yields ".../a//b" and the back-end sees an empty slot
-        /// rather than a shorter path.
-        /// </summary>
-        private static string EscapePathSegment(string value)
-        {
-            // Every user-supplied piece of a back-end path goes through here. A slash in a date
-            // such as "01/02/2024" becomes "01%2F02%2F2024", so it cannot split into extra
-            // segments and shift supplier_id or the user id into a different slot.
-            var escaped = Uri.EscapeDataString(value ?? string.Empty);
-            // EscapeDataString leaves dots unescaped, so a value of exactly "." or ".." would
-            // survive as a dot segment, and URI normalisation would then drop it or step up one
-            // level. Spelling the dots as %2E keeps the segment literal: ".." becomes "%2E%2E".
-            // Values that only contain dots, such as "1.5", are left unchanged.
-            if (escaped == "." || escaped == "..")
-            {
-                escaped = escaped.Replace(".", "%2E");
-            }
-            return escaped;
-        }
     }
 }

@@ -2,7 +2,6 @@ using Dapper;
 using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RFID_TMS.Helper;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
 using System;

@@ -6,12 +6,10 @@ using System.Web.Mvc;
 using Dapper;
 using Microsoft.AspNet.Identity;
 using RFID_TMS.Models;
-using RFID_TMS.Models.ViewModel;
 using RFID_TMS.Controllers;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
-using RFID_TMS.Models.Entities;
 using Newtonsoft.Json;
 using RFID_TMS.Models.Extensions;
 

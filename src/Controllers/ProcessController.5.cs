@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Mvc;
 using Microsoft.AspNet.Identity;
 using RFID_TMS.Models;
-using RFID_TMS.Models.ModelsCustom;
 using RFID_TMS.Models.Extensions;
 
 namespace RFID_TMS.Controllers

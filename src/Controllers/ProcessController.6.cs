@@ -5,15 +5,11 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using RFID_TMS.Models;
-using RFID_TMS.ViewModels;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using Dapper;
 using Microsoft.AspNet.Identity;
-using RFID_TMS.Controllers.Print;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Providers;
-using RFID_TMS.Entities;
 
 namespace RFID_TMS.Controllers
 {

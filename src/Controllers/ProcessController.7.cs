@@ -2,7 +2,6 @@ using Dapper;
 using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Models.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

@@ -1,13 +1,6 @@
 using Microsoft.AspNet.Identity;
-using Microsoft.AspNet.Identity.EntityFramework;
-using Microsoft.AspNet.Identity.Owin;
-using RFID_TMS.Data;
-using RFID_TMS.DB;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using AspNetIdentity.WebApi.Providers;
-using AspNetIdentity.WebApi.ExternalLogin;
-using RFID_TMS.Grid;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -16,15 +9,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 
-using RFID_TMS.Helper;
-using Microsoft.Owin.Security;
-using Microsoft.Owin.Security.Cookies;
-using Microsoft.Owin.Security.OAuth;
 using System.Security.Claims;
-using RFID_TMS.Data.Master;
-using RFID_TMS.DB.Log;
-using RFID_TMS.DB.Master;
-using RFID_TMS.CConstant;
 using System.Data.SqlClient;
 
 using System.Web.UI;
@@ -33,7 +18,6 @@ using System.Diagnostics;
 using System.Threading;
 using Dapper;
 
-using RFID_TMS.DB.Tms;
 using Newtonsoft.Json.Serialization;
 
 namespace RFID_TMS.Controllers

@@ -1,9 +1,6 @@
 using Microsoft.AspNet.Identity;
-using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using RFID_TMS.Models;
 using RFID_TMS.Models.Extensions;
-using RFID_TMS.Models.RawSql;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,6 +3,8 @@
 //   <form data-post="url" data-reload="#table">   posts its fields, shows the reply, reloads tables
 //   <form data-get="#table">                      a filter: reloads the table with its fields as query
 //   data-key="name=column,..." names what a delete posts; data-field="column" on an input takes an edited row's value
+//   <fieldset data-rows="field"> inputs with data-name, and a button data-act="add-row": each click adds
+//   a row of those inputs to the JSON array in the form's field of that name
 (function () {
     function token() {
         var t = document.querySelector('input[name=__RequestVerificationToken]');
@@ -61,6 +63,16 @@
     }
     document.addEventListener('click', function (e) {
         var b = e.target;
+        if (b.getAttribute && b.getAttribute('data-act') === 'add-row') {
+            var set = b.closest('fieldset[data-rows]');
+            var field = b.form.elements[set.getAttribute('data-rows')];
+            var list = JSON.parse(field.value || '[]'), item = {};
+            set.querySelectorAll('[data-name]').forEach(function (i) { item[i.getAttribute('data-name')] = i.value; });
+            list.push(item);
+            field.value = JSON.stringify(list);
+            set.querySelector('ol').insertAdjacentHTML('beforeend', '<li>' + JSON.stringify(item).replace(/</g, '&lt;') + '</li>');
+            return;
+        }
         var table = b.closest && b.closest('table[data-source]');
         if (!table || !b.getAttribute('data-act')) return;
         var row = table.rowsData[+b.getAttribute('data-row')];

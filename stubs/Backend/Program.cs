@@ -1,7 +1,7 @@
 // Stand-in for the backend API server, a separate program with its own business logic that is not
 // rebuilt here. It issues bearer tokens at POST /TOKEN, refuses /api calls without one, and keeps a
 // plain record store: routes.txt beside it maps each endpoint the web app calls to an operation on a
-// named record set (set, setrows, del, delrow, list, find, rows, count, script); seed.json holds the look-up lists
+// named record set (set, setrows, del, delrow, list, get, rows, count, script); seed.json holds the look-up lists
 // that nothing in the web app writes. Nothing is canned: every answer is read from the store.
 // Usage: Backend <port> [SQLite database file of the SQL Server stand-in, for execScriptSql]
 using System.Collections.Concurrent;
@@ -49,6 +49,7 @@ class Route
 {
     public string Verb, Op, Set, Field;
     public string[] Segments;
+    public Dictionary<string, string> Renames = new();
 }
 
 class Store
@@ -65,11 +66,15 @@ class Store
         {
             var p = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (p.Length < 3 || p[0].StartsWith("#")) continue;
-            routes.Add(new Route { Verb = p[0], Segments = p[1].Split('/'), Op = p[2], Set = p.Length > 3 ? p[3] : "", Field = p.Length > 4 ? p[4] : null });
+            var route = new Route { Verb = p[0], Segments = p[1].Split('/'), Op = p[2], Set = p.Length > 3 ? p[3] : "", Field = p.Length > 4 && p[4] != "-" ? p[4] : null };
+            foreach (var pair in p.Skip(5).SelectMany(x => x.Split(',')).Select(x => x.Split('='))) route.Renames[pair[0]] = pair[1];
+            routes.Add(route);
         }
         foreach (var (name, list) in JsonNode.Parse(File.ReadAllText(seedFile)).AsObject())
             sets[name] = list.AsArray().Select(r => r.DeepClone().AsObject()).ToList();
     }
+
+    static string Rename(Route route, string name) => route.Renames.TryGetValue(name, out var to) ? to : name;
 
     List<JsonObject> Set(string name) => sets.TryGetValue(name, out var s) ? s : sets[name] = new List<JsonObject>();
 
@@ -79,7 +84,10 @@ class Store
 
     public (int, JsonObject) Handle(string verb, string path, JsonObject body)
     {
-        var segments = path.TrimEnd('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
+        var all = path.Split('/').Select(Uri.UnescapeDataString).ToArray();
+        // A trailing slash may be part of the call, or an empty last value: match either way.
+        var candidates = all.Length > 1 && all[^1] == "" ? new[] { all, all[..^1] } : new[] { all };
+        foreach (var segments in candidates)
         foreach (var route in routes)
         {
             if (!route.Verb.Equals(verb, StringComparison.OrdinalIgnoreCase) || route.Segments.Length != segments.Length) continue;
@@ -88,11 +96,16 @@ class Store
             for (int i = 0; i < segments.Length && match; i++)
             {
                 var s = route.Segments[i];
-                if (s.StartsWith("{")) values.Add((s.Trim('{', '}'), segments[i]));
+                if (s.StartsWith("{")) values.Add((Rename(route, s.Trim('{', '}')), segments[i]));
                 else match = s.Equals(segments[i], StringComparison.OrdinalIgnoreCase);
             }
             if (!match) continue;
-            lock (this) return Run(route, values, body);
+            var renamed = new JsonObject();
+            foreach (var (k, v) in body) renamed[Rename(route, k)] = v?.DeepClone();
+            // A POST look-up filters by its posted fields as a GET does by its path values.
+            if (verb == "POST" && (route.Op == "list" || route.Op == "get" || route.Op == "rows"))
+                foreach (var (k, v) in renamed) if (v is JsonValue) values.Add((k, Text(v)));
+            lock (this) return Run(route, values, renamed);
         }
         return (404, Error("No such endpoint: api/" + path));
     }
@@ -158,12 +171,10 @@ class Store
             }
             case "list":
                 return (200, Data(Filter(set, values)));
-            case "find":
+            case "get":
             {
-                var term = values.Where(v => v.Name == "term").Select(v => v.Value).FirstOrDefault();
-                var found = Filter(set, values).Where(r => term == null || term == "0" || term == "" ||
-                    (Text(r[route.Field]) ?? "").Contains(term, StringComparison.OrdinalIgnoreCase));
-                return (200, Data(found));
+                var found = Filter(set, values).ToList();
+                return found.Count == 0 ? (404, Error("Data not found")) : (200, Data(found));
             }
             case "rows":
             {
@@ -176,7 +187,7 @@ class Store
                     try { list = JsonNode.Parse(Text(r[route.Field ?? "data"]) ?? "[]") as JsonArray; } catch (JsonException) { }
                     foreach (var row in list ?? new JsonArray()) if (row is JsonObject o) rows.Add(o);
                 }
-                return (200, Data(rows));
+                return (200, Data(Filter(rows, values)));
             }
             case "count":
                 return (200, Data(Filter(set, values).GroupBy(r => Text(r[route.Field]) ?? "")
@@ -189,18 +200,21 @@ class Store
 
     static JsonObject Data(IEnumerable<JsonObject> rows) => new JsonObject { ["data"] = new JsonArray(rows.Select(r => (JsonNode)r.DeepClone()).ToArray()) };
 
-    // Path values filter the set: "from"/"to" bound date_created; any other name is a field the
-    // records must equal, unless the value is "0" or empty or the records have no such field.
+    // Path values filter the set: "from"/"to" bound date_created; "term" must be part of some field;
+    // any other name is a field the records must equal, unless the value is "0" or empty or the
+    // records have no such field.
     static IEnumerable<JsonObject> Filter(List<JsonObject> set, List<(string Name, string Value)> values)
     {
         IEnumerable<JsonObject> result = set;
         foreach (var (name, value) in values)
         {
-            if (string.IsNullOrEmpty(value) || value == "0" || name == "term" || name == "_") continue;
-            if (name == "from" || name == "to")
+            if (string.IsNullOrEmpty(value) || value == "0" || name == "_") continue;
+            if (name == "term")
+                result = result.Where(r => r.Any(f => (Text(f.Value) ?? "").Contains(value, StringComparison.OrdinalIgnoreCase)));
+            else if (name == "from" || name == "to")
             {
                 if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var bound)) continue;
-                result = result.Where(r => DateTime.TryParse(Text(r["date_created"]), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)
+                result = result.Where(r => !r.ContainsKey("date_created") || DateTime.TryParse(Text(r["date_created"]), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)
                     && (name == "from" ? d >= bound.Date : d < bound.Date.AddDays(1)));
             }
             else result = result.Where(r => !r.ContainsKey(name) || string.Equals(Text(r[name]), value, StringComparison.OrdinalIgnoreCase));
