@@ -61,4 +61,10 @@ namespace RFID_TMS.Controllers
         private List<string> getRoleMenu(string roleId) { return MenuAccess.getRoleMenu(roleId); }
         private string getOneMenuName(string userId) { return MenuAccess.getOneMenuName(userId); }
     }
+
+    public partial class ReportController
+    {
+        private List<string> getRoleMenu(string roleId) { return MenuAccess.getRoleMenu(roleId); }
+        private string getOneMenuName(string userId) { return MenuAccess.getOneMenuName(userId); }
+    }
 }

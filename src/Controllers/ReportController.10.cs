@@ -816,16 +816,5 @@ namespace RFID_TMS.Controllers
             }
         }
 
-        /// <summary>
-        /// Turns a value into one URL path segment. Null becomes an empty string, so a missing
-        /// argument leaves an empty segment (two adjacent slashes) in the URL rather than throwing.
-        /// Uri.EscapeDataString percent-encodes '/', '?', '#' and spaces, so a value such as "a/b"
-        /// arrives as the single segment "a%2Fb".
-        /// </summary>
-        private static string EscapeUrlSegment(string value)
-        {
-            return value == null ? string.Empty : Uri.EscapeDataString(value);
-        }
-
     }
 }

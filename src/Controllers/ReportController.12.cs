@@ -6,7 +6,6 @@ using System.Web.Mvc;
 using Dapper;
 using System.Data.SqlClient;
 using RFID_TMS.Models;
-using RFID_TMS.Models.Accounts;
 using System.Net;
 using Newtonsoft.Json;
 using System.IO;

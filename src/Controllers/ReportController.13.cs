@@ -8,7 +8,6 @@ using System.Web.Http.Results;
 using Dapper;
 using System.IO;
 using Microsoft.Reporting.WinForms;
-using RFID_TMS.DAL;
 using RFID_TMS.Models.ReportModels;
 using System.Data;
 using Newtonsoft.Json;
@@ -558,15 +557,6 @@ namespace RFID_TMS.Controllers
             Response.Write("<script>");
             Response.Write("window.location.href='" + imageurl + "';");
             Response.Write("</script>");
-        }
-
-        /// <summary>
-        /// Returns null for null input so the caller's Replace receives null, which String.Replace
-        /// treats as removing the placeholder from the URL.
-        /// </summary>
-        private static string EscapeUrlValue(string value)
-        {
-            return value == null ? null : Uri.EscapeDataString(value);
         }
 
     }

@@ -28,7 +28,7 @@ namespace RFID_TMS.Controllers
         private string RoleAdmin = ConfigurationManager.AppSettings["RoleAdmin"];
         private string RoleSuperAdmin = ConfigurationManager.AppSettings["RoleAdmin"];
         private string RolePrintReport = ConfigurationManager.AppSettings["RolePrintReport"];
-        private string TempDirectory = HttpContext.Current.Server.MapPath("~/ReportTemp/");
+        private string TempDirectory = System.Web.HttpContext.Current.Server.MapPath("~/ReportTemp/");
         private MTSContext db = new MTSContext();
         private int sessionTime = 60;
 
@@ -138,7 +138,7 @@ namespace RFID_TMS.Controllers
                 fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
             }
 
-            var download = File.Create(this.TempDirectory + fileName, bytes.Length);
+            var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 
@@ -253,7 +253,7 @@ namespace RFID_TMS.Controllers
                 fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
             }
 
-            var download = File.Create(this.TempDirectory + fileName, bytes.Length);
+            var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 
@@ -412,7 +412,7 @@ namespace RFID_TMS.Controllers
                 fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
             }
 
-            var download = File.Create(this.TempDirectory + fileName, bytes.Length);
+            var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 

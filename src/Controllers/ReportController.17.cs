@@ -5,7 +5,6 @@ using Microsoft.AspNet.Identity;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
 using Dapper;
-using Inner;
 using System.Dynamic;
 
 namespace RFID_TMS.Controllers

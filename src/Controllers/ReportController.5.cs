@@ -7,7 +7,6 @@ using System.Web;
 using System.Web.Mvc;
 using System.Web.Security;
 
-using RFID_TMS.Models.CustomModel;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Dapper;

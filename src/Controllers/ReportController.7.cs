@@ -11,19 +11,6 @@ namespace RFID_TMS.Controllers
 {
     public partial class ReportController : Controller
     {
-        /// <summary>
-        /// Encodes one caller-supplied value so it can be used as a single path segment of a
-        /// backend route.
-        /// </summary>
-        private static string PathSegment(string value)
-        {
-            // EscapeDataString percent-encodes '/', '?', '#' and spaces, so the value cannot add
-            // segments or start a query. It leaves dots alone, so they are encoded here to keep
-            // "." or ".." from being read as a relative path step. For example, "a/b.c" becomes
-            // "a%2Fb%2Ec". A null or empty value gives an empty segment, and the URL then ends in
-            // a bare "/".
-            return Uri.EscapeDataString(value ?? string.Empty).Replace(".", "%2E");
-        }
 
         /// <summary>
         /// Every action in this file follows one pattern. It sends a GET to a backend Dashboard

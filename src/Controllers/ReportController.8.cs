@@ -245,7 +245,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getStockConsWarehouse()
         {
-            string urlpath = "https://app.example/base_rfid_tms_demo/api/Dashboard/RptStockLocationConsignment/2022";
+            string urlpath = prefix + baseUrl + "/api/Dashboard/RptStockLocationConsignment/2022";
 
             WebRequest request = WebRequest.Create(urlpath);
             request.Method = "GET";

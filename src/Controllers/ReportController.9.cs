@@ -1,12 +1,9 @@
 using Microsoft.AspNet.Identity;
-using Microsoft.AspNet.Identity.Owin;
-using Microsoft.Owin.Security;
 using RFID_TMS.Models;
 using System;
 using System.Text;
 using System.Web;
 using System.Web.Mvc;
-using RFID_TMS.ViewModels;
 using RFID_TMS.Models.Extensions;
 using System.Net;
 using Newtonsoft.Json.Linq;

@@ -1,7 +1,7 @@
 // Stand-in for the backend API server, a separate program with its own business logic that is not
 // rebuilt here. It issues bearer tokens at POST /TOKEN, refuses /api calls without one, and keeps a
 // plain record store: routes.txt beside it maps each endpoint the web app calls to an operation on a
-// named record set (set, setrows, del, delrow, list, get, rows, count, script); seed.json holds the look-up lists
+// named record set (set, setrows, del, delrow, list, get, rows, detail, count, script); seed.json holds the look-up lists
 // that nothing in the web app writes. Nothing is canned: every answer is read from the store.
 // Usage: Backend <port> [SQLite database file of the SQL Server stand-in, for execScriptSql]
 using System.Collections.Concurrent;
@@ -103,7 +103,7 @@ class Store
             var renamed = new JsonObject();
             foreach (var (k, v) in body) renamed[Rename(route, k)] = v?.DeepClone();
             // A POST look-up filters by its posted fields as a GET does by its path values.
-            if (verb == "POST" && (route.Op == "list" || route.Op == "get" || route.Op == "rows"))
+            if (verb == "POST" && (route.Op == "list" || route.Op == "get" || route.Op == "rows" || route.Op == "detail"))
                 foreach (var (k, v) in renamed) if (v is JsonValue) values.Add((k, Text(v)));
             lock (this) return Run(route, values, renamed);
         }
@@ -177,15 +177,23 @@ class Store
                 return found.Count == 0 ? (404, Error("Data not found")) : (200, Data(found));
             }
             case "rows":
+            case "detail":
             {
+                // Each row of the JSON array in Field, with the scalar fields of its record.
                 var records = Filter(set, values).ToList();
-                if (records.Count == 0) return (404, Error("Data not found"));
+                if (records.Count == 0 && route.Op == "detail") return (404, Error("Data not found"));
                 var rows = new List<JsonObject>();
                 foreach (var r in records)
                 {
                     JsonArray list = null;
                     try { list = JsonNode.Parse(Text(r[route.Field ?? "data"]) ?? "[]") as JsonArray; } catch (JsonException) { }
-                    foreach (var row in list ?? new JsonArray()) if (row is JsonObject o) rows.Add(o);
+                    foreach (var row in (list ?? new JsonArray()).OfType<JsonObject>())
+                    {
+                        var merged = new JsonObject();
+                        foreach (var (k, v) in r) if (v is JsonValue) merged[k] = v.DeepClone();
+                        foreach (var (k, v) in row) merged[k] = v?.DeepClone();
+                        rows.Add(merged);
+                    }
                 }
                 return (200, Data(Filter(rows, values)));
             }
