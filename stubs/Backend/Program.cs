@@ -118,7 +118,7 @@ class Store
             case "set":
             {
                 var record = body.DeepClone().AsObject();
-                foreach (var (name, value) in values) record[name] = value;
+                foreach (var (name, value) in values) if (!name.StartsWith("_")) record[name] = value;
                 var keys = route.Field.Split(',');
                 if (keys.Length == 1 && (string.IsNullOrEmpty(Text(record[keys[0]])) || Text(record[keys[0]]) == "0"))
                 {
@@ -216,7 +216,7 @@ class Store
         IEnumerable<JsonObject> result = set;
         foreach (var (name, value) in values)
         {
-            if (string.IsNullOrEmpty(value) || value == "0" || name == "_") continue;
+            if (string.IsNullOrEmpty(value) || value == "0" || name.StartsWith("_")) continue;
             if (name == "term")
                 result = result.Where(r => r.Any(f => (Text(f.Value) ?? "").Contains(value, StringComparison.OrdinalIgnoreCase)));
             else if (name == "from" || name == "to")
