@@ -44,25 +44,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataMasterTyre> data { get; set; }
     }
 
-    public class DataMasterTyre
+    /// <summary>The same row as DataTire.</summary>
+    public class DataMasterTyre : DataTire
     {
-        public string tire_code { get; set; }
-        public string tire_name { get; set; }
-        public string brand_tire_id { get; set; }
-        public string supplier_id { get; set; }
-        public string tire_type_id { get; set; }
-        public string unique_code { get; set; }
-        public string size { get; set; }
-        public string pattern { get; set; }
-        public string otd { get; set; }
-        public string lr_single { get; set; }
-        public string lr_double { get; set; }
-        public string sp_single { get; set; }
-        public string sp_double { get; set; }
-        public string play_rating { get; set; }
-        public string price { get; set; }
-        public string created_by { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootTireRegister
@@ -112,24 +96,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataTireInspection> data { get; set; }
     }
 
-    public class DataTireInspection
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataTireInspection : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootDataReportService
@@ -137,24 +106,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataReportService> data { get; set; }
     }
 
-    public class DataReportService
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataReportService : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootDataReportMaintenance
@@ -162,24 +116,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataReportMaintenance> data { get; set; }
     }
 
-    public class DataReportMaintenance
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataReportMaintenance : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootDataReportTop5Tread
@@ -187,24 +126,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataReportTop5Tread> data { get; set; }
     }
 
-    public class DataReportTop5Tread
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataReportTop5Tread : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootDataReportChangeTyre
@@ -212,24 +136,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataReportChangeTyre> data { get; set; }
     }
 
-    public class DataReportChangeTyre
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataReportChangeTyre : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootDataReportChangeTyrePerformance
@@ -237,24 +146,9 @@ namespace RFID_TMS.Models.ReportModels
         public List<DataReportChangeTyrePerformance> data { get; set; }
     }
 
-    public class DataReportChangeTyrePerformance
+    /// <summary>The same row as DataTireActivity.</summary>
+    public class DataReportChangeTyrePerformance : DataTireActivity
     {
-        public string sam_id { get; set; }
-        public string tire_id { get; set; }
-        public string new_tire_id { get; set; }
-        public string vehicle_id { get; set; }
-        public string axis_id { get; set; }
-        public string location_id { get; set; }
-        public string inspect_setup_id { get; set; }
-        public string area_damage_id { get; set; }
-        public string reason_id { get; set; }
-        public string data_observation { get; set; }
-        public string notes { get; set; }
-        public string km { get; set; }
-        public string time_start { get; set; }
-        public string time_end { get; set; }
-        public string created_by_id { get; set; }
-        public string date_created { get; set; }
     }
 
     public class RootReceive
