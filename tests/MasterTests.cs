@@ -21,15 +21,9 @@ public class MasterTests
         return JsonDocument.Parse(body).RootElement;
     }
 
-    async Task<List<JsonElement>> List(string action)
-    {
-        var reply = await site.GetJson("/Master/" + action);
-        Assert.True(reply.GetProperty("Flag").GetBoolean(), action + ": " + reply);
-        return reply.GetProperty("data").EnumerateArray().ToList();
-    }
+    Task<List<JsonElement>> List(string action) => site.Rows("/Master/" + action);
 
-    static bool Has(List<JsonElement> rows, string field, string value) =>
-        rows.Any(r => r.TryGetProperty(field, out var v) && v.ToString() == value);
+    static bool Has(List<JsonElement> rows, string field, string value) => Site.Has(rows, field, value);
 
     /// <summary>A page's job: save a record with its set action, find it in its list, delete it, see it gone.</summary>
     async Task SaveListDelete(string page, string set, (string, string)[] fields, string list, string delete, params (string, string)[] key)

@@ -24,18 +24,12 @@ public class ProcessTests
         return reply;
     }
 
-    async Task<List<JsonElement>> List(string path)
-    {
-        var reply = await site.GetJson(path);
-        Assert.True(reply.GetProperty("Flag").GetBoolean(), path + ": " + reply);
-        return reply.GetProperty("data").EnumerateArray().ToList();
-    }
+    Task<List<JsonElement>> List(string path) => site.Rows(path);
 
     static string Rows(params string[] serials) =>
         JsonSerializer.Serialize(serials.Select(s => new { serial_number = s, tire_code = "TC1" }));
 
-    static bool Has(List<JsonElement> rows, string field, string value) =>
-        rows.Any(r => r.TryGetProperty(field, out var v) && v.ToString() == value);
+    static bool Has(List<JsonElement> rows, string field, string value) => Site.Has(rows, field, value);
 
     [Fact]
     public async Task Tyres_are_received_at_the_store()

@@ -10,12 +10,7 @@ public class ReportExportTests
     static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
     static readonly string Range = $"StartDate={Today}&EndDate={Today}";
 
-    async Task Store(string page, string action, params (string, string)[] fields)
-    {
-        var token = await site.OpenPage(page);
-        var (status, body) = await site.PostForm(action, fields.ToDictionary(f => f.Item1, f => f.Item2), token);
-        Assert.True(status == HttpStatusCode.OK && body.Contains("\"success\": true"), action + ": " + body);
-    }
+    Task<string> Store(string page, string action, params (string, string)[] fields) => site.Store(page, action, fields);
 
     /// <summary>Calls an export as PDF and as Excel, follows the script's ~/ReportTemp/ link and returns both files' text.</summary>
     async Task<(string Pdf, string Excel)> Export(string action, string query)

@@ -11,24 +11,11 @@ public class ReportPageTests
     static readonly string Range = $"StartDate={Today}&EndDate={Today}";
     const string Past = "StartDate=2001-01-01&EndDate=2001-01-31";
 
-    async Task<string> Store(string page, string action, params (string, string)[] fields)
-    {
-        var token = await site.OpenPage(page);
-        var (status, body) = await site.PostForm(action, fields.ToDictionary(f => f.Item1, f => f.Item2), token);
-        Assert.True(status == HttpStatusCode.OK, action + ": " + body);
-        var reply = JsonDocument.Parse(body).RootElement;
-        Assert.True(reply.GetProperty("success").GetBoolean(), action + ": " + body);
-        return reply.TryGetProperty("id", out var id) ? id.GetString() : null;
-    }
+    Task<string> Store(string page, string action, params (string, string)[] fields) => site.Store(page, action, fields);
 
-    async Task<List<JsonElement>> Rows(string path)
-    {
-        var reply = await site.GetJson(path);
-        return reply.GetProperty("data").EnumerateArray().ToList();
-    }
+    Task<List<JsonElement>> Rows(string path) => site.Rows(path);
 
-    async Task<bool> Holds(string path, string field, string value) =>
-        (await Rows(path)).Any(r => r.TryGetProperty(field, out var v) && v.ToString() == value);
+    async Task<bool> Holds(string path, string field, string value) => Site.Has(await Rows(path), field, value);
 
     async Task Page(string name)
     {

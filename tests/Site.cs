@@ -47,6 +47,28 @@ public class Site
         return m.Success ? m.Groups[1].Value : null;
     }
 
+    /// <summary>Opens a page, posts fields to an action with its token, checks success and returns the new record's id.</summary>
+    public async Task<string> Store(string page, string action, params (string, string)[] fields)
+    {
+        var token = await OpenPage(page);
+        var (status, body) = await PostForm(action, fields.ToDictionary(f => f.Item1, f => f.Item2), token);
+        Assert.True(status == HttpStatusCode.OK, action + ": " + body);
+        var reply = JsonDocument.Parse(body).RootElement;
+        Assert.True(reply.GetProperty("success").GetBoolean(), action + ": " + body);
+        return reply.TryGetProperty("id", out var id) ? id.GetString() : null;
+    }
+
+    /// <summary>The data rows of a JSON action; a Flag the controller added must be true.</summary>
+    public async Task<List<JsonElement>> Rows(string path)
+    {
+        var reply = await GetJson(path);
+        Assert.True(!reply.TryGetProperty("Flag", out var flag) || flag.GetBoolean(), path + ": " + reply);
+        return reply.GetProperty("data").EnumerateArray().ToList();
+    }
+
+    public static bool Has(List<JsonElement> rows, string field, string value) =>
+        rows.Any(r => r.TryGetProperty(field, out var v) && v.ToString() == value);
+
     public async Task<JsonElement> PostJson(string path, object body)
     {
         var r = await Http.PostAsync(path, new StringContent(JsonSerializer.Serialize(body), System.Text.Encoding.UTF8, "application/json"));

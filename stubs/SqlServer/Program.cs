@@ -52,9 +52,8 @@ class Tds
     {
         var c = new SqliteConnection("Data Source=" + file + ";Default Timeout=30");
         c.Open();
-        c.CreateFunction("getdate", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
-        c.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant());
-        c.CreateFunction("serverproperty", (string name) => name == "EngineEdition" ? (object)3L : "11.0.2100.60");
+        // EF6 asks serverproperty('EngineEdition') once to tell SQL Server from Azure: 3 is Enterprise.
+        c.CreateFunction("serverproperty", (string name) => name == "EngineEdition" ? (object)3L : null);
         return c;
     }
 

@@ -9,8 +9,6 @@ static class TSql
 
     public static string ToSqlite(string sql)
     {
-        // Session settings (SET ...) have no SQLite counterpart.
-        if (Regex.IsMatch(sql, @"^\s*SET\s", I) && !sql.Contains(';')) return "";
         sql = Regex.Replace(sql, @"(\[dbo\]|\bdbo)\.", "", I);
         sql = Regex.Replace(sql, @"(?<![\w'])N'", "'");
         sql = Regex.Replace(sql, @"\bINSERT\s+(?!INTO\b)", "INSERT INTO ", I);
