@@ -32,8 +32,13 @@ public class AdminTests
         Assert.All(master.EnumerateArray(), m => Assert.Equal("Master", m.GetProperty("Parent_Name").GetString()));
         Assert.Empty((await site.GetJson("/Admin/getListMenu?Menu_ID=1")).EnumerateArray());
 
-        await Post("/Admin/UpdateMenu", ("Menu_ID", id), ("Parent", "1"), ("Menu_Name", "Temp"), ("Description", "Edited"), ("Url", "Admin/Temp"), ("Status", "True"));
-        Assert.Equal("Edited", (await site.GetJson("/Admin/getListMenu?Menu_ID=" + id))[0].GetProperty("Description").GetString());
+        // Edit from the list, change the description, Save: the menu keeps its Status.
+        var edit = await site.Edited("/Admin/Menu", "edit", all.EnumerateArray().First(m => m.GetProperty("Menu_ID").GetString() == id));
+        edit["Description"] = "Edited";
+        Assert.Equal(HttpStatusCode.OK, (await site.PostForm("/Admin/UpdateMenu", edit)).Status);
+        var edited = (await site.GetJson("/Admin/getListMenu?Menu_ID=" + id))[0];
+        Assert.Equal("Edited", edited.GetProperty("Description").GetString());
+        Assert.Equal("True", edited.GetProperty("Status").GetString());
 
         await Post("/Admin/DeleteMenu", ("Menu_ID", id));
         // The query tool neutralises the word DELETE, so the flag is read through select *.

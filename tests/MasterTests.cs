@@ -41,6 +41,18 @@ public class MasterTests
         "getListLocation", "DelLocation", ("location_id", "LOC-T1"));
 
     [Fact]
+    public async Task A_location_edited_keeps_what_the_form_did_not_change()
+    {
+        await Open("Location");
+        await Post("SetMasterLocation", ("location_id", "LOC-T2"), ("location", "Pit B"), ("location_type_id", "LT01"), ("area", "South"));
+        var edit = await site.Edited("/Master/Location", "edit", (await List("getListLocation")).First(r => r.GetProperty("location_id").GetString() == "LOC-T2"));
+        edit["location_type_id"] = "LT02";
+        await Post("SetMasterLocation", edit.Select(f => (f.Key, f.Value)).ToArray());
+        var row = (await List("getListLocation")).First(r => r.GetProperty("location_id").GetString() == "LOC-T2");
+        Assert.Equal(("Pit B", "South", "LT02"), (row.GetProperty("location_name").GetString(), row.GetProperty("area_name").GetString(), row.GetProperty("location_type_id").GetString()));
+    }
+
+    [Fact]
     public Task Tyre_brands() => SaveListDelete("TireBrand", "setMasterTireBrand",
         new[] { ("brand_tire_id", "BT-T1"), ("brand_tire_name", "Roadmax") }, "getListBrandTire", "DelBrandTire", ("brand_tire_id", "BT-T1"));
 
@@ -102,6 +114,9 @@ public class MasterTests
         Assert.True(Has(await List("getListAxle"), "axis_type", "AX-T1"));
         await Post("setMasterAxis", ("axis_type", "AX-T1"), ("number_of_tire", "4"), ("axis_no", "2"));
         Assert.True(Has(await List("getMasterDetailAxis?axis_id=AX-T1"), "axis_no", "2"));
+        await Post("setMasterAxis", ("axis_type", "AX-T2"), ("number_of_tire", "2"), ("axis_no", "1"));
+        await Post("SetMasterVehicle", ("vehicle_id", "VH-AX"), ("vehicle_name", "T"), ("axis_type", "AX-T1"), ("vehicle_type_id", "VT01"));
+        Assert.All(await List("getMasterAxisByVehicle?vehicle_id=VH-AX"), a => Assert.Equal("AX-T1", a.GetProperty("axis_type").GetString()));
         Assert.True((await Post("DelAxisType", ("axis_type", "AX-T1"))).GetProperty("success").GetBoolean());
         Assert.False(Has(await List("getListAxleType"), "axis_type", "AX-T1"));
     }
@@ -117,6 +132,11 @@ public class MasterTests
         Assert.True((await Post("DelVehicleOnFleet", ("fleet_id", "FL-T1"), ("vehicle_id", "V1"))).GetProperty("success").GetBoolean());
         Assert.False(Has(await List("getVehicleOnFleet?fleet_id=FL-T1"), "vehicle_id", "V1"));
         Assert.True((await Post("DelFleet", ("fleet_id", "FL-T1"))).GetProperty("success").GetBoolean());
+        await Post("SetMasterVehicle", ("vehicle_id", "VH-TR"), ("vehicle_name", "Trailer 1"), ("vehicle_type_id", "VT03"));
+        await Post("SetMasterVehicle", ("vehicle_id", "VH-DT"), ("vehicle_name", "Dump 1"), ("vehicle_type_id", "VT01"));
+        var trailers = await List("getMasterAvailableTrailer");
+        Assert.True(Has(trailers, "vehicle_id", "VH-TR"));
+        Assert.All(trailers, v => Assert.Equal("VT03", v.GetProperty("vehicle_type_id").GetString()));
         Assert.False(Has(await List("getListFleet"), "fleet_id", "FL-T1"));
     }
 
@@ -138,8 +158,8 @@ public class MasterTests
         token = await site.OpenPage("/Master/GroupEmployee");
         await Post("SetGroupEmployee", ("group_id", "GR-T1"), ("dataEmp", "[{\"emp_id\":\"E1\"},{\"emp_id\":\"E2\"}]"), ("date_created", "2025-01-02"));
         Assert.Equal(2, (await List("getGroupEmployeeDetail?group_id=GR-T1")).Count);
-        await Post("DeleteGroupEmployee", ("group_id", "GR-T1"), ("dataEmp", ""), ("date_created", "2025-01-02"), ("flag", "1"));
-        Assert.Empty(await List("getGroupEmployeeDetail?group_id=GR-T1"));
+        await Post("DeleteGroupEmployee", ("group_id", "GR-T1"), ("dataEmp", "E1"), ("date_created", "2025-01-02"), ("flag", "1"));
+        Assert.Equal("E2", Assert.Single(await List("getGroupEmployeeDetail?group_id=GR-T1")).GetProperty("emp_id").GetString());
         Assert.True((await Post("DeleteGroups", ("group_id", "GR-T1"), ("group_name", "Crew A"))).GetProperty("success").GetBoolean());
     }
 
@@ -186,11 +206,16 @@ public class MasterTests
     public async Task User_activity_is_logged_and_listed_by_date()
     {
         await site.SignIn();
-        await site.OpenPage("/UserLog/Index");
-        await site.OpenPage("/Process/UserLog");
-        Assert.True((await site.GetJson("/Master/setUserLog?activity=Opened%20tyres")).GetProperty("Flag").GetBoolean());
         var today = DateTime.Today.ToString("yyyy-MM-dd");
-        Assert.True(Has(await List($"getListUserLog?StartDate={today}&EndDate={today}"), "activity", "Opened tyres"));
+        async Task<int> Logged(string activity) => (await List($"getListUserLog?StartDate={today}&EndDate={today}"))
+            .Count(r => (r.TryGetProperty("activity", out var a) ? a.ToString() : "") == activity);
+        // Opening the log pages records nothing: site.js loads no setUserLog table.
+        var (_, page) = await site.Get("/Process/UserLog");
+        Assert.DoesNotContain("data-source=\"/Master/setUserLog", page + (await site.Get("/UserLog/Index")).Body);
+        // The page's activity form: a GET of its action with the activity field.
+        var action = System.Text.RegularExpressions.Regex.Match(page, "<form method=\"get\" action=\"([^\"]+)\">\\s*<label>activity <input name=\"activity\"").Groups[1].Value;
+        Assert.True((await site.GetJson(action + "?activity=Opened%20tyres")).GetProperty("Flag").GetBoolean());
+        Assert.Equal(1, await Logged("Opened tyres"));
         Assert.False(Has(await List("getListUserLog?StartDate=2001-01-01&EndDate=2001-12-31"), "activity", "Opened tyres"));
     }
 
@@ -236,7 +261,10 @@ public class MasterTests
     {
         await Open("Employees");
         var bytes = Guid.NewGuid().ToByteArray();
-        var r = JsonDocument.Parse(await (await site.Http.PostAsync("/api/MasterApi/UploadImgKaryawan?id=EM-PHOTO.jpg", Photo(bytes))).Content.ReadAsStringAsync()).RootElement;
+        // The page's photo form posts to its action, with the id typed in for {id}.
+        var (_, page) = await site.Get("/Master/Employees");
+        var action = System.Text.RegularExpressions.Regex.Match(page, "action=\"([^\"]*UploadImgKaryawan[^\"]*)\"").Groups[1].Value.Replace("{id}", "EM-PHOTO.jpg");
+        var r = JsonDocument.Parse(await (await site.Http.PostAsync(action, Photo(bytes))).Content.ReadAsStringAsync()).RootElement;
         Assert.Equal("EM-PHOTO.jpg", r.GetProperty("filename").GetString());
         Assert.Equal(bytes, await site.Http.GetByteArrayAsync("/img/img-karyawan/EM-PHOTO.jpg"));
         var up = JsonDocument.Parse(await (await site.Http.PostAsync("/api/Master/UploadFileImg/docs", Photo(bytes))).Content.ReadAsStringAsync()).RootElement;

@@ -30,12 +30,15 @@ public class ReportExportTests
         return (files[0], files[1]);
     }
 
+    /// <summary>The text lines a PDF shows.</summary>
+    static List<string> PdfLines(string pdf) => Regex.Matches(pdf, @"\(((?:\\.|[^\\)])*)\) Tj").Select(m => m.Groups[1].Value).ToList();
+
     async Task ExportHolds(string action, string query, params string[] values)
     {
         var (pdf, excel) = await Export(action, query);
         foreach (var v in values)
         {
-            Assert.Contains(v, pdf);
+            Assert.Contains(v, string.Join(" ", PdfLines(pdf)));
             Assert.Contains(">" + v + "<", excel);
         }
     }
@@ -48,7 +51,8 @@ public class ReportExportTests
             await Store("/Master/Tire", "/Master/SetTire", ("tire_code", code), ("tire_name", "Export " + code), ("brand_tire_id", "BT-E"), ("supplier_id", "SP-E"),
                 ("tire_type_id", "TT1"), ("unique_code", "U"), ("size", "S"), ("pattern", "P"), ("otd", "1"), ("lr_single", "1"), ("lr_double", "1"),
                 ("sp_single", "1"), ("sp_double", "1"), ("play_rating", "1"), ("price", "9"));
-        await ExportHolds("ReportMasterTyre", "brand_id=BT-E", "TC-E1", "TC-E2");
+        // The tyre's creator is the signed-in user who stored it.
+        await ExportHolds("ReportMasterTyre", "brand_id=BT-E", "TC-E1", "TC-E2", "ADM001");
         await ExportHolds("ReportTire", "supplier_id=SP-E&brand_id=BT-E", "TC-E1", "TC-E2");
     }
 
@@ -129,6 +133,9 @@ public class ReportExportTests
         await Store("/Process/TyreFound", "/Process/setProcessFound", ("letter_no", ""), ("letter_date", Today), ("shift_groud_merch", "A"), ("location_id", "L1"),
             ("finder", "F"), ("qty_found", "2"), ("description", "d"), ("photo", ""), ("date_created", Today), ("data", tyres));
         await ExportHolds("ReportTireLoose", Range, "SN-EL1", "SN-EL2");
+        // Its rows are wider than the page: they go on in the next lines, each within the page.
+        var (pdf, _) = await Export("ReportTireLoose", Range);
+        Assert.All(PdfLines(pdf), line => Assert.True(line.Length <= 85, line));
         await ExportHolds("ReportTireFound", Range, "SN-EL1", "SN-EL2");
     }
 

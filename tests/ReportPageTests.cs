@@ -69,7 +69,10 @@ public class ReportPageTests
             Assert.False(await Holds("/Report/" + path.Replace(Today, "2001-01-01"), "tire_id", "SN-PM1"), path);
         }
         Assert.True(await Holds("/Report/getReportTopFiveTreadDepth", "tire_id", "SN-PM1"));
-        Assert.True(await Holds("/Report/getRptChangeTyrePerformanceDetail?year=2025&month=1&date=1&group_id=0", "tire_id", "SN-PM1"));
+        var day = DateTime.Today;
+        Assert.True(await Holds($"/Report/getRptChangeTyrePerformanceDetail?year={day.Year}&month={day.Month}&date={day.Day}&group_id=0", "tire_id", "SN-PM1"));
+        day = day.AddDays(-1);
+        Assert.False(await Holds($"/Report/getRptChangeTyrePerformanceDetail?year={day.Year}&month={day.Month}&date={day.Day}&group_id=0", "tire_id", "SN-PM1"));
     }
 
     [Fact]
@@ -150,9 +153,10 @@ public class ReportPageTests
     {
         await site.SignIn();
         var no = await Store("/Process/PopUpInboundAtStore", "/Process/setProcessReceive", ("receive_no", ""), ("date_created", Today), ("supplier_id", "SP1"),
-            ("description", "d"), ("data_detail_serial_number", "[{\"serial_number\":\"SN-PT1\",\"tire_code\":\"TC-PT\"}]"));
+            ("description", "d"), ("data_detail_serial_number", "[{\"serial_number\":\"SN-PT1\",\"tire_code\":\"TC-PT\"},{\"serial_number\":\"SN-PT2\",\"tire_code\":\"TC-PT\"}]"));
         await Page("Tracking");
-        Assert.True(await Holds("/Master/getMasterTireForTracking?request_term=SN-PT", "serial_number", "SN-PT1"));
+        // A search for one serial of the receipt finds that tyre alone.
+        Assert.Equal("SN-PT1", Assert.Single(await site.Rows("/Master/getMasterTireForTracking?request_term=SN-PT1")).GetProperty("serial_number").GetString());
         Assert.True(await Holds("/Master/getRptTracking?tire_code=TC-PT", "receive_no", no));
         Assert.True(await Holds("/Report/getReportReceive?" + Range, "receive_no", no));
         Assert.False(await Holds("/Report/getReportReceive?" + Past, "receive_no", no));

@@ -77,6 +77,22 @@ public class Site
         return JsonDocument.Parse(text).RootElement;
     }
 
+    /// <summary>A page's form after Edit on a list row, as site.js fills it: each field takes the row's
+    /// value of its name, or of its data-field.</summary>
+    public async Task<Dictionary<string, string>> Edited(string page, string formId, JsonElement row)
+    {
+        var (_, html) = await Get(page);
+        var form = System.Text.RegularExpressions.Regex.Match(html, "<form id=\"" + formId + "\".*?</form>", System.Text.RegularExpressions.RegexOptions.Singleline).Value;
+        var fields = new Dictionary<string, string>();
+        foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(form, "<(?:input|select|textarea)[^>]*>"))
+        {
+            var name = System.Text.RegularExpressions.Regex.Match(m.Value, "name=\"([^\"]+)\"").Groups[1].Value;
+            var field = System.Text.RegularExpressions.Regex.Match(m.Value, "data-field=\"([^\"]+)\"").Groups[1].Value;
+            fields[name] = row.TryGetProperty(name, out var v) || row.TryGetProperty(field, out v) ? v.ToString() : "";
+        }
+        return fields;
+    }
+
     /// <summary>Runs SQL through the query tool (Query/getResultQuery) and returns its answer.</summary>
     public Task<JsonElement> Sql(string sql) => GetJson("/Query/getResultQuery?id=" + Uri.EscapeDataString(sql));
 

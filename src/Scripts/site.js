@@ -2,6 +2,7 @@
 //   <table data-source="url" data-cols="a,b" data-filter="#form" data-key="a" data-delete="url" data-edit="#form">
 //   <form data-post="url" data-reload="#table">   posts its fields, shows the reply, reloads tables
 //   <form data-get="#table">                      a filter: reloads the table with its fields as query
+//   <form action="/x?id={id}">                    a plain form: {id} takes the field's value; GET sends an empty date as "0"
 //   data-key="name=column,..." names what a delete posts; data-field="column" on an input takes an edited row's value
 //   <fieldset data-rows="field"> inputs with data-name, and a button data-act="add-row": each click adds
 //   a row of those inputs to the JSON array in the form's field of that name
@@ -103,6 +104,16 @@
                 if (out) out.textContent = text;
                 reload(form.getAttribute('data-reload'));
             });
+        } else {
+            // A plain form: {name} in its action takes that field's value. The exports read "0" as
+            // no date, so a GET form sends an empty date as "0".
+            var template = form.dataset.action || (form.dataset.action = form.getAttribute('action'));
+            var action = template.replace(/\{(\w+)\}/g, function (m, k) { return encodeURIComponent(form.elements[k].value); });
+            if (form.method !== 'get') { form.action = action; return; }
+            e.preventDefault();
+            var query = new URLSearchParams(new FormData(form));
+            form.querySelectorAll('input[type=date]').forEach(function (i) { if (!i.value) query.set(i.name, '0'); });
+            window.open(action + '?' + query, form.target || '_self');
         }
     });
     document.addEventListener('DOMContentLoaded', function () { reload('table[data-source]'); });

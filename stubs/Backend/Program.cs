@@ -1,7 +1,7 @@
 // Stand-in for the backend API server, a separate program with its own business logic that is not
 // rebuilt here. It issues bearer tokens at POST /TOKEN, refuses /api calls without one, and keeps a
 // plain record store: routes.txt beside it maps each endpoint the web app calls to an operation on a
-// named record set (set, setrows, del, delrow, list, get, rows, detail, count, script); seed.json holds the look-up lists
+// named record set (set, setrows, del, delrow, list, get, rows, detail, join, count, script); seed.json holds the look-up lists
 // that nothing in the web app writes. Nothing is canned: every answer is read from the store.
 // Usage: Backend <port> [SQLite database file of the SQL Server stand-in, for execScriptSql]
 using System.Collections.Concurrent;
@@ -125,7 +125,9 @@ class Store
                     counters[route.Set] = counters.GetValueOrDefault(route.Set) + 1;
                     record[keys[0]] = route.Set.Substring(0, Math.Min(3, route.Set.Length)).ToUpperInvariant() + "-" + counters[route.Set].ToString("D4");
                 }
-                if (Text(record["date_created"]) == null) record["date_created"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                // A record stored again keeps the date it was first stored.
+                var stored = set.FirstOrDefault(r => keys.All(k => Text(r[k]) == Text(record[k])));
+                if (Text(record["date_created"]) == null) record["date_created"] = Text(stored?["date_created"]) ?? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 set.RemoveAll(r => keys.All(k => Text(r[k]) == Text(record[k])));
                 set.Add(record);
                 return (200, new JsonObject { ["success"] = true, ["message"] = "Data saved", ["id"] = Text(record[keys[0]]) });
@@ -190,12 +192,22 @@ class Store
                     foreach (var row in (list ?? new JsonArray()).OfType<JsonObject>())
                     {
                         var merged = new JsonObject();
-                        foreach (var (k, v) in r) if (v is JsonValue) merged[k] = v.DeepClone();
+                        // The record's list fields (JSON array text) stay out of its rows.
+                        foreach (var (k, v) in r) if (v is JsonValue && !(Text(v) ?? "").TrimStart().StartsWith("[")) merged[k] = v.DeepClone();
                         foreach (var (k, v) in row) merged[k] = v?.DeepClone();
                         rows.Add(merged);
                     }
                 }
                 return (200, Data(Filter(rows, values)));
+            }
+            case "join":
+            {
+                // Field is "set:field[:name=value]": the records of this set whose field is that of a
+                // record of the other set that the path values (and name=value) match.
+                var k = route.Field.Split(':');
+                var picked = Filter(Set(k[0]), values.Concat(k.Skip(2).Select(x => (x.Split('=')[0], x.Split('=')[1]))).ToList())
+                    .Select(r => Text(r[k[1]])).ToHashSet();
+                return (200, Data(set.Where(r => picked.Contains(Text(r[k[1]])))));
             }
             case "count":
                 return (200, Data(Filter(set, values).GroupBy(r => Text(r[route.Field]) ?? "")
@@ -210,7 +222,7 @@ class Store
 
     // Path values filter the set: "from"/"to" bound date_created; "term" must be part of some field;
     // any other name is a field the records must equal, unless the value is "0" or empty or the
-    // records have no such field.
+    // records have no such field; a year, month or date that a record lacks is read from its date_created.
     static IEnumerable<JsonObject> Filter(List<JsonObject> set, List<(string Name, string Value)> values)
     {
         IEnumerable<JsonObject> result = set;
@@ -225,9 +237,16 @@ class Store
                 result = result.Where(r => !r.ContainsKey("date_created") || DateTime.TryParse(Text(r["date_created"]), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)
                     && (name == "from" ? d >= bound.Date : d < bound.Date.AddDays(1)));
             }
-            else result = result.Where(r => !r.ContainsKey(name) || string.Equals(Text(r[name]), value, StringComparison.OrdinalIgnoreCase));
+            else result = result.Where(r => r.ContainsKey(name) ? string.Equals(Text(r[name]), value, StringComparison.OrdinalIgnoreCase) : DatePart(r, name, value));
         }
         return result;
+    }
+
+    static bool DatePart(JsonObject r, string name, string value)
+    {
+        if (!DateTime.TryParse(Text(r["date_created"]), CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)) return true;
+        int part = name == "year" ? d.Year : name == "month" ? d.Month : name == "date" ? d.Day : -1;
+        return part < 0 || int.TryParse(value, out var v) && v == part;
     }
 
     (int, JsonObject) Script(string script)

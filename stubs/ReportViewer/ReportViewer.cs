@@ -119,8 +119,21 @@ namespace Microsoft.Reporting.WinForms
 
         static byte[] Pdf(string title, string period, List<string> fields, List<string[]> rows)
         {
-            var lines = new List<string> { string.Join(" | ", fields) };
-            lines.AddRange(rows.Select(r => string.Join(" | ", r)));
+            // Courier is 0.6 em wide, so 85 characters of 10 pt fill the 515 pt between the margins:
+            // a longer line goes on in the next line(s), broken at a space where it has one.
+            const int width = 85;
+            var lines = new List<string>();
+            foreach (var row in new[] { string.Join(" | ", fields) }.Concat(rows.Select(r => string.Join(" | ", r))))
+            {
+                var line = row;
+                for (int cut; line.Length > width; line = line.Substring(cut).TrimStart())
+                {
+                    cut = line.LastIndexOf(' ', width);
+                    if (cut <= 0) cut = width;
+                    lines.Add(line.Substring(0, cut));
+                }
+                lines.Add(line);
+            }
             const int perPage = 48;
             var pages = new List<string>();
             for (int start = 0; start == 0 || start < lines.Count; start += perPage)
@@ -134,7 +147,7 @@ namespace Microsoft.Reporting.WinForms
             {
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [" + string.Join(" ", pages.Select((p, i) => (4 + 2 * i) + " 0 R")) + "] /Count " + pages.Count + " >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Courier >>"
             };
             for (int i = 0; i < pages.Count; i++)
             {
