@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 namespace RFID_TMS.Tests;
 
@@ -213,7 +214,7 @@ public class MasterTests
         var (_, page) = await site.Get("/Process/UserLog");
         Assert.DoesNotContain("data-source=\"/Master/setUserLog", page + (await site.Get("/UserLog/Index")).Body);
         // The page's activity form: a GET of its action with the activity field.
-        var action = System.Text.RegularExpressions.Regex.Match(page, "<form method=\"get\" action=\"([^\"]+)\">\\s*<label>activity <input name=\"activity\"").Groups[1].Value;
+        var action = Regex.Match(page, "<form method=\"get\" action=\"([^\"]+)\">\\s*<label>activity <input name=\"activity\"").Groups[1].Value;
         Assert.True((await site.GetJson(action + "?activity=Opened%20tyres")).GetProperty("Flag").GetBoolean());
         Assert.Equal(1, await Logged("Opened tyres"));
         Assert.False(Has(await List("getListUserLog?StartDate=2001-01-01&EndDate=2001-12-31"), "activity", "Opened tyres"));
@@ -263,7 +264,7 @@ public class MasterTests
         var bytes = Guid.NewGuid().ToByteArray();
         // The page's photo form posts to its action, with the id typed in for {id}.
         var (_, page) = await site.Get("/Master/Employees");
-        var action = System.Text.RegularExpressions.Regex.Match(page, "action=\"([^\"]*UploadImgKaryawan[^\"]*)\"").Groups[1].Value.Replace("{id}", "EM-PHOTO.jpg");
+        var action = Regex.Match(page, "action=\"([^\"]*UploadImgKaryawan[^\"]*)\"").Groups[1].Value.Replace("{id}", "EM-PHOTO.jpg");
         var r = JsonDocument.Parse(await (await site.Http.PostAsync(action, Photo(bytes))).Content.ReadAsStringAsync()).RootElement;
         Assert.Equal("EM-PHOTO.jpg", r.GetProperty("filename").GetString());
         Assert.Equal(bytes, await site.Http.GetByteArrayAsync("/img/img-karyawan/EM-PHOTO.jpg"));

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 
 namespace RFID_TMS.Tests;
 
@@ -43,7 +44,7 @@ public class Site
     {
         var (status, body) = await Get(path);
         Assert.True(status == HttpStatusCode.OK, path + ": " + status + " " + body);
-        var m = System.Text.RegularExpressions.Regex.Match(body, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+        var m = Regex.Match(body, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
         return m.Success ? m.Groups[1].Value : null;
     }
 
@@ -82,12 +83,12 @@ public class Site
     public async Task<Dictionary<string, string>> Edited(string page, string formId, JsonElement row)
     {
         var (_, html) = await Get(page);
-        var form = System.Text.RegularExpressions.Regex.Match(html, "<form id=\"" + formId + "\".*?</form>", System.Text.RegularExpressions.RegexOptions.Singleline).Value;
+        var form = Regex.Match(html, "<form id=\"" + formId + "\".*?</form>", RegexOptions.Singleline).Value;
         var fields = new Dictionary<string, string>();
-        foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(form, "<(?:input|select|textarea)[^>]*>"))
+        foreach (Match m in Regex.Matches(form, "<(?:input|select|textarea)[^>]*>"))
         {
-            var name = System.Text.RegularExpressions.Regex.Match(m.Value, "name=\"([^\"]+)\"").Groups[1].Value;
-            var field = System.Text.RegularExpressions.Regex.Match(m.Value, "data-field=\"([^\"]+)\"").Groups[1].Value;
+            var name = Regex.Match(m.Value, "name=\"([^\"]+)\"").Groups[1].Value;
+            var field = Regex.Match(m.Value, "data-field=\"([^\"]+)\"").Groups[1].Value;
             fields[name] = row.TryGetProperty(name, out var v) || row.TryGetProperty(field, out v) ? v.ToString() : "";
         }
         return fields;

@@ -128,7 +128,7 @@ class Store
                 // A record stored again keeps the date it was first stored.
                 var stored = set.FirstOrDefault(r => keys.All(k => Text(r[k]) == Text(record[k])));
                 if (Text(record["date_created"]) == null) record["date_created"] = Text(stored?["date_created"]) ?? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                set.RemoveAll(r => keys.All(k => Text(r[k]) == Text(record[k])));
+                if (stored != null) set.Remove(stored);
                 set.Add(record);
                 return (200, new JsonObject { ["success"] = true, ["message"] = "Data saved", ["id"] = Text(record[keys[0]]) });
             }
@@ -205,7 +205,7 @@ class Store
                 // Field is "set:field[:name=value]": the records of this set whose field is that of a
                 // record of the other set that the path values (and name=value) match.
                 var k = route.Field.Split(':');
-                var picked = Filter(Set(k[0]), values.Concat(k.Skip(2).Select(x => (x.Split('=')[0], x.Split('=')[1]))).ToList())
+                var picked = Filter(Set(k[0]), values.Concat(k.Skip(2).Select(x => x.Split('=')).Select(p => (p[0], p[1]))).ToList())
                     .Select(r => Text(r[k[1]])).ToHashSet();
                 return (200, Data(set.Where(r => picked.Contains(Text(r[k[1]])))));
             }
