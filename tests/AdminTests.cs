@@ -22,7 +22,7 @@ public class AdminTests
     public async Task Menus_are_listed_filtered_edited_and_soft_deleted()
     {
         await site.SignIn();
-        await site.OpenPage("/Admin/Menu");
+        var token = await site.OpenPage("/Admin/Menu");
         var id = NewId();
         await site.Sql($"insert into ZMENU (Menu_ID, Parent, Menu_Name, Url, Status, Flag, is_web) values ('{id}', '1', 'Temp', 'Admin/Temp', 1, '1', 1)");
 
@@ -35,12 +35,12 @@ public class AdminTests
         // Edit from the list, change the description, Save: the menu keeps its Status.
         var edit = await site.Edited("/Admin/Menu", "edit", all.EnumerateArray().First(m => m.GetProperty("Menu_ID").GetString() == id));
         edit["Description"] = "Edited";
-        Assert.Equal(HttpStatusCode.OK, (await site.PostForm("/Admin/UpdateMenu", edit)).Status);
+        Assert.Equal(HttpStatusCode.OK, (await site.PostForm("/Admin/UpdateMenu", edit, token)).Status);
         var edited = (await site.GetJson("/Admin/getListMenu?Menu_ID=" + id))[0];
         Assert.Equal("Edited", edited.GetProperty("Description").GetString());
         Assert.Equal("True", edited.GetProperty("Status").GetString());
 
-        await Post("/Admin/DeleteMenu", ("Menu_ID", id));
+        Assert.Equal(HttpStatusCode.OK, (await site.PostForm("/Admin/DeleteMenu", Form(("Menu_ID", id)), token)).Status);
         // The query tool neutralises the word DELETE, so the flag is read through select *.
         var row = (await site.Sql($"select * from ZMENU where Menu_ID = '{id}'")).GetProperty("result")[0];
         Assert.False(row.GetProperty("Status").GetBoolean());

@@ -94,8 +94,10 @@ public class Site
         return fields;
     }
 
-    /// <summary>Runs SQL through the query tool (Query/getResultQuery) and returns its answer.</summary>
-    public Task<JsonElement> Sql(string sql) => GetJson("/Query/getResultQuery?id=" + Uri.EscapeDataString(sql));
+    static readonly Lazy<Task<Site>> Admin = new Lazy<Task<Site>>(async () => { var s = new Site(); await s.SignIn(); return s; });
+
+    /// <summary>Runs SQL through the query tool (Query/getResultQuery), signed in as admin, and returns its answer.</summary>
+    public async Task<JsonElement> Sql(string sql) => await (await Admin.Value).GetJson("/Query/getResultQuery?id=" + Uri.EscapeDataString(sql));
 
     public async Task<JsonElement> GetJson(string path)
     {

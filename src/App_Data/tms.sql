@@ -85,6 +85,7 @@ INSERT INTO ZMENU (Menu_ID, Parent, Menu_Name, Url, Sorting) VALUES
   ('321', '3', 'TireScrap', 'Process/TireScrap', 21),
   ('322', '3', 'TireDispose', 'Process/TireDispose', 22),
   ('323', '3', 'UserLog', 'Process/UserLog', 23),
+  ('324', '3', 'NCI', 'Process/NCI', 24),
   ('4', NULL, 'Report', NULL, 4),
   ('401', '4', 'Overview', 'Report/Overview', 1),
   ('402', '4', 'RepTire', 'Report/RepTire', 2),

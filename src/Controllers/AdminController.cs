@@ -180,8 +180,11 @@ namespace RFID_TMS.Controllers
             return Json(queryDataList.ToList(), JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
+        [MasterController.ValidateHeaderAntiForgeryToken]
         public JsonResult UpdateMenu(ZMENU mn)
         {
+            if (!getRoleMenu((Session["RoleId"] ?? "nothing").ToString()).Contains("Menu")) return Json(0);
             ZMENU menu = new ZMENU();
             menu = db.ZMENU.First(p => p.Menu_ID == mn.Menu_ID);
             menu.Menu_Name = mn.Menu_Name;
@@ -194,8 +197,11 @@ namespace RFID_TMS.Controllers
             return Json(result, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
+        [MasterController.ValidateHeaderAntiForgeryToken]
         public JsonResult DeleteMenu(string Menu_ID)
         {
+            if (!getRoleMenu((Session["RoleId"] ?? "nothing").ToString()).Contains("Menu")) return Json(0);
             ZMENU model = new ZMENU();
             model = db.ZMENU.First(p => p.Menu_ID == Menu_ID);
             model.Status = false;

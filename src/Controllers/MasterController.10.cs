@@ -51,7 +51,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -69,7 +69,7 @@ namespace RFID_TMS.Controllers
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
 
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(ex_msg);
+                JObject jsonObject = new JObject { { "Message", ex_msg } };
                 jsonObject.Add("Flag", false);
                 return jsonObject;
             }
@@ -106,7 +106,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -124,7 +124,7 @@ namespace RFID_TMS.Controllers
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
 
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(ex_msg);
+                JObject jsonObject = new JObject { { "Message", ex_msg } };
                 jsonObject.Add("Flag", false);
                 return jsonObject;
             }
@@ -169,12 +169,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -191,7 +191,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -207,12 +207,13 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelVehicle(string vehicle_id)
         {
             string user_login = User.Identity.GetIdUser();
@@ -242,12 +243,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -264,7 +265,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -280,7 +281,7 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
@@ -319,7 +320,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -337,7 +338,7 @@ namespace RFID_TMS.Controllers
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
 
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(ex_msg);
+                JObject jsonObject = new JObject { { "Message", ex_msg } };
                 jsonObject.Add("Flag", false);
                 return jsonObject;
             }
@@ -384,12 +385,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -406,7 +407,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -422,12 +423,13 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelLocation(string location_id)
         {
             string user_login = User.Identity.GetIdUser();
@@ -457,12 +459,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -479,7 +481,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -495,7 +497,7 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
@@ -534,7 +536,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -552,7 +554,7 @@ namespace RFID_TMS.Controllers
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
 
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(ex_msg);
+                JObject jsonObject = new JObject { { "Message", ex_msg } };
                 jsonObject.Add("Flag", false);
                 return jsonObject;
             }
@@ -593,12 +595,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -615,7 +617,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -631,12 +633,13 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelBrandVehicle(string brand_vhc_id)
         {
             string user_login = User.Identity.GetIdUser();
@@ -666,12 +669,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -688,7 +691,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -704,7 +707,7 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
@@ -744,12 +747,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -766,7 +769,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -782,12 +785,13 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelBrandTire(string brand_tire_id)
         {
             string user_login = User.Identity.GetIdUser();
@@ -817,12 +821,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -839,7 +843,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -855,7 +859,7 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }
@@ -895,12 +899,12 @@ namespace RFID_TMS.Controllers
             request.ContentLength = PostData.Length;
 
             // Write data
-            Stream stream = request.GetRequestStream();
-            stream.Write(PostData, 0, PostData.Length);
-            stream.Close();
-
             try
             {
+                Stream stream = request.GetRequestStream();
+                stream.Write(PostData, 0, PostData.Length);
+                stream.Close();
+
                 // Get response  
                 using (WebResponse response = request.GetResponse())
                 {
@@ -917,7 +921,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream dataStream = ex.Response.GetResponseStream())
+                using (Stream dataStream = Rest.ErrorStream(ex))
                 {
                     using (StreamReader reader = new StreamReader(dataStream))
                     {
@@ -933,7 +937,7 @@ namespace RFID_TMS.Controllers
             {
                 string ex_msg = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(ex_msg + ex.Message);
-                JObject jsonObject = JsonConvert.DeserializeObject<JObject>(responseFromServer);
+                JObject jsonObject = new JObject { { "Message", ex_msg }, { "Flag", false } };
                 return jsonObject;
             }
         }

@@ -56,15 +56,15 @@ namespace RFID_TMS.Controllers
             // body short.
             request.ContentLength = reqBytes.Length;
 
-            // The body is sent outside the try block, so a failure while connecting or writing the
-            // body goes out of the action rather than into the handlers below.
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
+            // The body is sent inside the try block, so a failure while connecting or writing the
+            // body reaches the handlers below.
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 // GetResponse raises a WebException for a non-success HTTP status. The backend's
                 // reply body is then read in the WebException handler instead of here.
                 WebResponse response = request.GetResponse();
@@ -84,7 +84,7 @@ namespace RFID_TMS.Controllers
             {
                 // On an HTTP error status, this reads the error body the backend sent, so the page
                 // gets the backend's own message instead of a generic one.
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -97,7 +97,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -140,7 +140,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -154,7 +154,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -186,13 +186,13 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -206,7 +206,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -219,7 +219,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -249,13 +249,13 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -269,7 +269,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -282,7 +282,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -326,13 +326,13 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -346,7 +346,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -359,7 +359,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -397,7 +397,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -411,7 +411,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -450,7 +450,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -464,7 +464,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -503,7 +503,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -517,7 +517,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -555,7 +555,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -569,7 +569,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -602,13 +602,13 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -622,7 +622,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -635,7 +635,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -664,13 +664,13 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -686,7 +686,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -699,7 +699,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }
@@ -736,7 +736,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -750,7 +750,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(messages);
+                JObject json = new JObject { { "Message", messages } };
                 json.Add("Flag", false);
                 return json;
             }
@@ -783,15 +783,15 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = reqBytes.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(reqBytes, 0, reqBytes.Length);
-            newStream.Close();
-
-            // Unlike the other POST actions, there is no blank line between sending the body and
-            // this try block, but the error handling is the same: the backend's error body is
-            // returned on an HTTP error status.
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(reqBytes, 0, reqBytes.Length);
+                newStream.Close();
+
+                // Unlike the other POST actions, there is no blank line between sending the body and
+                // this try block, but the error handling is the same: the backend's error body is
+                // returned on an HTTP error status.
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -805,7 +805,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream()) using (var reader = new StreamReader(stream))
+                using (Stream stream = Rest.ErrorStream(ex)) using (var reader = new StreamReader(stream))
                 {
                     // error message from the server
                     content = reader.ReadToEnd();
@@ -818,7 +818,7 @@ namespace RFID_TMS.Controllers
             {
                 string messages = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(messages + ex.Message);
-                JObject json = JsonConvert.DeserializeObject<JObject>(content);
+                JObject json = new JObject { { "Message", messages }, { "Flag", false } };
                 return json;
             }
         }

@@ -25,7 +25,9 @@ namespace RFID_TMS.Controllers
     {
         private static string EncodePathSegment(string value)
         {
-            return Uri.EscapeDataString(value ?? string.Empty);
+            var escaped = Uri.EscapeDataString(value ?? string.Empty);
+            // A value made only of dots ("..") would step up a level of the backend path.
+            return escaped.Trim('.').Length == 0 ? escaped.Replace(".", "%2E") : escaped;
         }
 
         [HttpPost]
@@ -60,12 +62,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
 
-            Stream dataStream = request.GetRequestStream();
-            dataStream.Write(byteArray, 0, byteArray.Length);
-            dataStream.Close();
-
             try
             {
+                Stream dataStream = request.GetRequestStream();
+                dataStream.Write(byteArray, 0, byteArray.Length);
+                dataStream.Close();
+
                 WebResponse response = request.GetResponse();
                 using (dataStream = response.GetResponseStream())
                 {
@@ -83,7 +85,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException err)
             {
-                using (Stream errorStream = err.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(err))
                 {
                     using (StreamReader reader = new StreamReader(errorStream))
                     {
@@ -102,13 +104,14 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine(message + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(responseText);
+                var parsed = new JObject { { "Message", message }, { "Flag", false } };
                 return parsed;
             }
         }
 
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelAxisType(MasterAxisType model)
         {
             var userId = this.User.Identity.GetIdUser();
@@ -139,12 +142,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
 
-            Stream dataStream = request.GetRequestStream();
-            dataStream.Write(byteArray, 0, byteArray.Length);
-            dataStream.Close();
-
             try
             {
+                Stream dataStream = request.GetRequestStream();
+                dataStream.Write(byteArray, 0, byteArray.Length);
+                dataStream.Close();
+
                 WebResponse response = request.GetResponse();
                 using (dataStream = response.GetResponseStream())
                 {
@@ -162,7 +165,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException err)
             {
-                using (Stream errorStream = err.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(err))
                 {
                     using (StreamReader reader = new StreamReader(errorStream))
                     {
@@ -181,7 +184,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine(message + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(responseText);
+                var parsed = new JObject { { "Message", message }, { "Flag", false } };
                 return parsed;
             }
         }
@@ -219,7 +222,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -238,7 +241,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -276,7 +279,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -295,7 +298,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -334,7 +337,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -353,7 +356,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -362,6 +365,7 @@ namespace RFID_TMS.Controllers
 
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DelTireRegister(string ID_Register)
         {
             var userId = this.User.Identity.GetIdUser();
@@ -389,12 +393,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
 
-            Stream dataStream = request.GetRequestStream();
-            dataStream.Write(byteArray, 0, byteArray.Length);
-            dataStream.Close();
-
             try
             {
+                Stream dataStream = request.GetRequestStream();
+                dataStream.Write(byteArray, 0, byteArray.Length);
+                dataStream.Close();
+
                 WebResponse response = request.GetResponse();
                 using (dataStream = response.GetResponseStream())
                 {
@@ -412,7 +416,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException err)
             {
-                using (Stream errorStream = err.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(err))
                 {
                     using (StreamReader reader = new StreamReader(errorStream))
                     {
@@ -431,7 +435,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine(message + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(responseText);
+                var parsed = new JObject { { "Message", message }, { "Flag", false } };
                 return parsed;
             }
         }
@@ -468,7 +472,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -487,7 +491,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -524,7 +528,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -543,7 +547,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -581,7 +585,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -600,7 +604,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -638,7 +642,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -657,7 +661,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -694,7 +698,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -713,7 +717,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -752,7 +756,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -771,7 +775,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -810,7 +814,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -829,7 +833,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }
@@ -867,7 +871,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException error)
             {
-                using (Stream data = error.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(error))
                 {
                     using (StreamReader reader = new StreamReader(data))
                     {
@@ -886,7 +890,7 @@ namespace RFID_TMS.Controllers
                 string message = "Internal Error";
                 Debug.WriteLine("Error : " + e.Message);
 
-                var parsed = JsonConvert.DeserializeObject<JObject>(message);
+                var parsed = new JObject { { "Message", message } };
                 parsed.Add("Flag", false);
                 return parsed;
             }

@@ -17,7 +17,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterTireWSBeforeScrap(string request_term)
         {
             string result = string.Empty;
-            string url = prefix+baseUrl + "/api/Master/getTireWorkshopBeforeScrap/" + request_term;
+            string url = prefix+baseUrl + "/api/Master/getTireWorkshopBeforeScrap/" + EncodePathSegment(request_term);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -39,7 +39,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -59,7 +59,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -69,7 +69,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = this.User.Identity.GetIdUser();
             string result = string.Empty;
-            string url = prefix+baseUrl + "/api/Master/getTireDisposal/" + strDateStart + "/" + strDateEnd +"/" + user_id;
+            string url = prefix+baseUrl + "/api/Master/getTireDisposal/" + EncodePathSegment(strDateStart) + "/" + EncodePathSegment(strDateEnd) +"/" + user_id;
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -91,7 +91,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -111,7 +111,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -120,7 +120,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterTireDisposalDetail(string disposal_no)
         {
             string result = string.Empty;
-            string url = prefix+baseUrl + "/api/Master/getTireDisposalDetail/" + disposal_no;
+            string url = prefix+baseUrl + "/api/Master/getTireDisposalDetail/" + EncodePathSegment(disposal_no);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -142,7 +142,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -162,7 +162,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -193,7 +193,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -213,7 +213,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -244,7 +244,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -264,7 +264,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -293,11 +293,11 @@ namespace RFID_TMS.Controllers
             var byteArray = Encoding.UTF8.GetBytes(postData);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
-            Stream dataStream = request.GetRequestStream();
-            dataStream.Write(byteArray, 0, byteArray.Length);
-            dataStream.Close();
             try
             {
+                Stream dataStream = request.GetRequestStream();
+                dataStream.Write(byteArray, 0, byteArray.Length);
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 using (dataStream = response.GetResponseStream())
                 {
@@ -310,7 +310,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -329,7 +329,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine(ErrorInfo + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(result);
+                JObject jObj = new JObject { { "Message", ErrorInfo }, { "Flag", false } };
                 return jObj;
             }
 
@@ -358,11 +358,11 @@ namespace RFID_TMS.Controllers
             var byteArray = Encoding.UTF8.GetBytes(postData);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
-            Stream dataStream = request.GetRequestStream();
-            dataStream.Write(byteArray, 0, byteArray.Length);
-            dataStream.Close();
             try
             {
+                Stream dataStream = request.GetRequestStream();
+                dataStream.Write(byteArray, 0, byteArray.Length);
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 using (dataStream = response.GetResponseStream())
                 {
@@ -375,7 +375,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -394,7 +394,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine(ErrorInfo + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(result);
+                JObject jObj = new JObject { { "Message", ErrorInfo }, { "Flag", false } };
                 return jObj;
             }
 
@@ -403,7 +403,7 @@ namespace RFID_TMS.Controllers
         public JObject getTireSerialNumberCustom(string request_term)
         {
             string result = string.Empty;
-            string url = prefix+baseUrl + "/api/Master/getTireBySerialNumberCustom/" + request_term;
+            string url = prefix+baseUrl + "/api/Master/getTireBySerialNumberCustom/" + EncodePathSegment(request_term);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -425,7 +425,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -445,7 +445,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -455,7 +455,7 @@ namespace RFID_TMS.Controllers
         public JObject getRptTrackingDetail(string sn,string process_id,string inspection_no)
         {
             string result = string.Empty;
-            string url = prefix + baseUrl + "/api/Report/getRptTrackingDetail/" + sn + "/" + process_id + "/" + inspection_no;
+            string url = prefix + baseUrl + "/api/Report/getRptTrackingDetail/" + EncodePathSegment(sn) + "/" + EncodePathSegment(process_id) + "/" + EncodePathSegment(inspection_no);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -477,7 +477,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -497,7 +497,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -507,7 +507,7 @@ namespace RFID_TMS.Controllers
         public JObject getRptTracking(string tire_code)
         {
             string result = string.Empty;
-            string url = prefix + baseUrl + "/api/Report/getRptTracking/" + tire_code ;
+            string url = prefix + baseUrl + "/api/Report/getRptTracking/" + EncodePathSegment(tire_code) ;
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -529,7 +529,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -549,7 +549,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -559,7 +559,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterTireForDispose(string request_term)
         {
             string result = string.Empty;
-            string url =  prefix + baseUrl + "/api/Master/getTireForDisposal/" + request_term;
+            string url =  prefix + baseUrl + "/api/Master/getTireForDisposal/" + EncodePathSegment(request_term);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -581,7 +581,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -601,7 +601,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -610,7 +610,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterTireForTracking(string request_term)
         {
             string result = string.Empty;
-            string url = prefix + baseUrl + "/api/Master/getTireBySerialNumberForTracking/" + request_term;
+            string url = prefix + baseUrl + "/api/Master/getTireBySerialNumberForTracking/" + EncodePathSegment(request_term);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -632,7 +632,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -652,7 +652,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -661,7 +661,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterAxisByVehicle(string vehicle_id)
         {
             string result = string.Empty;
-            string url =  prefix + baseUrl + "/api/Master/getAxisByVehicle/" + vehicle_id ;
+            string url =  prefix + baseUrl + "/api/Master/getAxisByVehicle/" + EncodePathSegment(vehicle_id) ;
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -683,7 +683,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -703,7 +703,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }
@@ -713,7 +713,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterAreaDamage(string inspect_setup_id)
         {
             string result = string.Empty;
-            string url = prefix + baseUrl + "/api/Master/getSAMAreaDamage/" + inspect_setup_id;
+            string url = prefix + baseUrl + "/api/Master/getSAMAreaDamage/" + EncodePathSegment(inspect_setup_id);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -735,7 +735,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException WebExcp)
             {
-                using (Stream stream = WebExcp.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(WebExcp))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -755,7 +755,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject jObj = JsonConvert.DeserializeObject<JObject>(ErrorInfo);
+                JObject jObj = new JObject { { "Message", ErrorInfo } };
                 jObj.Add("Flag", false);
                 return jObj;
             }

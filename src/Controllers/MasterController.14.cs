@@ -22,7 +22,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterSAMReason(string inspect_setup_id)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getSAMReason/" + inspect_setup_id;
+            string targetUrl = prefix + baseUrl + "/api/Master/getSAMReason/" + EncodePathSegment(inspect_setup_id);
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -56,7 +56,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -84,7 +84,7 @@ namespace RFID_TMS.Controllers
         public JObject getMasterSAMInspection(string inspect_setup_id)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getSAMInspection/" + inspect_setup_id;
+            string targetUrl = prefix + baseUrl + "/api/Master/getSAMInspection/" + EncodePathSegment(inspect_setup_id);
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -118,7 +118,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -180,7 +180,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -242,7 +242,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -270,7 +270,7 @@ namespace RFID_TMS.Controllers
         public JObject getLookUpEPC(string tire_id, string request_term)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getLookupEPC/"+ tire_id + "/"+ request_term;
+            string targetUrl = prefix + baseUrl + "/api/Master/getLookupEPC/"+ EncodePathSegment(tire_id) + "/"+ EncodePathSegment(request_term);
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -304,7 +304,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -332,7 +332,7 @@ namespace RFID_TMS.Controllers
         public JObject getLookUpEPCVehicle(string vehicle_id , string request_term)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getLookupEPCVhc/" + vehicle_id + "/" + request_term;
+            string targetUrl = prefix + baseUrl + "/api/Master/getLookupEPCVhc/" + EncodePathSegment(vehicle_id) + "/" + EncodePathSegment(request_term);
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -366,7 +366,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -428,7 +428,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -456,7 +456,7 @@ namespace RFID_TMS.Controllers
         public JObject getTireByVehicle(string vehicle_id)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getTireByVehicle/" + vehicle_id + "/";
+            string targetUrl = prefix + baseUrl + "/api/Master/getTireByVehicle/" + EncodePathSegment(vehicle_id) + "/";
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -490,7 +490,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -518,7 +518,7 @@ namespace RFID_TMS.Controllers
         public JObject getListTyreFromCWH(string brand_id)
         {
             //Set the value of the target URL for the operation
-            string targetUrl = prefix + baseUrl + "/api/Master/getTireFromConsWH/"+ brand_id;
+            string targetUrl = prefix + baseUrl + "/api/Master/getTireFromConsWH/"+ EncodePathSegment(brand_id);
 
             //Prepare an HTTP Web Request used to get data via the API
             WebRequest request = WebRequest.Create(targetUrl);
@@ -552,7 +552,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -613,13 +613,13 @@ namespace RFID_TMS.Controllers
 
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
-            Stream datastream = request.GetRequestStream();
-            datastream.Write(byteArray, 0, byteArray.Length);
-            datastream.Close();
-
-            //Capture the response of the request
             try
             {
+                Stream datastream = request.GetRequestStream();
+                datastream.Write(byteArray, 0, byteArray.Length);
+                datastream.Close();
+
+                //Capture the response of the request
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -636,7 +636,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -652,7 +652,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine(strError + ex.Message);
 
-                JObject jRes = JsonConvert.DeserializeObject<JObject>(json);
+                JObject jRes = new JObject { { "Message", strError }, { "Flag", false } };
 
                 return jRes;
             }
@@ -696,7 +696,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -750,13 +750,13 @@ namespace RFID_TMS.Controllers
 
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
-            Stream datastream = request.GetRequestStream();
-            datastream.Write(byteArray, 0, byteArray.Length);
-            datastream.Close();
-
-            //Capture the response of the request
             try
             {
+                Stream datastream = request.GetRequestStream();
+                datastream.Write(byteArray, 0, byteArray.Length);
+                datastream.Close();
+
+                //Capture the response of the request
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -773,7 +773,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -789,7 +789,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine(strError + ex.Message);
 
-                JObject jRes = JsonConvert.DeserializeObject<JObject>(json);
+                JObject jRes = new JObject { { "Message", strError }, { "Flag", false } };
 
                 return jRes;
             }
@@ -826,13 +826,13 @@ namespace RFID_TMS.Controllers
 
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
-            Stream datastream = request.GetRequestStream();
-            datastream.Write(byteArray, 0, byteArray.Length);
-            datastream.Close();
-
-            //Capture the response of the request
             try
             {
+                Stream datastream = request.GetRequestStream();
+                datastream.Write(byteArray, 0, byteArray.Length);
+                datastream.Close();
+
+                //Capture the response of the request
                 WebResponse response = request.GetResponse();
                 using (Stream stream = response.GetResponseStream())
                 {
@@ -849,7 +849,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();
@@ -865,7 +865,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine(strError + ex.Message);
 
-                JObject jRes = JsonConvert.DeserializeObject<JObject>(json);
+                JObject jRes = new JObject { { "Message", strError }, { "Flag", false } };
 
                 return jRes;
             }
@@ -909,7 +909,7 @@ namespace RFID_TMS.Controllers
             catch (WebException wex)
             {
                 //Prepare an HTTP response to retrieve the JSON results from the operation
-                using (Stream stream = wex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     json = reader.ReadToEnd();

@@ -17,6 +17,7 @@ namespace RFID_TMS.Controllers
     {
        
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DeleteTyreType(String tire_type_id)
         {
             String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
@@ -45,12 +46,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -64,7 +65,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -78,7 +79,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -122,12 +123,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -141,7 +142,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -155,7 +156,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -196,7 +197,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -211,7 +212,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseError);
+                JObject jsonResponse = new JObject { { "Message", responseError } };
                 jsonResponse.Add("Flag", false);
                 return jsonResponse;
 
@@ -223,6 +224,7 @@ namespace RFID_TMS.Controllers
 
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DeleteTyreStatus(String status_id)
         {
             String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
@@ -252,12 +254,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -271,7 +273,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -285,7 +287,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -324,7 +326,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -339,7 +341,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseError);
+                JObject jsonResponse = new JObject { { "Message", responseError } };
                 jsonResponse.Add("Flag", false);
                 return jsonResponse;
 
@@ -384,12 +386,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -403,7 +405,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -417,7 +419,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -455,7 +457,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -470,7 +472,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseError);
+                JObject jsonResponse = new JObject { { "Message", responseError } };
                 jsonResponse.Add("Flag", false);
                 return jsonResponse;
             }
@@ -510,7 +512,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -525,7 +527,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseError);
+                JObject jsonResponse = new JObject { { "Message", responseError } };
                 jsonResponse.Add("Flag", false);
                 return jsonResponse;
             }
@@ -535,6 +537,7 @@ namespace RFID_TMS.Controllers
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DeletePosition(String position_id)
         {
             String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
@@ -564,12 +567,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -583,7 +586,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -597,7 +600,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -643,12 +646,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -662,7 +665,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -676,7 +679,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -714,7 +717,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -729,7 +732,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseError);
+                JObject jsonResponse = new JObject { { "Message", responseError } };
                 jsonResponse.Add("Flag", false);
                 return jsonResponse;
             }
@@ -739,6 +742,7 @@ namespace RFID_TMS.Controllers
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DeleteSchedule(string year, string month, string date, string group_id,string location_id, string shift_id, string date_created)
         {
             String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
@@ -774,12 +778,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -793,7 +797,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -807,7 +811,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }
@@ -848,12 +852,12 @@ namespace RFID_TMS.Controllers
             var sendData = Encoding.UTF8.GetBytes(serializeRequestObj);
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = sendData.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(sendData, 0, sendData.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(sendData, 0, sendData.Length);
+                requestStream.Close();
+
                 WebResponse responses = (WebResponse)request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
@@ -867,7 +871,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream stream = ex.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(ex))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     responseData = reader.ReadToEnd();
@@ -881,7 +885,7 @@ namespace RFID_TMS.Controllers
             {
                 String responseError = "Internal Error";
                 Debug.WriteLine(responseError + ex.Message);
-                JObject jsonResponse = JsonConvert.DeserializeObject<JObject>(responseData);
+                JObject jsonResponse = new JObject { { "Message", responseError }, { "Flag", false } };
                 return jsonResponse;
 
             }

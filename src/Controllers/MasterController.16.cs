@@ -40,7 +40,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -91,12 +91,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -108,7 +108,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -123,7 +123,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -152,7 +152,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -198,7 +198,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -246,12 +246,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -263,7 +263,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -278,7 +278,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -310,12 +310,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -327,7 +327,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -342,7 +342,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -374,12 +374,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -391,7 +391,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -406,7 +406,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -435,7 +435,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -484,12 +484,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -501,7 +501,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -516,7 +516,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -549,12 +549,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -566,7 +566,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -581,7 +581,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -610,7 +610,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -659,12 +659,12 @@ namespace RFID_TMS.Controllers
             var serializedObj = System.Text.Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = serializedObj.Length;
-            var streamRequest = httpWebRequest.GetRequestStream();
-            streamRequest.Write(serializedObj, 0, serializedObj.Length);
-            streamRequest.Close();
-
             try
             {
+                var streamRequest = httpWebRequest.GetRequestStream();
+                streamRequest.Write(serializedObj, 0, serializedObj.Length);
+                streamRequest.Close();
+
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -676,7 +676,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -691,7 +691,7 @@ namespace RFID_TMS.Controllers
             {
                 string responseResult = "Internal Error";
                 Debug.WriteLine(responseResult + ex.Message);
-                JObject resultJson = JsonConvert.DeserializeObject<JObject>(result);
+                JObject resultJson = new JObject { { "Message", responseResult }, { "Flag", false } };
                 return resultJson;
             }
         }
@@ -720,7 +720,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {
@@ -746,12 +746,12 @@ namespace RFID_TMS.Controllers
         public JObject checkSchedule(string year, string month, string date, string location_id, string shift_id, string group_id)
         {
             string tscheduleUrl = prefix + baseUrl + "/api/Master/checkSchedule/" +
-                year + "/" +
-                month + "/" +
-                date + "/" +
-                location_id + "/" +
-                shift_id + "/" +
-                group_id;
+                EncodePathSegment(year) + "/" +
+                EncodePathSegment(month) + "/" +
+                EncodePathSegment(date) + "/" +
+                EncodePathSegment(location_id) + "/" +
+                EncodePathSegment(shift_id) + "/" +
+                EncodePathSegment(group_id);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(tscheduleUrl);
             httpWebRequest.Method = "GET";
 
@@ -772,7 +772,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream response = e.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(e))
                 {
                     using (StreamReader reader = new StreamReader(response))
                     {

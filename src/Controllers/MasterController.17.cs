@@ -31,7 +31,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getGroupsFilterLocation(string location_id)
         {
-            string url = prefix + baseUrl + "/api/Master/getGroupsFilter/" + location_id;
+            string url = prefix + baseUrl + "/api/Master/getGroupsFilter/" + EncodePathSegment(location_id);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -53,7 +53,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {
@@ -105,12 +105,12 @@ namespace RFID_TMS.Controllers
             var data1 = Encoding.UTF8.GetBytes(_param);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = data1.Length;
-            var requestStream = httpWebRequest.GetRequestStream();
-            requestStream.Write(data1, 0, data1.Length);
-            requestStream.Close();
-
             try
             {
+                var requestStream = httpWebRequest.GetRequestStream();
+                requestStream.Write(data1, 0, data1.Length);
+                requestStream.Close();
+
                 var response = httpWebRequest.GetResponse();
                 using (var stream = response.GetResponseStream())
                 {
@@ -123,7 +123,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {
@@ -138,7 +138,7 @@ namespace RFID_TMS.Controllers
             {
                 var error = "Internal Error";
                 Debug.WriteLine(error + ex.Message);
-                var resjson = JsonConvert.DeserializeObject<JObject>(result);
+                var resjson = new JObject { { "Message", error }, { "Flag", false } };
                 return resjson;
             }
 
@@ -148,7 +148,7 @@ namespace RFID_TMS.Controllers
         public JObject getGroupEmployee()
         {
             var created_by = User.Identity.GetIdUser();
-            var url = prefix + baseUrl + "/api/Master/getGroupEmployee/" + created_by;
+            var url = prefix + baseUrl + "/api/Master/getGroupEmployee/" + EncodePathSegment(created_by);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -170,7 +170,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {
@@ -222,12 +222,12 @@ namespace RFID_TMS.Controllers
             var data1 = Encoding.UTF8.GetBytes(_param);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = data1.Length;
-            var requestStream = httpWebRequest.GetRequestStream();
-            requestStream.Write(data1, 0, data1.Length);
-            requestStream.Close();
-
             try
             {
+                var requestStream = httpWebRequest.GetRequestStream();
+                requestStream.Write(data1, 0, data1.Length);
+                requestStream.Close();
+
                 var response = httpWebRequest.GetResponse();
                 using (var stream = response.GetResponseStream())
                 {
@@ -240,7 +240,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {
@@ -255,7 +255,7 @@ namespace RFID_TMS.Controllers
             {
                 var error = "Internal Error";
                 Debug.WriteLine(error + ex.Message);
-                var resjson = JsonConvert.DeserializeObject<JObject>(result);
+                var resjson = new JObject { { "Message", error }, { "Flag", false } };
                 return resjson;
             }
         }
@@ -263,7 +263,7 @@ namespace RFID_TMS.Controllers
        [HttpGet]
         public JObject getGroupEmployeeDetail(string group_id)
         {
-            var url = prefix + baseUrl + "/api/Master/getGroupEmployeeDetail/"+group_id;
+            var url = prefix + baseUrl + "/api/Master/getGroupEmployeeDetail/"+EncodePathSegment(group_id);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -285,7 +285,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {
@@ -310,7 +310,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject RptStockLocationUtility(string year)
         {
-            var url = prefix + baseUrl + "/api/Master/RptStockLocationUtility/" + year;
+            var url = prefix + baseUrl + "/api/Master/RptStockLocationUtility/" + EncodePathSegment(year);
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -332,7 +332,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (var stream = webEx.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(webEx))
                 {
                     using (var reader = new StreamReader(stream))
                     {

@@ -69,11 +69,12 @@ namespace RFID_TMS.Controllers
 
         }
         /// <summary>
-        /// This form has no role check and sets no menu context, so any request that reaches it
-        /// gets the view.
+        /// This form sets no menu context. A role without the Vehicle menu is sent to the Vehicle
+        /// page, which redirects it as every guarded page does.
         /// </summary>
         public ActionResult AddVehicle()
         {
+            if (!getRoleMenu((Session["RoleId"] ?? "nothing").ToString()).Contains("Vehicle")) return RedirectToAction("Vehicle");
             ViewBag.baseUrl = baseUrl;
             ViewBag.User_Id = User.Identity.GetIdUser();
             ViewBag.pathDir = pathDir;

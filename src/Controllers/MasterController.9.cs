@@ -174,7 +174,7 @@ namespace RFID_TMS.Controllers
             Debug.WriteLine("Id User Aktif : " + ID.ToString());
             string user_id = ID.ToString();
 
-            string url = prefix + baseUrl + "/api/Master/setUserLog/" + user_id + "/" + activity;
+            string url = prefix + baseUrl + "/api/Master/setUserLog/" + user_id + "/" + EncodePathSegment(activity);
 
             var responseString = string.Empty;
 
@@ -193,12 +193,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = bytes.Length;
 
-            Stream writeStream = request.GetRequestStream();
-            writeStream.Write(bytes, 0, bytes.Length);
-            writeStream.Close();
-
             try
             {
+                Stream writeStream = request.GetRequestStream();
+                writeStream.Write(bytes, 0, bytes.Length);
+                writeStream.Close();
+
 
                 var response = request.GetResponse();
                 using (var stream = response.GetResponseStream())
@@ -221,7 +221,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -288,7 +288,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -354,7 +354,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -386,7 +386,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getListUserLog(string StartDate, string EndDate)
         {
-            string url = prefix + baseUrl + "/api/Master/getLogUser/"+StartDate+"/"+EndDate;
+            string url = prefix + baseUrl + "/api/Master/getLogUser/"+EncodePathSegment(StartDate)+"/"+EncodePathSegment(EndDate);
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
             string token = GlobarVar.GetToken();
@@ -417,7 +417,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -450,7 +450,7 @@ namespace RFID_TMS.Controllers
         public JObject getListTire(string brand_id)
         {
 
-            string url = prefix + baseUrl + "/api/Master/getListItem/" + brand_id + "/0";
+            string url = prefix + baseUrl + "/api/Master/getListItem/" + EncodePathSegment(brand_id) + "/0";
             WebRequest request = WebRequest.Create(url);
             request.Method = "GET";
 
@@ -482,7 +482,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -541,12 +541,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = bytes.Length;
 
-            Stream writeStream = request.GetRequestStream();
-            writeStream.Write(bytes, 0, bytes.Length);
-            writeStream.Close();
-
             try
             {
+                Stream writeStream = request.GetRequestStream();
+                writeStream.Write(bytes, 0, bytes.Length);
+                writeStream.Close();
+
 
                 var response = request.GetResponse();
                 using (var stream = response.GetResponseStream())
@@ -565,7 +565,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -581,7 +581,7 @@ namespace RFID_TMS.Controllers
                 string json = @"Internal Error";
                 Debug.WriteLine(json + e.Message);
 
-                var result = JsonConvert.DeserializeObject<JObject>(responseString);
+                var result = new JObject { { "Message", json }, { "Flag", false } };
 
                 return result;
             }
@@ -590,6 +590,7 @@ namespace RFID_TMS.Controllers
         }
 
         [HttpPost]
+        [ValidateHeaderAntiForgeryToken]
         public JObject DeleteTire(MasterTire model)
         {
              
@@ -618,12 +619,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = bytes.Length;
 
-            Stream writeStream = request.GetRequestStream();
-            writeStream.Write(bytes, 0, bytes.Length);
-            writeStream.Close();
-
             try
             {
+                Stream writeStream = request.GetRequestStream();
+                writeStream.Write(bytes, 0, bytes.Length);
+                writeStream.Close();
+
 
                 var response = request.GetResponse();
                 using (var stream = response.GetResponseStream())
@@ -642,7 +643,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -658,7 +659,7 @@ namespace RFID_TMS.Controllers
                 string json = @"Internal Error";
                 Debug.WriteLine(json + e.Message);
 
-                var result = JsonConvert.DeserializeObject<JObject>(responseString);
+                var result = new JObject { { "Message", json }, { "Flag", false } };
 
                 return result;
             }
@@ -708,7 +709,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();
@@ -772,7 +773,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (var stream = we.Response.GetResponseStream())
+                using (var stream = Rest.ErrorStream(we))
                 using (var reader = new StreamReader(stream))
                 {
                     responseString = reader.ReadToEnd();

@@ -91,9 +91,8 @@ namespace RFID_TMS.Controllers
 
 
             string SysSetting = "SysSetting";
-            // Unlike Location and Tire, this reads Session["RoleId"] without a null check, so an
-            // expired or missing session throws here rather than falling back to a redirect.
-            var listRoleMenu = getRoleMenu(Session["RoleId"].ToString());
+            // A missing RoleId (an expired session) is looked up as "nothing", as on Location and Tire.
+            var listRoleMenu = getRoleMenu((Session["RoleId"] ?? "nothing").ToString());
             bool isMenu = listRoleMenu.Contains(SysSetting);
             if (isMenu == true)
             {

@@ -67,7 +67,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -78,8 +78,8 @@ namespace RFID_TMS.Controllers
 
                 JObject Results = JsonConvert.DeserializeObject<JObject>(jsonResult);
                 // On a non-2xx status HttpWebRequest throws WebException, and the back-end's error
-                // body is read from ex.Response. That body must itself be a JSON object for this
-                // branch to produce a result.
+                // body is read from ex.Response. A missing or non-object body becomes
+                // {"Message": ...} in Rest.ErrorStream.
                 Results.Add("Flag", false);
                 return Results;
             }
@@ -87,7 +87,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject Results = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject Results = new JObject { { "Message", txt } };
                 Results.Add("Flag", false);
                 return Results;
             }
@@ -121,7 +121,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -138,7 +138,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -170,7 +170,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -186,7 +186,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
 
                 return tData;
@@ -219,7 +219,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -236,7 +236,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -281,14 +281,13 @@ namespace RFID_TMS.Controllers
             // HttpWebRequest locks its headers once the request stream is opened. ContentLength is
             // the UTF-8 byte count, not the character count, so text with non-ASCII characters
             // yields more bytes than characters.
-            var dataStream = httpWebRequest.GetRequestStream();
-            dataStream.Write(data, 0, data.Length);
-            // The body must be fully written and the stream closed before GetResponse is called.
-            // This block sits outside the try, so a failure to connect or write escapes the method
-            // instead of reaching the catch blocks below.
-            dataStream.Close();
             try
             {
+                var dataStream = httpWebRequest.GetRequestStream();
+                dataStream.Write(data, 0, data.Length);
+                // The body must be fully written and the stream closed before GetResponse is called.
+                // A failure to connect or write reaches the catch blocks below.
+                dataStream.Close();
                 HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -303,7 +302,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -319,7 +318,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine(txt + ex.Message);
-                JObject jsonResultObj = JsonConvert.DeserializeObject<JObject>(jsonResult);
+                JObject jsonResultObj = new JObject { { "Message", txt }, { "Flag", false } };
 
                 return jsonResultObj;
             }
@@ -355,11 +354,11 @@ namespace RFID_TMS.Controllers
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = data.Length;
 
-            var dataStream = httpWebRequest.GetRequestStream();
-            dataStream.Write(data, 0, data.Length);
-            dataStream.Close();
             try
             {
+                var dataStream = httpWebRequest.GetRequestStream();
+                dataStream.Write(data, 0, data.Length);
+                dataStream.Close();
                 HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -371,7 +370,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -387,7 +386,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine(txt + ex.Message);
-                JObject jsonResultObj = JsonConvert.DeserializeObject<JObject>(jsonResult);
+                JObject jsonResultObj = new JObject { { "Message", txt }, { "Flag", false } };
 
                 return jsonResultObj;
             }
@@ -422,11 +421,11 @@ namespace RFID_TMS.Controllers
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = data.Length;
 
-            var dataStream = httpWebRequest.GetRequestStream();
-            dataStream.Write(data, 0, data.Length);
-            dataStream.Close();
             try
             {
+                var dataStream = httpWebRequest.GetRequestStream();
+                dataStream.Write(data, 0, data.Length);
+                dataStream.Close();
                 HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -438,7 +437,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -454,7 +453,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine(txt + ex.Message);
-                JObject jsonResultObj = JsonConvert.DeserializeObject<JObject>(jsonResult);
+                JObject jsonResultObj = new JObject { { "Message", txt }, { "Flag", false } };
 
                 return jsonResultObj;
             }
@@ -488,7 +487,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -506,7 +505,7 @@ namespace RFID_TMS.Controllers
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -540,7 +539,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -558,7 +557,7 @@ namespace RFID_TMS.Controllers
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -593,7 +592,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -611,7 +610,7 @@ namespace RFID_TMS.Controllers
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -645,7 +644,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -663,7 +662,7 @@ namespace RFID_TMS.Controllers
                 string txt = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject tData = JsonConvert.DeserializeObject<JObject>(txt);
+                JObject tData = new JObject { { "Message", txt } };
                 tData.Add("Flag", false);
                 return tData;
             }
@@ -704,11 +703,11 @@ namespace RFID_TMS.Controllers
             httpWebRequest.ContentType = "application/json;charset=utf-8";
             httpWebRequest.ContentLength = data.Length;
 
-            var dataStream = httpWebRequest.GetRequestStream();
-            dataStream.Write(data, 0, data.Length);
-            dataStream.Close();
             try
             {
+                var dataStream = httpWebRequest.GetRequestStream();
+                dataStream.Write(data, 0, data.Length);
+                dataStream.Close();
                 HttpWebResponse httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                 {
@@ -720,7 +719,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException ex)
             {
-                using (Stream result = ex.Response.GetResponseStream())
+                using (Stream result = Rest.ErrorStream(ex))
                 {
                     using (var streamReader = new StreamReader(result))
                     {
@@ -736,7 +735,7 @@ namespace RFID_TMS.Controllers
             {
                 string txt = "Internal Error";
                 Debug.WriteLine(txt + ex.Message);
-                JObject jsonResultObj = JsonConvert.DeserializeObject<JObject>(jsonResult);
+                JObject jsonResultObj = new JObject { { "Message", txt }, { "Flag", false } };
 
                 return jsonResultObj;
             }

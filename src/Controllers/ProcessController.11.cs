@@ -77,14 +77,14 @@ namespace RFID_TMS.Controllers
 
             // The body is written and closed before GetResponse. The request is only sent once its
             // stream is closed.
-            Stream requestStream = SetRegisterRequest.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
-            // The try starts after the body is written. A failure while connecting or writing
-            // therefore escapes this method rather than reaching these handlers.
             try
             {
+                Stream requestStream = SetRegisterRequest.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
+                // The try starts after the body is written. A failure while connecting or writing
+                // therefore escapes this method rather than reaching these handlers.
                 var SetRegisterReqResult = SetRegisterRequest.GetResponse();
                 using (requestStream = SetRegisterReqResult.GetResponseStream())
                 {
@@ -102,7 +102,7 @@ namespace RFID_TMS.Controllers
             {
                 // A WebException carries the backend's error response. Its body is read so that
                 // the backend's own error JSON goes back to the caller.
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -118,7 +118,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject SetRegisterReqResultJson = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject SetRegisterReqResultJson = new JObject { { "Message", message1 }, { "Flag", false } };
                 return SetRegisterReqResultJson;
             }
         }
@@ -162,7 +162,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -223,7 +223,7 @@ namespace RFID_TMS.Controllers
 
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -284,14 +284,14 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = postBytes.Length;
 
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
-            // Only the response phase is guarded. Connection or write errors while sending the
-            // body are raised from the earlier lines.
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
+                // Only the response phase is guarded. Connection or write errors while sending the
+                // body are raised from the earlier lines.
                 var result = request.GetResponse();
                 using (requestStream = result.GetResponseStream())
                 {
@@ -307,7 +307,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream responseStream = we.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(responseStream))
                     {
@@ -323,7 +323,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject response = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject response = new JObject { { "Message", message1 }, { "Flag", false } };
                 return response;
             }
         }
@@ -363,7 +363,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -418,7 +418,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -474,7 +474,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -530,7 +530,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -585,7 +585,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream response = we.Response.GetResponseStream())
+                using (Stream response = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(response))
                     {
@@ -643,12 +643,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = postBytes.Length;
 
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
                 var result = request.GetResponse();
                 // The using block reuses the requestStream variable for the response stream. The
                 // request stream is already closed at this point.
@@ -667,7 +667,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream responseStream = we.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(responseStream))
                     {
@@ -683,7 +683,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject response = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject response = new JObject { { "Message", message1 }, { "Flag", false } };
                 return response;
             }
 
@@ -725,12 +725,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = postBytes.Length;
 
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
                 var result = request.GetResponse();
                 using (requestStream = result.GetResponseStream())
                 {
@@ -746,7 +746,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream responseStream = we.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(responseStream))
                     {
@@ -762,7 +762,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject response = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject response = new JObject { { "Message", message1 }, { "Flag", false } };
                 return response;
             }
 
@@ -803,12 +803,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = postBytes.Length;
 
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
                 var result = request.GetResponse();
                 using (requestStream = result.GetResponseStream())
                 {
@@ -824,7 +824,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream responseStream = we.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(responseStream))
                     {
@@ -840,7 +840,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject response = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject response = new JObject { { "Message", message1 }, { "Flag", false } };
                 return response;
             }
 
@@ -894,12 +894,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = postBytes.Length;
 
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(postBytes, 0, postBytes.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(postBytes, 0, postBytes.Length);
+                requestStream.Close();
+
                 var result = request.GetResponse();
                 using (requestStream = result.GetResponseStream())
                 {
@@ -915,7 +915,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException we)
             {
-                using (Stream responseStream = we.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(we))
                 {
                     using (var reader = new StreamReader(responseStream))
                     {
@@ -931,7 +931,7 @@ namespace RFID_TMS.Controllers
             {
                 var message1 = "Internal Error";
                 Debug.WriteLine(message1 + e.Message);
-                JObject response = JsonConvert.DeserializeObject<JObject>(stream);
+                JObject response = new JObject { { "Message", message1 }, { "Flag", false } };
                 return response;
             }
 

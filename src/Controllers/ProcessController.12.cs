@@ -53,13 +53,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -75,7 +75,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -91,7 +91,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -132,13 +132,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -154,7 +154,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -170,7 +170,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -178,7 +178,7 @@ namespace RFID_TMS.Controllers
         public JObject getLetterLoose(string strDateStart, string strDateEnd)
         {
             string user_id = User.Identity.GetIdUser();
-            var url = prefix + baseUrl + "/api/Report/getRptLetterLoose/" + strDateStart + "/" + strDateEnd;
+            var url = prefix + baseUrl + "/api/Report/getRptLetterLoose/" + EscapePathSegment(strDateStart) + "/" + EscapePathSegment(strDateEnd);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -204,7 +204,7 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -228,7 +228,7 @@ namespace RFID_TMS.Controllers
         public JObject getLetterLooseDetail(string letter_lose_no)
         {
             string user_id = User.Identity.GetIdUser();
-            var url = prefix + baseUrl + "/api/Report/getRptLetterLooseDetail/" + letter_lose_no;
+            var url = prefix + baseUrl + "/api/Report/getRptLetterLooseDetail/" + EscapePathSegment(letter_lose_no);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -254,7 +254,7 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -278,7 +278,7 @@ namespace RFID_TMS.Controllers
         public JObject getLetterFound(string strDateStart, string strDateEnd)
         {
             string user_id = User.Identity.GetIdUser();
-            var url = prefix + baseUrl + "/api/Report/getRptLetterFound/" + strDateStart + "/"+ strDateEnd;
+            var url = prefix + baseUrl + "/api/Report/getRptLetterFound/" + EscapePathSegment(strDateStart) + "/"+ EscapePathSegment(strDateEnd);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -304,7 +304,7 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -328,7 +328,7 @@ namespace RFID_TMS.Controllers
         public JObject getLetterFoundDetail(string letter_found_no)
         {
             string user_id = User.Identity.GetIdUser();
-            var url = prefix + baseUrl + "/api/Report/getRptLetterFoundDetail/" + letter_found_no;
+            var url = prefix + baseUrl + "/api/Report/getRptLetterFoundDetail/" + EscapePathSegment(letter_found_no);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
             var token = GlobarVar.GetToken();
@@ -354,7 +354,7 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -405,13 +405,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -427,7 +427,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -443,7 +443,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -481,13 +481,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -503,7 +503,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -519,7 +519,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -557,13 +557,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -579,7 +579,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -595,7 +595,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -630,13 +630,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
                 var resp = req.GetResponse();
 
                 using (var responseStream1 = resp.GetResponseStream())
@@ -652,7 +652,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -668,7 +668,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }
@@ -735,13 +735,13 @@ namespace RFID_TMS.Controllers
             var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
-            var reqStream = req.GetRequestStream();
-            reqStream.Write(buffer, 0, buffer.Length);
-            reqStream.Close();
-
-
             try
             {
+                var reqStream = req.GetRequestStream();
+                reqStream.Write(buffer, 0, buffer.Length);
+                reqStream.Close();
+
+
 
 
 
@@ -760,7 +760,7 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = ex.Response.GetResponseStream())
+                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
                 using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
                 {
                     result = reader2.ReadToEnd();
@@ -776,7 +776,7 @@ namespace RFID_TMS.Controllers
                 System.Diagnostics.Debug.WriteLine(data + ex.Message);
 
 
-                JObject json = JsonConvert.DeserializeObject<JObject>(result);
+                JObject json = new JObject { { "Message", data }, { "Flag", false } };
                 return json;
             }
         }

@@ -64,6 +64,7 @@ namespace RFID_TMS.Controllers
 
         public ActionResult NCI()
         {
+            if (!getRoleMenu((Session["RoleId"] ?? "nothing").ToString()).Contains("NCI")) return RedirectToAction("Login", "Account");
             Session.Timeout = sessionTime;
             ViewBag.menu = "Utility";
             ViewBag.submenu = "NCI";

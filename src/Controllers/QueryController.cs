@@ -15,10 +15,10 @@ using RFID_TMS.Models;
 
 namespace RFID_TMS.Controllers
 {
-    
+    [Authorize]
     public class QueryController : Controller
     {
-        public static SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ToString());
+        private SqlConnection con = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ToString());
 
         public ActionResult Index()
         {

@@ -67,7 +67,7 @@ namespace RFID_TMS.Controllers
                     // When the server declares no charset, StreamReader falls back to its default
                     // of UTF-8 with BOM detection. Otherwise the declared charset is used, and an
                     // unknown name makes Encoding.GetEncoding throw.
-                    if (response.CharacterSet == null)
+                    if (string.IsNullOrEmpty(response.CharacterSet))
                     {
                         readStream = new StreamReader(receiveStream);
                     }
@@ -146,14 +146,14 @@ namespace RFID_TMS.Controllers
                 if (isPdf)
                 {
                     bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                    // The file name carries only the day (ddMMyyyy). A second report of the same
-                    // kind on the same day overwrites the earlier file, whoever requested it.
-                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                    // The file name carries the day (ddMMyyyy) and a unique part, so no request
+                    // overwrites another's file.
+                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
                 }
                 else
                 {
                     bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
                 }
 
                 // The file is written under TempDirectory. The link built below assumes that
@@ -211,7 +211,7 @@ namespace RFID_TMS.Controllers
                 Stream receiveStream = response.GetResponseStream();
                 StreamReader readStream = null;
 
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -305,12 +305,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             FileStream fs = System.IO.File.Create(TempDirectory + createfile, bytes.Length);
@@ -360,7 +360,7 @@ namespace RFID_TMS.Controllers
                 Stream receiveStream = response.GetResponseStream();
                 StreamReader readStream = null;
 
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -447,12 +447,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             FileStream fs = System.IO.File.Create(TempDirectory + createfile, bytes.Length);
@@ -511,7 +511,7 @@ namespace RFID_TMS.Controllers
                 // A WebException with an error status still carries the server's response. Its
                 // body is read so the backend's error object reaches the browser, marked with Flag
                 // false.
-                using (Stream stream = wx.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wx))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -538,7 +538,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = JsonConvert.DeserializeObject<JObject>(calfront);
+                JObject result = new JObject { { "Message", calfront } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -578,7 +578,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                using (Stream stream = wx.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wx))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -605,7 +605,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = JsonConvert.DeserializeObject<JObject>(calfront);
+                JObject result = new JObject { { "Message", calfront } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -645,7 +645,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                using (Stream stream = wx.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wx))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -672,7 +672,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = JsonConvert.DeserializeObject<JObject>(calfront);
+                JObject result = new JObject { { "Message", calfront } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -714,7 +714,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                using (Stream stream = wx.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wx))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -741,7 +741,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = JsonConvert.DeserializeObject<JObject>(calfront);
+                JObject result = new JObject { { "Message", calfront } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -783,7 +783,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                using (Stream stream = wx.Response.GetResponseStream())
+                using (Stream stream = Rest.ErrorStream(wx))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -810,7 +810,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = JsonConvert.DeserializeObject<JObject>(calfront);
+                JObject result = new JObject { { "Message", calfront } };
                 result.Add("Flag", false);
                 return result;
             }

@@ -25,9 +25,9 @@ namespace RFID_TMS.Controllers
             DataSet ds = new DSReports();
 
             int i = 0;
-            // The dates go into the URL template as given, with no escaping. A caller may pass "0"
+            // The dates go into the URL template escaped as path segments. A caller may pass "0"
             // instead of a date, and the periode logic below treats that as "no date".
-            string strRptTireInspection = Rest.URL_RPT_TIREINSPECTION.Replace("{date_start}", Datestart).Replace("{date_end}", Dateend);
+            string strRptTireInspection = Rest.URL_RPT_TIREINSPECTION.Replace("{date_start}", PathSegment(Datestart)).Replace("{date_end}", PathSegment(Dateend));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptTireInspection);
 
             string AuthorizationToken = Models.GlobarVar.GetToken();
@@ -52,7 +52,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
-                if (httpWebResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
                     streamReader = new StreamReader(responStream);
                 }
@@ -138,15 +138,14 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 pdfByte = RV.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                // The file name holds only the day, so a second request for the same report on the
-                // same day overwrites the earlier file in TempDirectory. Concurrent requests share
-                // that one name.
-                fileName = "Report Tyre Inspection - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // The file name holds the day and a unique part, so each request writes its own
+                // file in TempDirectory.
+                fileName = "Report Tyre Inspection - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 pdfByte = RV.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Inspection - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Tyre Inspection - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -179,7 +178,7 @@ namespace RFID_TMS.Controllers
             DataSet ds = new DSReports();
 
             int i = 0;
-            string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", StartDate).Replace("{date_end}", EndDate);
+            string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptReceive);
 
             string AuthorizationToken = Models.GlobarVar.GetToken();
@@ -197,7 +196,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
-                if (httpWebResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
                     streamReader = new StreamReader(responStream);
                 }
@@ -285,14 +284,13 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 pdfByte = RV.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                // Both inbound store actions write to the same file name pattern. This summary
-                // report and the detail Excel report overwrite each other on the same day.
-                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // Both inbound store actions use the same file name pattern, each with a unique part.
+                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 pdfByte = RV.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -322,7 +320,7 @@ namespace RFID_TMS.Controllers
             DataSet ds = new DSReports();
 
             int i = 0;
-            string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", StartDate).Replace("{date_end}", EndDate);
+            string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptReceive);
 
             string AuthorizationToken = Models.GlobarVar.GetToken();
@@ -340,7 +338,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
-                if (httpWebResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
                     streamReader = new StreamReader(responStream);
                 }
@@ -419,14 +417,13 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 pdfByte = RV.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 pdfByte = RV.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                // The file name matches ReportReceive, so the summary and detail outputs share a
-                // single file per day.
-                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                // The file name follows ReportReceive's, with a unique part of its own.
+                fileName = "Report Tyre Inbound Store - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -456,7 +453,7 @@ namespace RFID_TMS.Controllers
             DataSet ds = new DSReports();
 
             int i = 0;
-            string strRptConsignment = Rest.URL_RPT_CONSIGNMENT.Replace("{date_start}", StartDate).Replace("{date_end}", EndDate);
+            string strRptConsignment = Rest.URL_RPT_CONSIGNMENT.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptConsignment);
 
             string AuthorizationToken = Models.GlobarVar.GetToken();
@@ -474,7 +471,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
-                if (httpWebResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
                     streamReader = new StreamReader(responStream);
                 }
@@ -556,12 +553,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 pdfByte = RV.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 pdfByte = RV.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 

@@ -53,7 +53,7 @@ namespace RFID_TMS.Controllers
                 StreamReader reader = null;
                 // With no charset in the response, StreamReader falls back to UTF-8 and detects a
                 // byte order mark. Otherwise the server's declared charset is used.
-                if (responseweb.CharacterSet == null)
+                if (string.IsNullOrEmpty(responseweb.CharacterSet))
                     reader = new StreamReader(responseStream);
                 else
                     reader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(responseweb.CharacterSet));
@@ -155,9 +155,8 @@ namespace RFID_TMS.Controllers
               "PDF", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                // The name has only the day, so a second render of the same report type on the
-                // same day overwrites the earlier file in the temp folder.
-                extensionfile = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // The name has the day and a unique part, so no render overwrites another's file.
+                extensionfile = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
@@ -165,7 +164,7 @@ namespace RFID_TMS.Controllers
               "Excel", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                extensionfile = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                extensionfile = "Report Consignment - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -223,7 +222,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responseStream = responseweb.GetResponseStream();
                 StreamReader reader = null;
-                if (responseweb.CharacterSet == null)
+                if (string.IsNullOrEmpty(responseweb.CharacterSet))
                     reader = new StreamReader(responseStream);
                 else
                     reader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(responseweb.CharacterSet));
@@ -309,8 +308,8 @@ namespace RFID_TMS.Controllers
               "PDF", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                // Only one file per day for this report; a later render replaces the earlier one.
-                extensionfile = "Report Vehicle RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // Each render writes its own file: the name carries a unique part.
+                extensionfile = "Report Vehicle RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
@@ -318,7 +317,7 @@ namespace RFID_TMS.Controllers
               "Excel", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                extensionfile = "Report Vehicle RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                extensionfile = "Report Vehicle RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -367,7 +366,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responseStream = responseweb.GetResponseStream();
                 StreamReader reader = null;
-                if (responseweb.CharacterSet == null)
+                if (string.IsNullOrEmpty(responseweb.CharacterSet))
                     reader = new StreamReader(responseStream);
                 else
                     reader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(responseweb.CharacterSet));
@@ -450,9 +449,8 @@ namespace RFID_TMS.Controllers
               "PDF", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                // This gives the same file name as ReportOutboundExcel, so the two actions
-                // overwrite each other's output for the same day and format.
-                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // The name follows ReportOutboundExcel's; the unique part keeps the two apart.
+                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
@@ -460,7 +458,7 @@ namespace RFID_TMS.Controllers
               "Excel", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -507,7 +505,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream responseStream = responseweb.GetResponseStream();
                 StreamReader reader = null;
-                if (responseweb.CharacterSet == null)
+                if (string.IsNullOrEmpty(responseweb.CharacterSet))
                     reader = new StreamReader(responseStream);
                 else
                     reader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(responseweb.CharacterSet));
@@ -591,7 +589,7 @@ namespace RFID_TMS.Controllers
               "PDF", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
@@ -599,9 +597,8 @@ namespace RFID_TMS.Controllers
               "Excel", null, out mimeType, out encoding, out extensionfile,
               out streams, out warnings);
 
-                // Shares its name with ReportOutbound's output, so whichever of the two runs last
-                // on a day leaves its file behind.
-                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                // Follows ReportOutbound's name; the unique part keeps the two apart.
+                extensionfile = "Report Tyre Outbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 

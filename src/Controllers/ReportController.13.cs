@@ -57,7 +57,7 @@ namespace RFID_TMS.Controllers
                 // With no charset in the response header, StreamReader falls back to UTF-8
                 // detection; otherwise the declared charset is used, and an unknown name makes
                 // Encoding.GetEncoding throw.
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -152,14 +152,14 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                // The name carries only the day (ddMMyyyy), so a second run on the same day
-                // overwrites the earlier file for that report and format.
-                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // The name carries the day (ddMMyyyy) and a unique part, so no run overwrites
+                // another's file.
+                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
             // File.Create overwrites an existing file; TempDirectory must end with a path
             // separator because the name is appended without one.
@@ -208,7 +208,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream receiveStream = response.GetResponseStream();
                 StreamReader readStream = null;
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -287,12 +287,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                filename = "Report Tyre Inbound - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
             FileStream fs = System.IO.File.Create(TempDirectory + filename, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);
@@ -335,7 +335,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream receiveStream = response.GetResponseStream();
                 StreamReader readStream = null;
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -413,12 +413,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Tyre Service - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                filename = "Report Tyre Service - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Tyre Service - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                filename = "Report Tyre Service - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
             FileStream fs = System.IO.File.Create(TempDirectory + filename, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);
@@ -461,7 +461,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream receiveStream = response.GetResponseStream();
                 StreamReader readStream = null;
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     readStream = new StreamReader(receiveStream);
                 }
@@ -541,12 +541,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Sch Maintenance - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                filename = "Report Sch Maintenance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                filename = "Report Sch Maintenance - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                filename = "Report Sch Maintenance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
             FileStream fs = System.IO.File.Create(TempDirectory + filename, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);

@@ -59,7 +59,7 @@ namespace RFID_TMS.Controllers
                 // Without a charset header, StreamReader falls back to UTF-8 and detects a byte
                 // order mark. Encoding.GetEncoding throws ArgumentException for a charset name it
                 // does not know.
-                if (webResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(webResponse.CharacterSet))
                 {
                     responseReader = new StreamReader(responseStream);
                 }
@@ -132,14 +132,14 @@ namespace RFID_TMS.Controllers
                 // The "Excel" renderer of this ReportViewer produces the binary .xls format, which
                 // is why the non-PDF branches use that extension.
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                // The name carries only the day, so a second request on the same day overwrites
-                // the earlier file, because File.Create replaces existing files.
-                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + ".pdf";
+                // The name carries the day and a unique part, so no request overwrites another's
+                // file.
+                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + ".xls";
+                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -189,7 +189,7 @@ namespace RFID_TMS.Controllers
 
                 StreamReader responseReader = null;
 
-                if (webResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(webResponse.CharacterSet))
                 {
                     responseReader = new StreamReader(responseStream);
                 }
@@ -245,12 +245,12 @@ namespace RFID_TMS.Controllers
             if(isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + ".pdf";
+                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + ".xls";
+                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -296,7 +296,7 @@ namespace RFID_TMS.Controllers
 
                 StreamReader responseReader = null;
 
-                if (webResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(webResponse.CharacterSet))
                 {
                     responseReader = new StreamReader(responseStream);
                 }
@@ -379,13 +379,13 @@ namespace RFID_TMS.Controllers
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
                 // This report uses day-month-year in the file name, unlike the year-month-day
-                // names of the first two reports. Same-day requests still overwrite each other.
-                fileName = "Report Tyre Scrap - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // names of the first two reports. A unique part keeps same-day requests apart.
+                fileName = "Report Tyre Scrap - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Scrap - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Tyre Scrap - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -427,7 +427,7 @@ namespace RFID_TMS.Controllers
 
                 StreamReader responseReader = null;
 
-                if (webResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(webResponse.CharacterSet))
                 {
                     responseReader = new StreamReader(responseStream);
                 }
@@ -501,14 +501,13 @@ namespace RFID_TMS.Controllers
             if(isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                // This is the same file name as ReportTireDisposalExcel, so either action
-                // overwrites the other's file on the same day.
-                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                // The name follows ReportTireDisposalExcel's; the unique part keeps the two apart.
+                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -550,7 +549,7 @@ namespace RFID_TMS.Controllers
 
                 StreamReader responseReader = null;
 
-                if (webResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(webResponse.CharacterSet))
                 {
                     responseReader = new StreamReader(responseStream);
                 }
@@ -625,12 +624,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Tyre Dispose - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             // This writes to the same path as ReportTireDisposal for the same day and format.

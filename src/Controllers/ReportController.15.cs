@@ -58,7 +58,7 @@ namespace RFID_TMS.Controllers
 
                 // Without a charset in the response headers, StreamReader falls back to UTF-8 and
                 // byte-order-mark detection. With a charset, that named encoding is used.
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     sr = new StreamReader(responseStream);
                 }
@@ -148,14 +148,14 @@ namespace RFID_TMS.Controllers
                 // "PDF" and "Excel" are ReportViewer renderer names. With the Excel renderer the
                 // output is a binary .xls workbook, which is why that extension is used.
                 renderedBytes = ReportViewer1.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                // The file name carries only the day, so a second run of the same report on the
-                // same day overwrites the earlier file.
-                fileName = "Report Letter Tyre Detach - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                // The file name carries the day and a unique part, so no run overwrites another's
+                // file.
+                fileName = "Report Letter Tyre Detach - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report Letter Tyre Detach - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Letter Tyre Detach - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             // TempDirectory is joined by plain concatenation, so it must end with a path
@@ -209,7 +209,7 @@ namespace RFID_TMS.Controllers
                 Stream responseStream = response.GetResponseStream();
                 StreamReader sr = null;
 
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     sr = new StreamReader(responseStream);
                 }
@@ -284,12 +284,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report Letter Tyre Found - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Letter Tyre Found - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report Letter Tyre Found - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Letter Tyre Found - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must
@@ -339,7 +339,7 @@ namespace RFID_TMS.Controllers
                 Stream responseStream = response.GetResponseStream();
                 StreamReader sr = null;
 
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     sr = new StreamReader(responseStream);
                 }
@@ -414,12 +414,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report User Log - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report User Log - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report User Log - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report User Log - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must
@@ -468,7 +468,7 @@ namespace RFID_TMS.Controllers
                 Stream responseStream = response.GetResponseStream();
                 StreamReader sr = null;
 
-                if (response.CharacterSet == null)
+                if (string.IsNullOrEmpty(response.CharacterSet))
                 {
                     sr = new StreamReader(responseStream);
                 }
@@ -543,12 +543,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report Change Vehicle - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Change Vehicle - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 renderedBytes = ReportViewer1.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileNameExtension, out streams, out warnings);
-                fileName = "Report Change Vehicle - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Change Vehicle - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must

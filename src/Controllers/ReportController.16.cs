@@ -57,7 +57,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
                 StreamReader objResponseReader = null;
-                if (objResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(objResponse.CharacterSet))
                 {
                     objResponseReader = new StreamReader(objResponseStream);
                 }
@@ -130,12 +130,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);
@@ -173,7 +173,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
                 StreamReader objResponseReader = null;
-                if (objResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(objResponse.CharacterSet))
                 {
                     objResponseReader = new StreamReader(objResponseStream);
                 }
@@ -245,12 +245,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);
@@ -285,7 +285,7 @@ namespace RFID_TMS.Controllers
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
                 StreamReader objResponseReader = null;
-                if (objResponse.CharacterSet == null)
+                if (string.IsNullOrEmpty(objResponse.CharacterSet))
                 {
                     objResponseReader = new StreamReader(objResponseStream);
                 }
@@ -404,12 +404,12 @@ namespace RFID_TMS.Controllers
             if (isPdf)
             {
                 bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
+                fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
-                fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + ".xls";
+                fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
             var download = System.IO.File.Create(this.TempDirectory + fileName, bytes.Length);

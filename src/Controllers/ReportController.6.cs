@@ -109,7 +109,7 @@ namespace RFID_TMS.Controllers
             {
                 // The error body from the backend is passed on, so its own message reaches the
                 // page together with Flag false.
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -180,7 +180,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -246,7 +246,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -316,7 +316,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -383,7 +383,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -451,7 +451,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -519,7 +519,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -586,7 +586,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -654,7 +654,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -722,7 +722,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -790,7 +790,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))
@@ -858,7 +858,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream responseStream = e.Response.GetResponseStream())
+                using (Stream responseStream = Rest.ErrorStream(e))
                 {
 
                     using (StreamReader reader = new StreamReader(responseStream))

@@ -71,7 +71,7 @@ namespace RFID_TMS.Controllers
             {
                 // The backend's own error body is passed on to the page with Flag set to false, so
                 // the page sees the backend's error fields and not a message made here.
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -91,7 +91,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -138,7 +138,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -158,7 +158,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -205,7 +205,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -225,7 +225,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -272,7 +272,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -292,7 +292,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -338,7 +338,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -358,7 +358,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -404,7 +404,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -424,7 +424,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -473,7 +473,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -493,7 +493,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -538,7 +538,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -558,7 +558,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -606,7 +606,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -626,7 +626,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -671,7 +671,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -691,7 +691,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -736,7 +736,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -756,7 +756,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -802,7 +802,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -822,7 +822,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -867,7 +867,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -887,7 +887,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -934,7 +934,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -954,7 +954,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 
@@ -1003,7 +1003,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream _stream = webEx.Response.GetResponseStream())
+                using (Stream _stream = Rest.ErrorStream(webEx))
                 {
                     using (StreamReader _reader = new StreamReader(_stream))
                     {
@@ -1023,7 +1023,7 @@ namespace RFID_TMS.Controllers
 
                 Debug.WriteLine("Error : " + ex.Message);
 
-                JObject res = JsonConvert.DeserializeObject<JObject>(errorObj);
+                JObject res = new JObject { { "Message", errorObj } };
 
                 res.Add("Flag", false);
 

@@ -82,7 +82,7 @@ namespace RFID_TMS.Controllers
             {
                 // The backend's error body is passed back to the caller as-is, with Flag false.
                 // The caller sees the backend's own message and not a generic one.
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -150,7 +150,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -214,7 +214,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -239,13 +239,12 @@ namespace RFID_TMS.Controllers
 
         #region Get Stock Cons Warehouse
         /// <summary>
-        /// Returns consignment stock per location. This action takes no arguments, so its request
-        /// URL is the same on every call.
+        /// Returns consignment stock per location for the current year.
         /// </summary>
         [HttpGet]
         public JObject getStockConsWarehouse()
         {
-            string urlpath = prefix + baseUrl + "/api/Dashboard/RptStockLocationConsignment/2022";
+            string urlpath = prefix + baseUrl + "/api/Dashboard/RptStockLocationConsignment/" + DateTime.Now.Year;
 
             WebRequest request = WebRequest.Create(urlpath);
             request.Method = "GET";
@@ -273,7 +272,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -298,13 +297,13 @@ namespace RFID_TMS.Controllers
 
         #region Get Tire Scrap Report
         /// <summary>
-        /// Returns scrapped tire figures. The year segment is part of the URL string and not taken
-        /// from the request.
+        /// Returns scrapped tire figures of the current year. The year segment is not taken from
+        /// the request.
         /// </summary>
         [HttpGet]
         public JObject getRptTireScrap()
         {
-            string urlpath = prefix + baseUrl + "/api/Dashboard/RptScrapThisYear/2022";
+            string urlpath = prefix + baseUrl + "/api/Dashboard/RptScrapThisYear/" + DateTime.Now.Year;
 
             WebRequest request = WebRequest.Create(urlpath);
             request.Method = "GET";
@@ -332,7 +331,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -357,13 +356,13 @@ namespace RFID_TMS.Controllers
 
         #region Get Tire Scrap Report Reason
         /// <summary>
-        /// Returns the share of scrapped tires by reason, using the same fixed year segment as the
-        /// scrap report.
+        /// Returns the share of scrapped tires by reason, for the current year as the scrap
+        /// report.
         /// </summary>
         [HttpGet]
         public JObject getRptTireScrapReason()
         {
-            string urlpath = prefix + baseUrl + "/api/Dashboard/RptScrapReasonPercentage/2022";
+            string urlpath = prefix + baseUrl + "/api/Dashboard/RptScrapReasonPercentage/" + DateTime.Now.Year;
 
             WebRequest request = WebRequest.Create(urlpath);
             request.Method = "GET";
@@ -391,7 +390,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -456,7 +455,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -515,7 +514,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -575,7 +574,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -638,7 +637,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -700,7 +699,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -762,7 +761,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -828,7 +827,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -892,7 +891,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {
@@ -952,7 +951,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException e)
             {
-                using (Stream errorStream = e.Response.GetResponseStream())
+                using (Stream errorStream = Rest.ErrorStream(e))
                 {
                     using (StreamReader errorReader = new StreamReader(errorStream))
                     {

@@ -70,9 +70,9 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                // The error body is read from the response attached to the WebException. It is
-                // expected to be a JSON object, just like a success body.
-                using (Stream data = webEx.Response.GetResponseStream())
+                // The error body is read from the response attached to the WebException. A missing
+                // or non-object body becomes {"Message": ...} in Rest.ErrorStream.
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -130,7 +130,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -182,7 +182,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -234,7 +234,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -288,7 +288,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -344,14 +344,14 @@ namespace RFID_TMS.Controllers
             // before GetRequestStream is called.
             request.ContentLength = byteArray.Length;
 
-            // Writing the body happens before the try block, so a connection failure at this point
-            // leaves the action as an exception instead of producing a JSON result.
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(byteArray, 0, byteArray.Length);
-            newStream.Close();
-
+            // Writing the body happens in the try block, so a connection failure at this point
+            // produces a JSON result.
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(byteArray, 0, byteArray.Length);
+                newStream.Close();
+
                 // On the success path the object goes back without any "Flag" property.
                 WebResponse response = request.GetResponse();
                 using (Stream data = response.GetResponseStream())
@@ -366,7 +366,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -384,7 +384,7 @@ namespace RFID_TMS.Controllers
 
                 // This branch parses whatever text resApi holds at this point, which may be the
                 // partial or unread response.
-                JObject resObj = JsonConvert.DeserializeObject<JObject>(resApi);
+                JObject resObj = new JObject { { "Message", tmp }, { "Flag", false } };
 
                 return resObj;
             }
@@ -417,7 +417,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -463,12 +463,12 @@ namespace RFID_TMS.Controllers
             request.ContentType = "application/json;charset=utf-8";
             request.ContentLength = byteArray.Length;
 
-            Stream newStream = request.GetRequestStream();
-            newStream.Write(byteArray, 0, byteArray.Length);
-            newStream.Close();
-
             try
             {
+                Stream newStream = request.GetRequestStream();
+                newStream.Write(byteArray, 0, byteArray.Length);
+                newStream.Close();
+
                 WebResponse response = request.GetResponse();
                 using (Stream data = response.GetResponseStream())
                 {
@@ -482,7 +482,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -498,7 +498,7 @@ namespace RFID_TMS.Controllers
                 string tmp = "Internal Error";
                 System.Diagnostics.Debug.WriteLine(tmp + e.Message);
 
-                JObject resObj = JsonConvert.DeserializeObject<JObject>(resApi);
+                JObject resObj = new JObject { { "Message", tmp }, { "Flag", false } };
 
                 return resObj;
             }
@@ -534,7 +534,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -589,7 +589,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -642,7 +642,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -696,7 +696,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -750,7 +750,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();
@@ -804,7 +804,7 @@ namespace RFID_TMS.Controllers
             }
             catch (WebException webEx)
             {
-                using (Stream data = webEx.Response.GetResponseStream())
+                using (Stream data = Rest.ErrorStream(webEx))
                 using (var reader = new StreamReader(data))
                 {
                     resApi = reader.ReadToEnd();

@@ -1,4 +1,9 @@
 using System.Configuration;
+using System.IO;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace RFID_TMS
 {
@@ -41,5 +46,17 @@ namespace RFID_TMS
         public static string URL_RPT_CHANGE_TYRE_PERFORMANCE = END_POINT + "/api/Report/getRptChangeTirePerformanceRdl/{date_start}/{date_end}/{userid}";
         public static string URL_RPT_SCHEDULE_EMPLOYEE = END_POINT + "/api/Report/getRptScheduleEmployee/{year}/{month}";
 
+        // The body of a backend error reply, as a JSON object. A WebException with no reply (backend
+        // down, timeout) or a reply that is not a JSON object gives {"Message": the error's message}.
+        public static Stream ErrorStream(WebException we)
+        {
+            string body = "";
+            if (we.Response != null)
+                using (var reader = new StreamReader(we.Response.GetResponseStream()))
+                    body = reader.ReadToEnd();
+            JObject obj = null;
+            try { obj = JsonConvert.DeserializeObject<JObject>(body); } catch (JsonException) { }
+            return new MemoryStream(Encoding.UTF8.GetBytes((obj ?? new JObject { { "Message", we.Message } }).ToString()));
+        }
     }
 }

@@ -46,8 +46,6 @@ namespace RFID_TMS.Controllers
                              Id = t.Id,
                              Email = t.Email,
                              EmailConfirmed = t.EmailConfirmed,
-                             PasswordHash = t.PasswordHash,
-                             SecurityStamp = t.SecurityStamp,
                              PhoneNumber = t.PhoneNumber,
                              PhoneNumberConfirmed = t.PhoneNumberConfirmed,
                              TwoFactorEnabled = t.TwoFactorEnabled,

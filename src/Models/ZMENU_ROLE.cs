@@ -2,6 +2,7 @@ namespace RFID_TMS.Models
 {
     using System;
     using System.ComponentModel.DataAnnotations;
+    using System.ComponentModel.DataAnnotations.Schema;
 
     /// <summary>
     /// One right set per role and menu; each nullable flag can be null as well as true or false.
@@ -9,10 +10,11 @@ namespace RFID_TMS.Models
     public class ZMENU_ROLE
     {
         /// <summary>
-        /// Only RoleId is marked as the key, so Menu_ID is not part of it.
+        /// RoleId and Menu_ID together are the key, as in the table.
         /// </summary>
-        [Key]
+        [Key, Column(Order = 0)]
         public string RoleId { get; set; }
+        [Key, Column(Order = 1)]
         public string Menu_ID { get; set; }
         public Nullable<bool> View { get; set; }
         public Nullable<bool> Insert { get; set; }

@@ -18,7 +18,7 @@ namespace RFID_TMS.Controllers.Api
     {
         private string con = ConfigurationManager.ConnectionStrings["DefaultConnection"].ToString();
 
-        public static SqlConnection conDap = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ToString());
+        private SqlConnection conDap = new SqlConnection(ConfigurationManager.ConnectionStrings["DefaultConnection"].ToString());
 
         [System.Web.Http.Route("api/AdminApi/getMenu/{Platform}/{Role}/{Parent}")]
         [System.Web.Http.HttpGet]

@@ -46,7 +46,7 @@ namespace RFID_TMS.Controllers.Api
                     error = "file not found";
                 }
 
-                return Json(new { chk = true, msg = error, filename = filename_ });
+                return Json(new { chk = chk, msg = error, filename = filename_ });
             }
             catch (Exception ex)
             {
