@@ -52,6 +52,9 @@ public class AccountTests
         var role = await site.Http.GetAsync("/Admin/Role");
         Assert.Equal(HttpStatusCode.Found, role.StatusCode);
         Assert.Equal("/Process/InboundAtStore", role.Headers.Location.OriginalString);
+        // Pages that check no menu of their own: the add-vehicle form goes by Vehicle, NCI by its menu.
+        Assert.Equal("/Master/Vehicle", (await site.Http.GetAsync("/Master/AddVehicle")).Headers.Location.OriginalString);
+        Assert.Equal(HttpStatusCode.Found, (await site.Http.GetAsync("/Process/NCI")).StatusCode);
     }
 
     [Fact]
@@ -63,6 +66,8 @@ public class AccountTests
             if (c.Name == "ASP.NET_SessionId") c.Expired = true;
         var role = await site.Http.GetAsync("/Admin/Role");
         Assert.Equal("/Account/Login", role.Headers.Location.OriginalString);
+        // SysSetting goes by the user's first menu, which then sends the user to login.
+        Assert.Equal(HttpStatusCode.Found, (await site.Http.GetAsync("/Master/SysSetting")).StatusCode);
     }
 
     [Fact]

@@ -30,6 +30,12 @@ public class AdminApiTests
         Assert.DoesNotContain(left.EnumerateArray(), m => m.GetProperty("Menu_ID").GetString() == "101");
         var rows = (await site.Sql($"select Menu_ID from ZMENU_ROLE where RoleId = '{role}'")).GetProperty("result");
         Assert.Equal(1, rows.GetArrayLength());
+
+        // Grants sent at the same time are all stored.
+        var replies = await Task.WhenAll(new[] { "102", "103", "104", "201", "202", "203" }.Select(menu => site.PostJson("/api/AdminApi",
+            new { data = JsonSerializer.Serialize(new[] { new { RoleId = role, Menu_ID = menu, View = true, Insert = true, Update = false, Delete = false } }) })));
+        Assert.All(replies, r => Assert.Equal("success", r.GetProperty("status").GetString()));
+        Assert.Equal(7, (await site.Sql($"select Menu_ID from ZMENU_ROLE where RoleId = '{role}'")).GetProperty("result").GetArrayLength());
     }
 
     [Fact]

@@ -39,6 +39,13 @@ public class AdminTests
         var edited = (await site.GetJson("/Admin/getListMenu?Menu_ID=" + id))[0];
         Assert.Equal("Edited", edited.GetProperty("Description").GetString());
         Assert.Equal("True", edited.GetProperty("Status").GetString());
+        // A role without the Menu menu changes nothing, nor does a GET.
+        var op = new Site();
+        await op.SignIn("operator", "Operator#123");
+        edit["Description"] = "By operator";
+        await op.PostForm("/Admin/UpdateMenu", edit, await op.OpenPage("/Admin/Menu"));
+        Assert.NotEqual(HttpStatusCode.OK, (await site.Get("/Admin/DeleteMenu?Menu_ID=" + id)).Status);
+        Assert.Equal("Edited", (await site.GetJson("/Admin/getListMenu?Menu_ID=" + id))[0].GetProperty("Description").GetString());
 
         Assert.Equal(HttpStatusCode.OK, (await site.PostForm("/Admin/DeleteMenu", Form(("Menu_ID", id)), token)).Status);
         // The query tool neutralises the word DELETE, so the flag is read through select *.

@@ -103,6 +103,9 @@ public class MasterTests
             ("unique_code", "U1"), ("size", "27.00R49"), ("pattern", "E4"), ("otd", "95"), ("lr_single", "1"), ("lr_double", "2"), ("sp_single", "3"), ("sp_double", "4"), ("play_rating", "5"), ("price", "1000"));
         Assert.True(Has(await List("getListTire?brand_id=BT-A"), "tire_code", "TC-T1"));
         Assert.False(Has(await List("getListTire?brand_id=BT-B"), "tire_code", "TC-T1"));
+        // A delete without the page's antiforgery header is refused and deletes nothing.
+        Assert.NotEqual(HttpStatusCode.OK, (await site.PostForm("/Master/DeleteTire", new() { ["tire_code"] = "TC-T1" })).Status);
+        Assert.True(Has(await List("getListTire?brand_id=BT-A"), "tire_code", "TC-T1"));
         Assert.True((await Post("DeleteTire", ("tire_code", "TC-T1"))).GetProperty("success").GetBoolean());
         Assert.False(Has(await List("getListTire?brand_id=0"), "tire_code", "TC-T1"));
     }
@@ -239,6 +242,14 @@ public class MasterTests
         Assert.Equal("Data not found", reply.GetProperty("message").GetString());
     }
 
+    [Fact]
+    public async Task A_search_term_with_a_slash_stays_one_path_value()
+    {
+        await Open("Tire");
+        // Sent unescaped, "a/b" would reach another backend route (404) and give Flag false.
+        Assert.Empty(await List("getLookUpEPC?tire_id=a/b&request_term=x"));
+    }
+
     static MultipartFormDataContent Photo(byte[] bytes, string id = null)
     {
         var form = new MultipartFormDataContent { { new ByteArrayContent(bytes), "file", "photo.jpg" } };
@@ -271,6 +282,14 @@ public class MasterTests
         var up = JsonDocument.Parse(await (await site.Http.PostAsync("/api/Master/UploadFileImg/docs", Photo(bytes))).Content.ReadAsStringAsync()).RootElement;
         Assert.True(up.GetProperty("success").GetBoolean());
         Assert.Equal(bytes, await site.Http.GetByteArrayAsync("/img/docs/photo.jpg"));
+        // A page or script file is refused, and so is a post with no file.
+        var page_ = JsonDocument.Parse(await (await site.Http.PostAsync(action.Replace("EM-PHOTO.jpg", "EM-PAGE.aspx"), Photo(bytes))).Content.ReadAsStringAsync()).RootElement;
+        Assert.False(page_.GetProperty("chk").GetBoolean());
+        Assert.Equal(HttpStatusCode.NotFound, (await site.Http.GetAsync("/img/img-karyawan/EM-PAGE.aspx")).StatusCode);
+        var none = JsonDocument.Parse(await (await site.Http.PostAsync(action, new MultipartFormDataContent { { new StringContent("x"), "x" } })).Content.ReadAsStringAsync()).RootElement;
+        Assert.False(none.GetProperty("chk").GetBoolean());
+        // A stranger may not upload.
+        Assert.Equal(HttpStatusCode.Unauthorized, (await new Site().Http.PostAsync("/api/Master/UploadFileImg/docs", Photo(bytes))).StatusCode);
     }
 
     [Theory]

@@ -1,3 +1,5 @@
+using System.Net;
+
 namespace RFID_TMS.Tests;
 
 public class QueryTests
@@ -27,5 +29,18 @@ public class QueryTests
         var answer = await site.Sql("selec nothing");
         Assert.False(answer.GetProperty("success").GetBoolean());
         Assert.Contains("syntax error", answer.GetProperty("message").GetString());
+    }
+
+    [Fact]
+    public async Task A_stranger_is_sent_to_sign_in()
+    {
+        Assert.Equal(HttpStatusCode.Redirect, (await new Site().Get("/Query/getResultQuery?id=select%201")).Status);
+    }
+
+    [Fact]
+    public async Task Queries_at_the_same_time_all_run()
+    {
+        var answers = await Task.WhenAll(Enumerable.Range(0, 8).Select(_ => site.Sql("select Menu_ID from ZMENU")));
+        Assert.All(answers, a => Assert.True(a.GetProperty("success").GetBoolean(), a.ToString()));
     }
 }

@@ -108,6 +108,13 @@ public class ReportExportTests
         foreach (var action in new[] { "ReportTireActivity", "ReportTireInspection", "ReportService", "ReportSchMaintenance", "ReportChangeTyre", "ReportChangeTyrePerformance" })
             await ExportHolds(action, Range, "SN-EM1", "SN-EM2");
         await ExportHolds("ReportTop5Tread", "x=0", "SN-EM1", "SN-EM2");
+        // A date written with slashes stays one path value of the backend call.
+        var slashed = Uri.EscapeDataString(DateTime.Today.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture));
+        await ExportHolds("ReportTireInspection", $"StartDate={slashed}&EndDate={slashed}", "SN-EM1");
+        // Each export writes its own file: two requests on one day get two links.
+        var links = new List<string>();
+        for (int i = 0; i < 2; i++) links.Add(Regex.Match((await site.Get($"/Report/ReportTireInspection?{Range}&isPdf=true")).Body, "href='([^']+)'").Groups[1].Value);
+        Assert.NotEqual(links[0], links[1]);
     }
 
     [Fact]

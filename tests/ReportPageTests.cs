@@ -197,5 +197,8 @@ public class ReportPageTests
         Assert.Equal(before + 1, await Count("/Report/getTireScrapReporting"));
         Assert.Equal(1, await Count($"/Report/getScrapTire?startDate={Today}&EndDate={Today}"));
         Assert.Equal(0, await Count("/Report/getScrapTire?startDate=2001-01-01&EndDate=2001-01-02"));
+        // This year's scrap figures hold today's scrap.
+        Assert.Equal(1, await Count("/Report/getRptTireScrap"));
+        Assert.Equal(1, await Count("/Report/getRptTireScrapReason"));
     }
 }

@@ -19,6 +19,7 @@ public class UserTests
         var list = await site.GetJson("/User/GetDataUser");
         Assert.Equal(list.GetProperty("data").GetArrayLength(), list.GetProperty("recordsTotal").GetInt32());
         Assert.Equal("2025-02-03", (await FindUser(id)).GetProperty("CreateDate").GetString());
+        Assert.All(list.GetProperty("data").EnumerateArray(), u => Assert.False(u.TryGetProperty("PasswordHash", out _) || u.TryGetProperty("SecurityStamp", out _)));
 
         var saved = await site.PostJson("/User/SaveData", new { payload = new { value = new { Id = id, Email = "temp@x.test", PhoneNumber = "0812" } } });
         Assert.True(saved.GetProperty("success").GetBoolean());

@@ -3,14 +3,19 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 
 namespace RFID_TMS.Controllers.Api
 {
+    [Authorize]
     public class MasterApiController : ApiController
     {
+        // Uploads land under the web root: only image files, or names without an extension.
+        private static readonly string[] ImageExtensions = { "", ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
+
         [System.Web.Http.Route("api/MasterApi/UploadImgKaryawan")]
         [System.Web.Http.HttpPost]
         public IHttpActionResult UploadImgKaryawan(string id)
@@ -32,6 +37,7 @@ namespace RFID_TMS.Controllers.Api
                         var folder_path = HttpContext.Current.Server.MapPath("~/img/img-karyawan");
                         if (!Directory.Exists(folder_path)) { DirectoryInfo f_no = Directory.CreateDirectory(folder_path); }
                         var filePath = ResolvePathInside(folder_path, file_name);
+                        if (!ImageExtensions.Contains(Path.GetExtension(filePath).ToLowerInvariant())) throw new InvalidOperationException("Only image files are allowed");
 
                         if (System.IO.File.Exists(filePath)) { System.IO.File.Delete(filePath); }
 
@@ -73,6 +79,7 @@ namespace RFID_TMS.Controllers.Api
                         var folder_path = ResolvePathInside(HttpContext.Current.Server.MapPath("~/img/"), folder) + "/";
                         if (!Directory.Exists(folder_path)) { Directory.CreateDirectory(folder_path); }
 
+                        if (!ImageExtensions.Contains(Path.GetExtension(postedFile.FileName).ToLowerInvariant())) throw new InvalidOperationException("Only image files are allowed");
                         postedFile.SaveAs(ResolvePathInside(folder_path, postedFile.FileName));
 
                         dynamic json_one = new JObject();
