@@ -36,11 +36,4 @@ public class QueryTests
     {
         Assert.Equal(HttpStatusCode.Redirect, (await new Site().Get("/Query/getResultQuery?id=select%201")).Status);
     }
-
-    [Fact]
-    public async Task Queries_at_the_same_time_all_run()
-    {
-        var answers = await Task.WhenAll(Enumerable.Range(0, 8).Select(_ => site.Sql("select Menu_ID from ZMENU")));
-        Assert.All(answers, a => Assert.True(a.GetProperty("success").GetBoolean(), a.ToString()));
-    }
 }

@@ -79,8 +79,8 @@ namespace RFID_TMS.Controllers
                     System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
-                // Any exception thrown here is raised inside a catch block, so the general catch
-                // below does not handle it and it leaves the action.
+                // Rest.ErrorStream gives a JSON object, so only an Add on a body that already holds
+                // Flag can throw here; raised inside a catch block, that would leave the action.
                 JObject resObj = JsonConvert.DeserializeObject<JObject>(resApi);
                 resObj.Add("Flag", false);
 
