@@ -2,7 +2,6 @@ using Dapper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RFID_TMS.Models;
-using RFID_TMS.Models.DTO;
 using RFID_TMS.Models.Extensions;
 using System;
 using System.Diagnostics;
@@ -36,7 +35,7 @@ namespace RFID_TMS.Controllers
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteSupplier";
             string content = string.Empty;
-            var dtoArg = new cn<string, string>(supplier_id, _user_id);
+            var dtoArg = new { supplier_id, user_id = _user_id };
 
             // Method, headers and ContentLength must all be set before GetRequestStream is called,
             // because the request headers can no longer be changed once the request stream is
@@ -174,7 +173,7 @@ namespace RFID_TMS.Controllers
             string content = string.Empty;
             // The backend receives these values in this fixed order: fleet id, name, location
             // type, description, data, then user id.
-            var dtoArg = new co<string, string, string, string, string, string>(model.fleet_id, model.fleet_name, model.location_type_id, model.description, model.data, _user_id);
+            var dtoArg = new { model.fleet_id, model.fleet_name, model.location_type_id, model.description, model.data, user_id = _user_id };
 
             WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
@@ -237,7 +236,7 @@ namespace RFID_TMS.Controllers
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/setFleetFromFds";
             string content = string.Empty;
-            var dtoArg = new co<string, string, string, string, string, string>(model.fleet_id, model.fleet_name, model.location_type_id, model.description, model.data, _user_id);
+            var dtoArg = new { model.fleet_id, model.fleet_name, model.location_type_id, model.description, model.data, user_id = _user_id };
 
             WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
@@ -303,14 +302,14 @@ namespace RFID_TMS.Controllers
             // This is the web server's local clock, with a 24-hour zero-padded format, so 9:05:03
             // in the evening becomes "21:05:03" after the date part. It is not UTC, so it follows
             // the server's time zone.
-            string _temp1 = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            string date_created = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             
 
             // model.data is sent twice: once in the fleet fields and again as the new value after
             // model.data_old. The three zeros and the fixed remark text are the same for every
             // change made through this action.
-            var dtoArg = new cp<string, string, string, string, string, int, int, int, string, string, string, string, string>(model.fleet_id, model.fleet_name, model.location_type_id,
-                model.description, model.data,0,0,0,"Change vehicle from FDS",_temp1,_user_id,model.data_old,model.data);
+            var dtoArg = new { model.fleet_id, model.fleet_name, model.location_type_id,
+                model.description, model.data, km = 0, hm = 0, odometer = 0, remark = "Change vehicle from FDS", date_created, user_id = _user_id, model.data_old, data_new = model.data };
 
             // This indented Newtonsoft dump is debug output only. The body actually sent is
             // produced by JavaScriptSerializer further down.
@@ -590,7 +589,7 @@ namespace RFID_TMS.Controllers
             // throw.
             string url = prefix + baseUrl + "/api/Master/deleteFleet/" + Uri.EscapeDataString(fleet_id ?? string.Empty) + "/" + Uri.EscapeDataString(_user_id ?? string.Empty);
             string content = string.Empty;
-            var dtoArg = new cq<string, string>(fleet_id, _user_id);
+            var dtoArg = new { fleet_id, user_id = _user_id };
 
             WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
@@ -652,7 +651,7 @@ namespace RFID_TMS.Controllers
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteFleetListVehicle/" + Uri.EscapeDataString(fleet_id ?? string.Empty) + "/" + Uri.EscapeDataString(vehicle_id ?? string.Empty) + "/" + Uri.EscapeDataString(_user_id ?? string.Empty);
             string content = string.Empty;
-            var dtoArg = new cr<string, string, string>(fleet_id, vehicle_id, _user_id);
+            var dtoArg = new { fleet_id, vehicle_id, user_id = _user_id };
 
             WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
@@ -771,7 +770,7 @@ namespace RFID_TMS.Controllers
             string content = string.Empty;
             // number_of_tire is forwarded as a string, so any numeric check on it is left to the
             // backend.
-            var dtoArg = new cs<string, string, string, string>(model.axis_type, model.number_of_tire, model.axis_no, _user_id);
+            var dtoArg = new { model.axis_type, model.number_of_tire, model.axis_no, user_id = _user_id };
 
             WebRequest request = WebRequest.Create(url);
             request.Method = "POST";
