@@ -31,7 +31,7 @@ namespace RFID_TMS.Controllers
         {
             // The user id comes from the signed-in identity, not from the posted form, so the
             // client cannot choose which user the backend records for the change.
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteSupplier";
             string content = string.Empty;
@@ -167,7 +167,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject setMasterFleet(MasterFleet model)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/setFleet";
             string content = string.Empty;
@@ -232,7 +232,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject setFleetFromFds(MasterFleet model)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/setFleetFromFds";
             string content = string.Empty;
@@ -294,7 +294,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject setVehicleChangeFromFds(MasterFleet model)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Process/setVehicleChangeFromFds";
             string content = string.Empty;
@@ -583,7 +583,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject DelFleet(string fleet_id)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             // A null user id becomes an empty segment here rather than making EscapeDataString
             // throw.
@@ -647,7 +647,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject DelVehicleOnFleet(string fleet_id, string vehicle_id)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteFleetListVehicle/" + Uri.EscapeDataString(fleet_id ?? string.Empty) + "/" + Uri.EscapeDataString(vehicle_id ?? string.Empty) + "/" + Uri.EscapeDataString(_user_id ?? string.Empty);
             string content = string.Empty;
@@ -764,7 +764,7 @@ namespace RFID_TMS.Controllers
         [System.Web.Mvc.HttpPost]
         public JObject setMasterAxis(MasterAxis model)
         {
-            string _user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            string _user_id = User.Identity.GetIdUser();
             string msg = "";
             string url = prefix + baseUrl + "/api/Master/setAxis";
             string content = string.Empty;

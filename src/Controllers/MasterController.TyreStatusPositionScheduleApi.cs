@@ -20,7 +20,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject DeleteTyreType(String tire_type_id)
         {
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
             String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteTyreType";
             String responseData = String.Empty;
@@ -52,7 +52,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -93,7 +93,7 @@ namespace RFID_TMS.Controllers
         public JObject SetTyreStatus(MasterTyreStatus model)
         {
 
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
 
@@ -129,7 +129,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -183,7 +183,7 @@ namespace RFID_TMS.Controllers
 
             try
             {
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -227,7 +227,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject DeleteTyreStatus(String status_id)
         {
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteTyreStatus";
@@ -260,7 +260,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -312,7 +312,7 @@ namespace RFID_TMS.Controllers
 
             try
             {
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -356,7 +356,7 @@ namespace RFID_TMS.Controllers
         public JObject SetPosition(string position_id, string position_name, string date_created)
         {
 
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
 
@@ -392,7 +392,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -443,7 +443,7 @@ namespace RFID_TMS.Controllers
 
             try
             {
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -498,7 +498,7 @@ namespace RFID_TMS.Controllers
 
             try
             {
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -540,7 +540,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject DeletePosition(String position_id)
         {
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deletePositions";
@@ -573,7 +573,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -612,7 +612,7 @@ namespace RFID_TMS.Controllers
         public JObject SetSchedule(string year, string month, string date, string group_id,string location_id, string shift_id, string date_created)
         {
 
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
 
@@ -652,7 +652,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -703,7 +703,7 @@ namespace RFID_TMS.Controllers
 
             try
             {
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -745,7 +745,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject DeleteSchedule(string year, string month, string date, string group_id,string location_id, string shift_id, string date_created)
         {
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteSchedule";
@@ -784,7 +784,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);
@@ -823,7 +823,7 @@ namespace RFID_TMS.Controllers
         public JObject SetScheduleEmpoyee(string date_created, string dataSE)
         {
 
-            String current_user_id = IdentityExtensions.GetIdUser(this.User.Identity);
+            String current_user_id = User.Identity.GetIdUser();
 
             String password = "";
 
@@ -858,7 +858,7 @@ namespace RFID_TMS.Controllers
                 requestStream.Write(sendData, 0, sendData.Length);
                 requestStream.Close();
 
-                WebResponse responses = (WebResponse)request.GetResponse();
+                WebResponse responses = request.GetResponse();
                 using (Stream responseStream = responses.GetResponseStream())
                 {
                     StreamReader readResponseStream = new StreamReader(responseStream);

@@ -24,7 +24,7 @@ namespace RFID_TMS.Controllers
                 {
                     // Each field with errors overwrites the previous one, so only the first
                     // message of the last such field is returned; an empty string means no errors.
-                    errors = modelState.Errors[0].ErrorMessage.ToString();
+                    errors = modelState.Errors[0].ErrorMessage;
                 }
             }
 
@@ -137,7 +137,7 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { result = false, error = ex.Message.ToString(), masakerja = "" }, JsonRequestBehavior.AllowGet);
+                return Json(new { result = false, error = ex.Message, masakerja = "" }, JsonRequestBehavior.AllowGet);
             }
         }
 
