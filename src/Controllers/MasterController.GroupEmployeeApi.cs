@@ -87,7 +87,7 @@ namespace RFID_TMS.Controllers
 
             var result = string.Empty;
 
-            var urlParam = new
+            var body = new
             {
                 group_id,
                 dataEmp,
@@ -100,15 +100,15 @@ namespace RFID_TMS.Controllers
             var token = GlobarVar.GetToken();
             httpWebRequest.Headers.Add("Authorization", "Bearer " + token);
             var jsserializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-            var _param = jsserializer.Serialize(urlParam);
-            Debug.WriteLine(_param);
-            var data1 = Encoding.UTF8.GetBytes(_param);
+            var json = jsserializer.Serialize(body);
+            Debug.WriteLine(json);
+            var bytes = Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
-            httpWebRequest.ContentLength = data1.Length;
+            httpWebRequest.ContentLength = bytes.Length;
             try
             {
                 var requestStream = httpWebRequest.GetRequestStream();
-                requestStream.Write(data1, 0, data1.Length);
+                requestStream.Write(bytes, 0, bytes.Length);
                 requestStream.Close();
 
                 var response = httpWebRequest.GetResponse();
@@ -203,7 +203,7 @@ namespace RFID_TMS.Controllers
 
             var result = string.Empty;
 
-            var urlParam = new
+            var body = new
             {
                 group_id,
                 dataEmp,
@@ -217,15 +217,15 @@ namespace RFID_TMS.Controllers
             var token = GlobarVar.GetToken();
             httpWebRequest.Headers.Add("Authorization", "Bearer " + token);
             var jsserializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-            var _param = jsserializer.Serialize(urlParam);
-            Debug.WriteLine(_param);
-            var data1 = Encoding.UTF8.GetBytes(_param);
+            var json = jsserializer.Serialize(body);
+            Debug.WriteLine(json);
+            var bytes = Encoding.UTF8.GetBytes(json);
             httpWebRequest.ContentType = "application/json;charset=utf-8";
-            httpWebRequest.ContentLength = data1.Length;
+            httpWebRequest.ContentLength = bytes.Length;
             try
             {
                 var requestStream = httpWebRequest.GetRequestStream();
-                requestStream.Write(data1, 0, data1.Length);
+                requestStream.Write(bytes, 0, bytes.Length);
                 requestStream.Close();
 
                 var response = httpWebRequest.GetResponse();

@@ -27,11 +27,11 @@ namespace RFID_TMS.Controllers
             string menuUrl = "OutboundAtConsignment";
             // A missing session role becomes the literal "nothing", so getRoleMenu is always
             // called with a non-null id.
-            object obId = Session["RoleId"];
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (obId != null)
+            if (sessionRole != null)
             {
-                roleId = obId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
@@ -78,11 +78,11 @@ namespace RFID_TMS.Controllers
             ViewBag.menu_icon = "utility_w.png";
             ViewBag.User_Id = this.User.Identity.GetIdUser();
             string menuUrl = "OutboundInCheckPoint";
-            object obId = Session["RoleId"];
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (obId != null)
+            if (sessionRole != null)
             {
-                roleId = obId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
@@ -122,11 +122,11 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = this.User.Identity.GetIdUser();
 
             string menuUrl = "InboundInCheckPoint";
-            object obId = Session["RoleId"];
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (obId != null)
+            if (sessionRole != null)
             {
-                roleId = obId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {

@@ -37,17 +37,17 @@ namespace RFID_TMS.Controllers
             string menuAccess = "Inbound";
             // With no RoleId in the session, the placeholder "nothing" is passed to getRoleMenu
             // instead of null, so the lookup still runs and decides access from that value.
-            object AppId = Session["RoleId"];
-            string AppIdd = "";
-            if (AppId != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                AppIdd = AppId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
-                AppIdd = "nothing";
+                roleId = "nothing";
             }
-            List<string> menulist = getRoleMenu(AppIdd);
+            List<string> menulist = getRoleMenu(roleId);
             // Access needs an exact, case-sensitive match of the menu name in the role's list.
             bool result = menulist.Contains(menuAccess);
 
@@ -61,10 +61,10 @@ namespace RFID_TMS.Controllers
                 // the user goes to login.
                 if (menulist.Count > 1)
                 {
-                    string mac = Microsoft.AspNet.Identity.IdentityExtensions.GetUserId(User.Identity);
+                    string userId = User.Identity.GetUserId();
                     // The fallback is found from the user id, not the role, so it can differ from
                     // the entries in menulist.
-                    var menuName = getOneMenuName(mac);
+                    var menuName = getOneMenuName(userId);
                     // The menu name is expected as "Controller/Action", e.g. "Process/Outbound"
                     // redirects to action Outbound on controller Process; a value with no '/'
                     // makes words[1] throw.
@@ -95,17 +95,17 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = Id; 
 
             string menuAccess = "Outbound";
-            object AppId = Session["RoleId"];
-            string AppIdd = "";
-            if (AppId != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                AppIdd = AppId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
-                AppIdd = "nothing";
+                roleId = "nothing";
             }
-            List<string> menulist = getRoleMenu(AppIdd);
+            List<string> menulist = getRoleMenu(roleId);
             bool result = menulist.Contains(menuAccess);
 
             if (result)
@@ -116,8 +116,8 @@ namespace RFID_TMS.Controllers
             {
                 if (menulist.Count > 1)
                 {
-                    string mac = Microsoft.AspNet.Identity.IdentityExtensions.GetUserId(User.Identity);
-                    var menuName = getOneMenuName(mac);
+                    string userId = User.Identity.GetUserId();
+                    var menuName = getOneMenuName(userId);
                     string[] words = menuName.Split('/');
                     return RedirectToAction(words[1], words[0]);
 
@@ -146,17 +146,17 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = Id; 
 
             string menuAccess = "OutboundInStore";
-            object AppId = Session["RoleId"];
-            string AppIdd = "";
-            if (AppId != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                AppIdd = AppId.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
-                AppIdd = "nothing";
+                roleId = "nothing";
             }
-            List<string> menulist = getRoleMenu(AppIdd);
+            List<string> menulist = getRoleMenu(roleId);
             bool result = menulist.Contains(menuAccess);
 
             if (result)
@@ -167,8 +167,8 @@ namespace RFID_TMS.Controllers
             {
                 if (menulist.Count > 1)
                 {
-                    string mac = Microsoft.AspNet.Identity.IdentityExtensions.GetUserId(User.Identity);
-                    var menuName = getOneMenuName(mac);
+                    string userId = User.Identity.GetUserId();
+                    var menuName = getOneMenuName(userId);
                     string[] words = menuName.Split('/');
                     return RedirectToAction(words[1], words[0]);
 

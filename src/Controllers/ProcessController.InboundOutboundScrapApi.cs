@@ -257,7 +257,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = User.Identity.GetIdUser();
 
-            var clientPost = prefix + baseUrl + "/api/Process/setInbound";
+            var url = prefix + baseUrl + "/api/Process/setInbound";
             string stream = String.Empty;
 
             // inbound_id is always "0", and created_by_id is taken from the identity, as with
@@ -272,7 +272,7 @@ namespace RFID_TMS.Controllers
                 created_by_id = user_id
             };
 
-            var request = WebRequest.Create(clientPost);
+            var request = WebRequest.Create(url);
             request.Method = "POST";
             var token = GlobarVar.GetToken();
             request.Headers.Add("Authorization", "Bearer " + token);
@@ -618,7 +618,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = User.Identity.GetIdUser();
 
-            var clientPost = prefix + baseUrl + "/api/Process/setOutbound";
+            var url = prefix + baseUrl + "/api/Process/setOutbound";
             string stream = String.Empty;
 
             var processOutboundData = new
@@ -631,7 +631,7 @@ namespace RFID_TMS.Controllers
                 created_by_id = user_id
             };
 
-            var request = WebRequest.Create(clientPost);
+            var request = WebRequest.Create(url);
             request.Method = "POST";
             var token = GlobarVar.GetToken();
             request.Headers.Add("Authorization", "Bearer " + token);
@@ -699,7 +699,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = User.Identity.GetIdUser();
 
-            var clientPost = prefix + baseUrl + "/api/Process/setTireScrap";
+            var url = prefix + baseUrl + "/api/Process/setTireScrap";
             string stream = String.Empty;
 
             var processOutboundData = new
@@ -713,7 +713,7 @@ namespace RFID_TMS.Controllers
                 created_by_id = user_id
             };
 
-            var request = WebRequest.Create(clientPost);
+            var request = WebRequest.Create(url);
             request.Method = "POST";
             var token = GlobarVar.GetToken();
             request.Headers.Add("Authorization", "Bearer " + token);
@@ -778,7 +778,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = User.Identity.GetIdUser();
 
-            var clientPost = prefix + baseUrl + "/api/Process/setTireDisposal";
+            var url = prefix + baseUrl + "/api/Process/setTireDisposal";
             string stream = String.Empty;
 
             var disposalData = new
@@ -791,7 +791,7 @@ namespace RFID_TMS.Controllers
                 created_by_id = user_id
             };
 
-            var request = WebRequest.Create(clientPost);
+            var request = WebRequest.Create(url);
             request.Method = "POST";
             var token = GlobarVar.GetToken();
             request.Headers.Add("Authorization", "Bearer " + token);
@@ -856,7 +856,7 @@ namespace RFID_TMS.Controllers
         {
             var user_id = User.Identity.GetIdUser();
 
-            var clientPost = prefix + baseUrl + "/api/Process/setServiceMaintenance";
+            var url = prefix + baseUrl + "/api/Process/setServiceMaintenance";
             string stream = String.Empty;
 
             // The property names in this anonymous object become the JSON keys. Renaming one
@@ -880,7 +880,7 @@ namespace RFID_TMS.Controllers
                 created_by_id = user_id
             };
 
-            var request = WebRequest.Create(clientPost);
+            var request = WebRequest.Create(url);
             request.Method = "POST";
             var token = GlobarVar.GetToken();
             request.Headers.Add("Authorization", "Bearer " + token);

@@ -41,16 +41,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -62,9 +62,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -75,11 +75,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -120,16 +120,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -141,9 +141,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -154,11 +154,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -191,9 +191,9 @@ namespace RFID_TMS.Controllers
                 var resp = req.GetResponse();
 
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -204,11 +204,11 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
                 json.Add("Flag", false);
@@ -241,9 +241,9 @@ namespace RFID_TMS.Controllers
                 var resp = req.GetResponse();
 
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -254,11 +254,11 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
                 json.Add("Flag", false);
@@ -291,9 +291,9 @@ namespace RFID_TMS.Controllers
                 var resp = req.GetResponse();
 
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -304,11 +304,11 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
                 json.Add("Flag", false);
@@ -341,9 +341,9 @@ namespace RFID_TMS.Controllers
                 var resp = req.GetResponse();
 
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -354,11 +354,11 @@ namespace RFID_TMS.Controllers
             }
             catch (System.Net.WebException ex)
             {
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
                 json.Add("Flag", false);
@@ -393,16 +393,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -414,9 +414,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -427,11 +427,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -469,16 +469,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -490,9 +490,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -503,11 +503,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -545,16 +545,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -566,9 +566,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -579,11 +579,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -618,16 +618,16 @@ namespace RFID_TMS.Controllers
 
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -639,9 +639,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -652,11 +652,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);
@@ -680,7 +680,7 @@ namespace RFID_TMS.Controllers
             foreach (System.Web.Mvc.ModelState modelState in ModelState.Values)
                 if (modelState.Errors.Count > 0)
                 {
-                    outStr = modelState.Errors[0].ErrorMessage.ToString();
+                    outStr = modelState.Errors[0].ErrorMessage;
 
 
 
@@ -723,16 +723,16 @@ namespace RFID_TMS.Controllers
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "POST";
 
-            var personJsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
+            var jsonString = (new System.Web.Script.Serialization.JavaScriptSerializer()).Serialize(item);
 
 
             var token = GlobarVar.GetToken();
             req.Headers.Add("Authorization", "Bearer " + token);
 
-            System.Diagnostics.Debug.WriteLine(personJsonString);
+            System.Diagnostics.Debug.WriteLine(jsonString);
 
 
-            var buffer = System.Text.Encoding.UTF8.GetBytes(personJsonString);
+            var buffer = System.Text.Encoding.UTF8.GetBytes(jsonString);
             req.ContentType = "application/json;charset=utf-8";
             req.ContentLength = buffer.Length;
             try
@@ -747,9 +747,9 @@ namespace RFID_TMS.Controllers
 
                 var resp = req.GetResponse();
 
-                using (var responseStream1 = resp.GetResponseStream())
+                using (var responseStream = resp.GetResponseStream())
                 {
-                    var reader = new System.IO.StreamReader(responseStream1);
+                    var reader = new System.IO.StreamReader(responseStream);
                     result = reader.ReadToEnd();
                 }
                 resp.Close();
@@ -760,11 +760,11 @@ namespace RFID_TMS.Controllers
             catch (System.Net.WebException ex)
             {
 
-                using (System.IO.Stream stream2 = Rest.ErrorStream(ex))
-                using (System.IO.StreamReader reader2 = new System.IO.StreamReader(stream2))
+                using (System.IO.Stream stream = Rest.ErrorStream(ex))
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
                 {
-                    result = reader2.ReadToEnd();
-                    System.Diagnostics.Debug.WriteLine(reader2.ReadToEnd());
+                    result = reader.ReadToEnd();
+                    System.Diagnostics.Debug.WriteLine(reader.ReadToEnd());
                 }
 
                 JObject json = JsonConvert.DeserializeObject<JObject>(result);

@@ -25,7 +25,7 @@ namespace RFID_TMS.Controllers
             // The popup view gets the back-end base URL, the current user's id and pathDir through
             // ViewBag, so its scripts can build the same URLs this controller uses.
             ViewBag.baseUrl = baseUrl;
-            ViewBag.User_Id = base.User.Identity.GetIdUser();
+            ViewBag.User_Id = User.Identity.GetIdUser();
             ViewBag.pathDir = pathDir;
             return View();
         }
@@ -247,7 +247,7 @@ namespace RFID_TMS.Controllers
         {
             // location_id is filled from the logged-in user's id, not from the posted model. A
             // client therefore cannot choose the location it posts under.
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Process/setReceiving";
             string jsonResult = string.Empty;
             // The property names of this anonymous object become the JSON field names the back-end
@@ -327,7 +327,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject setProcessConsignment(ProcessConsignment model)
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Process/setConsignmentReceiving";
             string jsonResult = string.Empty;
             // Unlike setProcessReceive, this sends both the model's data and its detail serial
@@ -395,7 +395,7 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken]
         public JObject setProcessInputSN(ProcessReceive model)
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Process/setReceivingInsertManualSerialNumber";
             string jsonResult = string.Empty;
             // This posts to the manual serial number route using the same ProcessReceive model.
@@ -461,7 +461,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessRegister(string StartDate,string EndDate)
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             // The third segment is the caller's own id, taken from the authenticated identity
             // rather than from the query, so a client can only ask for its own registrations. The
             // id is not escaped and is assumed to contain no path characters.
@@ -514,7 +514,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessRegisterAll()
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             // The "All" variant sends literal zeros in the date and user slots instead of real
             // values. The id read above is not used in the URL.
             var url = prefix + baseUrl + "/api/Report/getRptTireRegister/0/0/0";
@@ -567,7 +567,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessVehicleRegister(string StartDate, string EndDate)
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             // This uses the same positional layout as getProcessRegister: start date / end date /
             // the current user's id.
             var url = prefix + baseUrl + "/api/Report/getRptVehicleRegister/" + EscapePathSegment(StartDate) + "/" + EscapePathSegment(EndDate) + "/" + Iduser;
@@ -619,7 +619,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessVehicleRegisterAll()
         {
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             // This sends fixed zeros in place of the dates and the user id, the same form as
             // getProcessRegisterAll.
             var url = prefix + baseUrl + "/api/Report/getRptVehicleRegister/0/0/0" ;
@@ -675,7 +675,7 @@ namespace RFID_TMS.Controllers
         public JObject setProcessRegister(ProcessRegister model)
         {
             // The user id is recorded as insert_id on the registration, not as its location.
-            var Iduser = base.User.Identity.GetIdUser();
+            var Iduser = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Process/setRegister";
             string jsonResult = string.Empty;
             // receive_id, truck_id and position_id are always sent as the string "0", so a tyre

@@ -33,22 +33,22 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = User.Identity.GetIdUser();
             string MenuName = "RegisterInStore";
 
-            object _role_id = Session["RoleId"];
-            string _role_id2 = "";
-            if (_role_id != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                _role_id2 = _role_id.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
                 // With no RoleId in the session, the literal "nothing" is passed as the role id,
                 // so getRoleMenu is still called and decides what that role sees.
-                _role_id2 = "nothing";
+                roleId = "nothing";
             }
 
-            List<string> li = getRoleMenu(_role_id2);
-            bool _isContain = li.Contains(MenuName);
-            if (_isContain)
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(MenuName);
+            if (hasMenu)
             {
 
                 return View("Register");
@@ -57,14 +57,14 @@ namespace RFID_TMS.Controllers
             {
                 // The redirect to another permitted page happens only when the role has more than
                 // one menu entry. A list with zero or one entries sends the user back to login.
-                if (li.Count > 1)
+                if (roleMenus.Count > 1)
                 {
                     string oneMenu = getOneMenuName(User.Identity.GetUserId());
                     // getOneMenuName must return "Controller/Action". The action comes from the
                     // second part and the controller from the first, so a value without '/' throws
-                    // on MenuCon[1].
-                    string[] MenuCon = oneMenu.Split('/');
-                    return RedirectToAction(MenuCon[1],MenuCon[0]);
+                    // on controllerAction[1].
+                    string[] controllerAction = oneMenu.Split('/');
+                    return RedirectToAction(controllerAction[1],controllerAction[0]);
                 }
                 else
                 {
@@ -87,31 +87,31 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = User.Identity.GetIdUser();
 
             string MenuName = "VehicleRegister";
-            object _role_id = Session["RoleId"];
-            string _role_id2 = "";
-            if (_role_id != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                _role_id2 = _role_id.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
-                _role_id2 = "nothing";
+                roleId = "nothing";
             }
 
-            List<string> li = getRoleMenu(_role_id2);
-            bool _isContain = li.Contains(MenuName);
-            if (_isContain)
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(MenuName);
+            if (hasMenu)
             {
 
                 return View();
             }
             else
             {
-                if (li.Count > 1)
+                if (roleMenus.Count > 1)
                 {
                     string oneMenu = getOneMenuName(User.Identity.GetUserId());
-                    string[] MenuCon = oneMenu.Split('/');
-                    return RedirectToAction(MenuCon[1], MenuCon[0]);
+                    string[] controllerAction = oneMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -130,20 +130,20 @@ namespace RFID_TMS.Controllers
             ViewBag.User_Id = User.Identity.GetIdUser();
             string MenuName = "VehicleRegisterStore";
 
-            object _role_id = Session["RoleId"];
-            string _role_id2 = "";
-            if (_role_id != null)
+            object sessionRole = Session["RoleId"];
+            string roleId = "";
+            if (sessionRole != null)
             {
-                _role_id2 = _role_id.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
-                _role_id2 = "nothing";
+                roleId = "nothing";
             }
 
-            List<string> li = getRoleMenu(_role_id2);
-            bool _isContain = li.Contains(MenuName);
-            if (_isContain)
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(MenuName);
+            if (hasMenu)
             {
                 // This names the view explicitly because the action name differs from the view
                 // file, which is shared with VehicleRegister.
@@ -151,11 +151,11 @@ namespace RFID_TMS.Controllers
             }
             else
             {
-                if (li.Count > 1)
+                if (roleMenus.Count > 1)
                 {
                     string oneMenu = getOneMenuName(User.Identity.GetUserId());
-                    string[] MenuCon = oneMenu.Split('/');
-                    return RedirectToAction(MenuCon[1], MenuCon[0]);
+                    string[] controllerAction = oneMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {

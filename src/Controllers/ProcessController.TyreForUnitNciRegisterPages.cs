@@ -51,8 +51,8 @@ namespace RFID_TMS.Controllers
                 if (listmenu.Count > 1)
                 {
                     string controller = getOneMenuName(User.Identity.GetUserId());
-                    string[] classState = controller.Split('/');
-                    return RedirectToAction(classState[1], classState[0]);
+                    string[] controllerAction = controller.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -106,8 +106,8 @@ namespace RFID_TMS.Controllers
                 if (listmenu.Count > 1)
                 {
                     string controller = getOneMenuName(User.Identity.GetUserId());
-                    string[] classState = controller.Split('/');
-                    return RedirectToAction(classState[1], classState[0]);
+                    string[] controllerAction = controller.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
