@@ -122,8 +122,8 @@ namespace RFID_TMS.Controllers
                     }
 
                 }
-                // An exception raised inside this catch, such as an error body that is not a JSON
-                // object, is not handled by the catch below. It leaves the action.
+                // Rest.ErrorStream gives a JSON object even for an error body that is not one, or
+                // for no reply at all, so this parse does not throw.
                 JObject jsonResult = JsonConvert.DeserializeObject<JObject>(result);
 
                 jsonResult.Add("Flag", false);
