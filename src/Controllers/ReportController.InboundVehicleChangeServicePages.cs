@@ -60,12 +60,12 @@ namespace RFID_TMS.Controllers
                 if(pageMenu.Count>1)
                 {
                    
-                    var temp = this.getOneMenuName(User.Identity.GetUserId());
-                    string[] menu = temp.Split('/');
+                    var firstMenu = this.getOneMenuName(User.Identity.GetUserId());
+                    string[] controllerAction = firstMenu.Split('/');
                     // getOneMenuName must return "Controller/Action", with the controller first
-                    // and the action second; a value with no '/' leaves menu[1] out of range and
+                    // and the action second; a value with no '/' leaves controllerAction[1] out of range and
                     // throws.
-                    return RedirectToAction(menu[1], menu[0]);
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -112,11 +112,11 @@ namespace RFID_TMS.Controllers
                 if(pageMenu.Count>1)
 
                 {
-                    var temp = this.getOneMenuName(User.Identity.GetUserId());
-                    // The value is split as controller/action; a result without '/' makes menu[1]
+                    var firstMenu = this.getOneMenuName(User.Identity.GetUserId());
+                    // The value is split as controller/action; a result without '/' makes controllerAction[1]
                     // throw.
-                    string[] menu = temp.Split('/');
-                    return RedirectToAction(menu[1], menu[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -160,11 +160,11 @@ namespace RFID_TMS.Controllers
                 if(pageMenu.Count>1)
 
                 {
-                    var temp = this.getOneMenuName(User.Identity.GetUserId());
-                    // The value is split as controller/action; a result without '/' makes menu[1]
+                    var firstMenu = this.getOneMenuName(User.Identity.GetUserId());
+                    // The value is split as controller/action; a result without '/' makes controllerAction[1]
                     // throw.
-                    string[] menu = temp.Split('/');
-                    return RedirectToAction(menu[1], menu[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -210,11 +210,11 @@ namespace RFID_TMS.Controllers
                 if(pageMenu.Count>1)
 
                 {
-                    var temp = this.getOneMenuName(User.Identity.GetUserId());
-                    // The value is split as controller/action; a result without '/' makes menu[1]
+                    var firstMenu = this.getOneMenuName(User.Identity.GetUserId());
+                    // The value is split as controller/action; a result without '/' makes controllerAction[1]
                     // throw.
-                    string[] menu = temp.Split('/');
-                    return RedirectToAction(menu[1], menu[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {

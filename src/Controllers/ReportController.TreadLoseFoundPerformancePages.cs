@@ -26,18 +26,18 @@ namespace RFID_TMS.Controllers
 
             // Must match the role's menu entry exactly, because List.Contains compares strings
             // case-sensitively.
-            String url = "RepTopInspectionTread";
-            object roleid = Session["RoleId"];
+            String menuName = "RepTopInspectionTread";
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if(roleid!=null){
-                roleId = roleid.ToString();
+            if(sessionRole!=null){
+                roleId = sessionRole.ToString();
             }else{
                 // A missing session role is passed to getRoleMenu as the literal "nothing", not as
                 // null.
                 roleId = "nothing";
             }
             List<String> menus = getRoleMenu(roleId);
-            bool isPermission = menus.Contains(url);
+            bool isPermission = menus.Contains(menuName);
             if (isPermission == true)
             {
                 return View();
@@ -50,12 +50,12 @@ namespace RFID_TMS.Controllers
                 {
                     // The fallback page is looked up by the signed-in user's id, not by the role
                     // id checked above.
-                    var urls = getOneMenuName(User.Identity.GetUserId());
+                    var firstMenu = getOneMenuName(User.Identity.GetUserId());
 
-                    // Expects "Controller/Action". A value without a slash makes dt[1] throw
+                    // Expects "Controller/Action". A value without a slash makes controllerAction[1] throw
                     // IndexOutOfRangeException.
-                    string[] dt = urls.Split('/');
-                    return RedirectToAction(dt[1], dt[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -75,19 +75,19 @@ namespace RFID_TMS.Controllers
             ViewBag.baseUrl = baseUrl;
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
-            String url = "RepTyreLose";
-            object roleid = Session["RoleId"];
+            String menuName = "RepTyreLose";
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (roleid != null)
+            if (sessionRole != null)
             {
-                roleId = roleid.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
                 roleId = "nothing";
             }
             List<String> menus = getRoleMenu(roleId);
-            bool isPermission = menus.Contains(url);
+            bool isPermission = menus.Contains(menuName);
             if (isPermission == true)
             {
                 return View();
@@ -97,10 +97,10 @@ namespace RFID_TMS.Controllers
                 // Exactly one non-matching menu entry leads to login, as above.
                 if (menus.Count > 1)
                 {
-                    var urls = getOneMenuName(User.Identity.GetUserId());
+                    var firstMenu = getOneMenuName(User.Identity.GetUserId());
 
-                    string[] dt = urls.Split('/');
-                    return RedirectToAction(dt[1], dt[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -119,19 +119,19 @@ namespace RFID_TMS.Controllers
             ViewBag.baseUrl = baseUrl;
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
-            String url = "RepTyreFound";
-            object roleid = Session["RoleId"];
+            String menuName = "RepTyreFound";
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (roleid != null)
+            if (sessionRole != null)
             {
-                roleId = roleid.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
                 roleId = "nothing";
             }
             List<String> menus = getRoleMenu(roleId);
-            bool isPermission = menus.Contains(url);
+            bool isPermission = menus.Contains(menuName);
             if (isPermission == true)
             {
                 return View();
@@ -140,10 +140,10 @@ namespace RFID_TMS.Controllers
             {
                 if (menus.Count > 1)
                 {
-                    var urls = getOneMenuName(User.Identity.GetUserId());
+                    var firstMenu = getOneMenuName(User.Identity.GetUserId());
 
-                    string[] dt = urls.Split('/');
-                    return RedirectToAction(dt[1], dt[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -163,19 +163,19 @@ namespace RFID_TMS.Controllers
             ViewBag.baseUrl = baseUrl;
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
-            String url = "RepTyrePerformance";
-            object roleid = Session["RoleId"];
+            String menuName = "RepTyrePerformance";
+            object sessionRole = Session["RoleId"];
             string roleId = "";
-            if (roleid != null)
+            if (sessionRole != null)
             {
-                roleId = roleid.ToString();
+                roleId = sessionRole.ToString();
             }
             else
             {
                 roleId = "nothing";
             }
             List<String> menus = getRoleMenu(roleId);
-            bool isPermission = menus.Contains(url);
+            bool isPermission = menus.Contains(menuName);
             if (isPermission == true)
             {
                 return View();
@@ -184,11 +184,11 @@ namespace RFID_TMS.Controllers
             {
                 if (menus.Count > 1)
                 {
-                    var urls = getOneMenuName(User.Identity.GetUserId());
+                    var firstMenu = getOneMenuName(User.Identity.GetUserId());
 
                     // Same "Controller/Action" format rule as above.
-                    string[] dt = urls.Split('/');
-                    return RedirectToAction(dt[1], dt[0]);
+                    string[] controllerAction = firstMenu.Split('/');
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {

@@ -27,26 +27,26 @@ namespace RFID_TMS.Controllers
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
 
-            string mn = "Overview";
+            string menuName = "Overview";
             // A missing RoleId (such as an expired session) falls back to "nothing", so
             // getRoleMenu is still called with a non-null key.
-            var result1 = Session["RoleId"];
+            var sessionRole = Session["RoleId"];
 
-            string a_mn = "";
-            if (result1 != null)
+            string roleId = "";
+            if (sessionRole != null)
             {
-                a_mn = result1.ToString();
+                roleId = sessionRole.ToString();
             }
-            else { a_mn = "nothing"; }
+            else { roleId = "nothing"; }
 
 
 
             // Access depends on whether this action's name appears in the role's menu list; the
             // match is exact and case-sensitive.
-            List<string> AllMenu1 = getRoleMenu(a_mn);
-            bool isExist1 = AllMenu1.Contains(mn);
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(menuName);
 
-            if (isExist1 == true)
+            if (hasMenu == true)
             {
                 return View();
             }
@@ -55,22 +55,22 @@ namespace RFID_TMS.Controllers
                 // A role with only one menu entry, or none, goes to login instead of being
                 // redirected, so a lone entry that is not this page cannot cause a redirect loop
                 // here.
-                int count_mn_r1 = AllMenu1.Count;
+                int menuCount = roleMenus.Count;
 
-                if (count_mn_r1 > 1)
+                if (menuCount > 1)
                 {
                     // The fallback page is looked up by the Identity user id, not by the session
                     // role used for the access check above.
-                    var uname = User.Identity.GetUserId();
-                    var childpath = this.getOneMenuName(uname);
+                    var userId = User.Identity.GetUserId();
+                    var firstMenu = this.getOneMenuName(userId);
 
                     // getOneMenuName must return "Controller/Action"; with no '/' the split has
                     // one element and the index below throws.
-                    string[] chldpaths = childpath.Split('/');
+                    string[] controllerAction = firstMenu.Split('/');
 
                     // RedirectToAction takes the action first, so element 1 is the action and
                     // element 0 is the controller.
-                    return RedirectToAction(chldpaths[1], chldpaths[0]);
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -95,37 +95,37 @@ namespace RFID_TMS.Controllers
             ViewBag.menu_icon = "report.png";
 
             // Must equal the menu name stored for this page, or every user is redirected away.
-            string mn = "RepTire";
-            var result1 = Session["RoleId"];
+            string menuName = "RepTire";
+            var sessionRole = Session["RoleId"];
 
-            string a_mn = "";
-            if (result1 != null)
+            string roleId = "";
+            if (sessionRole != null)
             {
-                a_mn = result1.ToString();
+                roleId = sessionRole.ToString();
             }
-            else { a_mn = "nothing"; }
+            else { roleId = "nothing"; }
 
 
 
-            List<string> AllMenu1 = getRoleMenu(a_mn);
-            bool isExist1 = AllMenu1.Contains(mn);
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(menuName);
 
-            if (isExist1 == true)
+            if (hasMenu == true)
             {
                 return View();
             }
             else
             {
-                int count_mn_r1 = AllMenu1.Count;
+                int menuCount = roleMenus.Count;
 
-                if (count_mn_r1 > 1)
+                if (menuCount > 1)
                 {
-                    var uname = User.Identity.GetUserId();
-                    var childpath = this.getOneMenuName(uname);
+                    var userId = User.Identity.GetUserId();
+                    var firstMenu = this.getOneMenuName(userId);
 
-                    string[] chldpaths = childpath.Split('/');
+                    string[] controllerAction = firstMenu.Split('/');
 
-                    return RedirectToAction(chldpaths[1], chldpaths[0]);
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -150,37 +150,37 @@ namespace RFID_TMS.Controllers
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
 
-            string mn = "RepRegister";
-            var result1 = Session["RoleId"];
+            string menuName = "RepRegister";
+            var sessionRole = Session["RoleId"];
 
-            string a_mn = "";
-            if (result1 != null)
+            string roleId = "";
+            if (sessionRole != null)
             {
-                a_mn = result1.ToString();
+                roleId = sessionRole.ToString();
             }
-            else { a_mn = "nothing"; }
+            else { roleId = "nothing"; }
 
 
 
-            List<string> AllMenu1 = getRoleMenu(a_mn);
-            bool isExist1 = AllMenu1.Contains(mn);
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(menuName);
 
-            if (isExist1 == true)
+            if (hasMenu == true)
             {
                 return View();
             }
             else
             {
-                int count_mn_r1 = AllMenu1.Count;
+                int menuCount = roleMenus.Count;
 
-                if (count_mn_r1 > 1)
+                if (menuCount > 1)
                 {
-                    var uname = User.Identity.GetUserId();
-                    var childpath = this.getOneMenuName(uname);
+                    var userId = User.Identity.GetUserId();
+                    var firstMenu = this.getOneMenuName(userId);
 
-                    string[] chldpaths = childpath.Split('/');
+                    string[] controllerAction = firstMenu.Split('/');
 
-                    return RedirectToAction(chldpaths[1], chldpaths[0]);
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
@@ -203,37 +203,37 @@ namespace RFID_TMS.Controllers
             ViewBag.pathDir = pathDir;
             ViewBag.menu_icon = "report.png";
 
-            string mn = "RepChangeTyre";
-            var result1 = Session["RoleId"];
+            string menuName = "RepChangeTyre";
+            var sessionRole = Session["RoleId"];
 
-            string a_mn = "";
-            if (result1 != null)
+            string roleId = "";
+            if (sessionRole != null)
             {
-                a_mn = result1.ToString();
+                roleId = sessionRole.ToString();
             }
-            else { a_mn = "nothing"; }
+            else { roleId = "nothing"; }
 
 
 
-            List<string> AllMenu1 = getRoleMenu(a_mn);
-            bool isExist1 = AllMenu1.Contains(mn);
+            List<string> roleMenus = getRoleMenu(roleId);
+            bool hasMenu = roleMenus.Contains(menuName);
 
-            if (isExist1 == true)
+            if (hasMenu == true)
             {
                 return View();
             }
             else
             {
-                int count_mn_r1 = AllMenu1.Count;
+                int menuCount = roleMenus.Count;
 
-                if (count_mn_r1 > 1)
+                if (menuCount > 1)
                 {
-                    var uname = User.Identity.GetUserId();
-                    var childpath = this.getOneMenuName(uname);
+                    var userId = User.Identity.GetUserId();
+                    var firstMenu = this.getOneMenuName(userId);
 
-                    string[] chldpaths = childpath.Split('/');
+                    string[] controllerAction = firstMenu.Split('/');
 
-                    return RedirectToAction(chldpaths[1], chldpaths[0]);
+                    return RedirectToAction(controllerAction[1], controllerAction[0]);
                 }
                 else
                 {
