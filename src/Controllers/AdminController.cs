@@ -597,7 +597,6 @@ namespace RFID_TMS.Controllers
         #region getid userid
         public string getUserID()
         {
-            String retVal = string.Empty;
             string usid = User.Identity.GetIdUser();
             var userId = db.AspNetUsers.Where(k => k.UserId == usid).Select(k => k.Id).SingleOrDefault();
             return userId.ToString();

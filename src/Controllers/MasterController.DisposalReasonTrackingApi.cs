@@ -274,7 +274,6 @@ namespace RFID_TMS.Controllers
         public JObject setMasterReason(MasterReason model)
         {
             var user_id = this.User.Identity.GetIdUser();
-            string resp = "";
             string url = prefix+baseUrl + "/api/Master/setReason";
             string result = string.Empty;
             var tag = new
@@ -340,7 +339,6 @@ namespace RFID_TMS.Controllers
         {
             var user_id = this.User.Identity.GetIdUser();
 
-            string resp = "";
             string url = prefix+baseUrl + "/api/Master/deleteReason";
             string result = string.Empty;
             var tag = new

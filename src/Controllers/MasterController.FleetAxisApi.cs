@@ -32,7 +32,6 @@ namespace RFID_TMS.Controllers
             // The user id comes from the signed-in identity, not from the posted form, so the
             // client cannot choose which user the backend records for the change.
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteSupplier";
             string content = string.Empty;
             var dtoArg = new { supplier_id, user_id = _user_id };
@@ -168,7 +167,6 @@ namespace RFID_TMS.Controllers
         public JObject setMasterFleet(MasterFleet model)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Master/setFleet";
             string content = string.Empty;
             // The backend receives these values in this fixed order: fleet id, name, location
@@ -233,7 +231,6 @@ namespace RFID_TMS.Controllers
         public JObject setFleetFromFds(MasterFleet model)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Master/setFleetFromFds";
             string content = string.Empty;
             var dtoArg = new { model.fleet_id, model.fleet_name, model.location_type_id, model.description, model.data, user_id = _user_id };
@@ -295,7 +292,6 @@ namespace RFID_TMS.Controllers
         public JObject setVehicleChangeFromFds(MasterFleet model)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Process/setVehicleChangeFromFds";
             string content = string.Empty;
 
@@ -584,7 +580,6 @@ namespace RFID_TMS.Controllers
         public JObject DelFleet(string fleet_id)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             // A null user id becomes an empty segment here rather than making EscapeDataString
             // throw.
             string url = prefix + baseUrl + "/api/Master/deleteFleet/" + Uri.EscapeDataString(fleet_id ?? string.Empty) + "/" + Uri.EscapeDataString(_user_id ?? string.Empty);
@@ -648,7 +643,6 @@ namespace RFID_TMS.Controllers
         public JObject DelVehicleOnFleet(string fleet_id, string vehicle_id)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Master/deleteFleetListVehicle/" + Uri.EscapeDataString(fleet_id ?? string.Empty) + "/" + Uri.EscapeDataString(vehicle_id ?? string.Empty) + "/" + Uri.EscapeDataString(_user_id ?? string.Empty);
             string content = string.Empty;
             var dtoArg = new { fleet_id, vehicle_id, user_id = _user_id };
@@ -765,7 +759,6 @@ namespace RFID_TMS.Controllers
         public JObject setMasterAxis(MasterAxis model)
         {
             string _user_id = User.Identity.GetIdUser();
-            string msg = "";
             string url = prefix + baseUrl + "/api/Master/setAxis";
             string content = string.Empty;
             // number_of_tire is forwarded as a string, so any numeric check on it is left to the

@@ -81,7 +81,6 @@ namespace RFID_TMS.Controllers
         {
             var created_by = User.Identity.GetIdUser();
 
-            var updated_by = "";//string  
 
             var url = prefix + baseUrl + "/api/Master/setGroupEmployee";
 
@@ -197,7 +196,6 @@ namespace RFID_TMS.Controllers
         public JObject DeleteGroupEmployee(string group_id,string dataEmp, string date_created, string flag)
         {
             var created_by = User.Identity.GetIdUser();
-            var updated_by = "";
 
             var url = prefix + baseUrl + "/api/Master/deleteGroupEmployee";
 

@@ -67,7 +67,6 @@ namespace RFID_TMS.Controllers
         public JObject DeleteScheduleEmployee(string tsch_id, string position_id, string emp_id, string date_created)
         {
             string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/deleteTeamScheduleEmployees";
             var result = string.Empty;
@@ -224,8 +223,6 @@ namespace RFID_TMS.Controllers
         [HttpPost]
         public JObject SetUserEmployee(string date_created, string dataUE)
         {
-            string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/setUserEmployee";
             var result = string.Empty;
@@ -287,8 +284,6 @@ namespace RFID_TMS.Controllers
         [HttpPost]
         public JObject DeleteUserEmployee(string emp_id, string userid, string date_created)
         {
-            string userid_param = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/deleteUserEmployee";
             var result = string.Empty;
@@ -352,7 +347,6 @@ namespace RFID_TMS.Controllers
         public JObject SetDepartment(string department_id, string department_name)
         {
             string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/setDepartment";
             var result = string.Empty;
@@ -462,7 +456,6 @@ namespace RFID_TMS.Controllers
         public JObject DeleteDepartment(string department_id, string department_name)
         {
             string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/deleteDepartment";
             var result = string.Empty;
@@ -526,7 +519,6 @@ namespace RFID_TMS.Controllers
         public JObject SetGroup(string group_id, string group_name, string location_id)
         {
             string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/setGroups";
             var result = string.Empty;
@@ -637,7 +629,6 @@ namespace RFID_TMS.Controllers
         public JObject DeleteGroups(string group_id, string group_name)
         {
             string userid = User.Identity.GetIdUser();
-            string UserIP = "";
 
             string getScheduleEmployeeUrl = prefix + baseUrl + "/api/Master/deleteGroups";
             var result = string.Empty;

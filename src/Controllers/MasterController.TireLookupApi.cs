@@ -35,7 +35,6 @@ namespace RFID_TMS.Controllers
         public JObject setMasterAxisType(MasterAxisType model)
         {
             var userId = this.User.Identity.GetIdUser();
-            string userName = "";
 
             string url = prefix + baseUrl + $"/api/Master/setAxisType";
             string responseText = string.Empty;
@@ -115,7 +114,6 @@ namespace RFID_TMS.Controllers
         public JObject DelAxisType(MasterAxisType model)
         {
             var userId = this.User.Identity.GetIdUser();
-            string userName = "";
 
             string url = prefix + baseUrl + $"/api/Master/deleteAxisType";
             string responseText = string.Empty;
@@ -369,7 +367,6 @@ namespace RFID_TMS.Controllers
         public JObject DelTireRegister(string ID_Register)
         {
             var userId = this.User.Identity.GetIdUser();
-            string userName = "";
 
             string url = prefix + baseUrl + $"/api/Master/delRegister";
             string responseText = string.Empty;

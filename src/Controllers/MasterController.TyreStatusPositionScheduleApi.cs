@@ -21,7 +21,6 @@ namespace RFID_TMS.Controllers
         public JObject DeleteTyreType(String tire_type_id)
         {
             String current_user_id = User.Identity.GetIdUser();
-            String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteTyreType";
             String responseData = String.Empty;
 
@@ -95,7 +94,6 @@ namespace RFID_TMS.Controllers
 
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
 
             var request_url = $"{prefix}{baseUrl}/api/Master/setTyreStatus";
             String responseData = String.Empty;
@@ -229,7 +227,6 @@ namespace RFID_TMS.Controllers
         {
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteTyreStatus";
             String responseData = String.Empty;
 
@@ -358,7 +355,6 @@ namespace RFID_TMS.Controllers
 
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
 
             var request_url = $"{prefix}{baseUrl}/api/Master/setPositions";
             String responseData = String.Empty;
@@ -542,7 +538,6 @@ namespace RFID_TMS.Controllers
         {
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deletePositions";
             String responseData = String.Empty;
 
@@ -614,7 +609,6 @@ namespace RFID_TMS.Controllers
 
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
 
             var request_url = $"{prefix}{baseUrl}/api/Master/setSchedule";
             String responseData = String.Empty;
@@ -747,7 +741,6 @@ namespace RFID_TMS.Controllers
         {
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
             var request_url = $"{prefix}{baseUrl}/api/Master/deleteSchedule";
             String responseData = String.Empty;
 
@@ -825,7 +818,6 @@ namespace RFID_TMS.Controllers
 
             String current_user_id = User.Identity.GetIdUser();
 
-            String password = "";
 
             var request_url = $"{prefix}{baseUrl}/api/Master/setTeamScheduleEmployees";
             String responseData = String.Empty;

@@ -177,7 +177,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getLetterLoose(string strDateStart, string strDateEnd)
         {
-            string user_id = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Report/getRptLetterLoose/" + EscapePathSegment(strDateStart) + "/" + EscapePathSegment(strDateEnd);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
@@ -227,7 +226,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getLetterLooseDetail(string letter_lose_no)
         {
-            string user_id = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Report/getRptLetterLooseDetail/" + EscapePathSegment(letter_lose_no);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
@@ -277,7 +275,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getLetterFound(string strDateStart, string strDateEnd)
         {
-            string user_id = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Report/getRptLetterFound/" + EscapePathSegment(strDateStart) + "/"+ EscapePathSegment(strDateEnd);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
@@ -327,7 +324,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getLetterFoundDetail(string letter_found_no)
         {
-            string user_id = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Report/getRptLetterFoundDetail/" + EscapePathSegment(letter_found_no);
             System.Net.WebRequest req = System.Net.WebRequest.Create(url);
             req.Method = "GET";
@@ -712,7 +708,6 @@ namespace RFID_TMS.Controllers
         [ValidateHeaderAntiForgeryToken()]
         public JObject setExcecuteScript(queryModel model)
         {
-            string user_id = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Master/execScriptSql";
             string result = string.Empty;
             var item = new

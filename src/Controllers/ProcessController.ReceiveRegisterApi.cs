@@ -514,9 +514,8 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessRegisterAll()
         {
-            var Iduser = User.Identity.GetIdUser();
             // The "All" variant sends literal zeros in the date and user slots instead of real
-            // values. The id read above is not used in the URL.
+            // values.
             var url = prefix + baseUrl + "/api/Report/getRptTireRegister/0/0/0";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.Method = "GET";
@@ -619,7 +618,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getProcessVehicleRegisterAll()
         {
-            var Iduser = User.Identity.GetIdUser();
             // This sends fixed zeros in place of the dates and the user id, the same form as
             // getProcessRegisterAll.
             var url = prefix + baseUrl + "/api/Report/getRptVehicleRegister/0/0/0" ;

@@ -39,8 +39,6 @@ namespace RFID_TMS.Controllers
 
             string isStartDate = StartDate;
             string isEndDate = EndDate;
-            var dataset = new DSReports();
-            int vehicleId = 0;
 
 
             var url = Rest.URL_RPT_CHANGE_TYRE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? string.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? string.Empty)).Replace("{userid}", Uri.EscapeDataString(id ?? string.Empty));
@@ -52,7 +50,7 @@ namespace RFID_TMS.Controllers
             objRequest.ServicePoint.ConnectionLeaseTimeout = 1000000;
             objRequest.ServicePoint.MaxIdleTime = 1000000;
             HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
-            string byteresult = string.Empty;
+            string responseText = string.Empty;
             if (objResponse.StatusCode == HttpStatusCode.OK)
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
@@ -65,27 +63,26 @@ namespace RFID_TMS.Controllers
                 {
                     objResponseReader = new StreamReader(objResponseStream, Encoding.GetEncoding(objResponse.CharacterSet));
                 }
-                byteresult = objResponseReader.ReadToEnd();
+                responseText = objResponseReader.ReadToEnd();
                 objResponse.Close();
             }
-            var jsonConvert = JsonConvert.DeserializeObject<List<RootDataReportChangeTyre>>("[" + byteresult + "]");
-            var jGte = new List<DataReportChangeTyre>();
-            foreach (var item2 in jsonConvert)
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportChangeTyre>>("[" + responseText + "]");
+            var rows = new List<DataReportChangeTyre>();
+            foreach (var root in roots)
             {
-                jGte = item2.data.ToList();
+                rows = root.data.ToList();
             }
 
 
 
 
-            var path = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
-            var localReportSettlement = new ReportViewer
+            var viewer = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local
             };
 
 
-            localReportSettlement.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptChangeTyre.rdlc");
+            viewer.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptChangeTyre.rdlc");
             string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             if (isStartDate != "0" && isEndDate != "0")
             {
@@ -115,11 +112,11 @@ namespace RFID_TMS.Controllers
             reportParameter[6] = new ReportParameter("Periode", periode);
             reportParameter[7] = new ReportParameter("CustName", "customer");
             reportParameter[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
-            localReportSettlement.LocalReport.EnableExternalImages = true;
-            localReportSettlement.LocalReport.DataSources.Clear();
-            localReportSettlement.LocalReport.SetParameters(reportParameter);
-            localReportSettlement.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", jGte));
-            localReportSettlement.LocalReport.Refresh();
+            viewer.LocalReport.EnableExternalImages = true;
+            viewer.LocalReport.DataSources.Clear();
+            viewer.LocalReport.SetParameters(reportParameter);
+            viewer.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
+            viewer.LocalReport.Refresh();
 
             byte[] bytes = null;
             string mimeType;
@@ -129,12 +126,12 @@ namespace RFID_TMS.Controllers
             string fileName = "";
             if (isPdf)
             {
-                bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
-                bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Change Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
@@ -142,9 +139,9 @@ namespace RFID_TMS.Controllers
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 
-            var url2 = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
+            var fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
             this.Response.Write("<script>");
-            this.Response.Write("window.location.href='" + url2 + "';");
+            this.Response.Write("window.location.href='" + fileUrl + "';");
             this.Response.Write("</script>");
         }
 
@@ -155,8 +152,6 @@ namespace RFID_TMS.Controllers
 
             string isStartDate = StartDate;
             string isEndDate = EndDate;
-            var dataset = new DSReports();
-            int vehicleId = 0;
 
 
             var url = Rest.URL_RPT_CHANGE_TYRE_PERFORMANCE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? string.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? string.Empty)).Replace("{userid}", Uri.EscapeDataString(id ?? string.Empty));
@@ -168,7 +163,7 @@ namespace RFID_TMS.Controllers
             objRequest.ServicePoint.ConnectionLeaseTimeout = 1000000;
             objRequest.ServicePoint.MaxIdleTime = 1000000;
             HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
-            string byteresult = string.Empty;
+            string responseText = string.Empty;
             if (objResponse.StatusCode == HttpStatusCode.OK)
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
@@ -181,26 +176,25 @@ namespace RFID_TMS.Controllers
                 {
                     objResponseReader = new StreamReader(objResponseStream, Encoding.GetEncoding(objResponse.CharacterSet));
                 }
-                byteresult = objResponseReader.ReadToEnd();
+                responseText = objResponseReader.ReadToEnd();
                 objResponse.Close();
             }
-            var jsonConvert = JsonConvert.DeserializeObject<List<RootDataReportChangeTyrePerformance>>("[" + byteresult + "]");
-            var jGte = new List<DataReportChangeTyrePerformance>();
-            foreach (var item2 in jsonConvert)
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportChangeTyrePerformance>>("[" + responseText + "]");
+            var rows = new List<DataReportChangeTyrePerformance>();
+            foreach (var root in roots)
             {
-                jGte = item2.data.ToList();
+                rows = root.data.ToList();
             }
 
 
 
-            var path = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
-            var localReportSettlement = new ReportViewer
+            var viewer = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local
             };
 
 
-            localReportSettlement.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptChangeTyrePerformance2.rdlc");
+            viewer.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptChangeTyrePerformance2.rdlc");
             string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             if (isStartDate != "0" && isEndDate != "0")
             {
@@ -230,11 +224,11 @@ namespace RFID_TMS.Controllers
             reportParameter[6] = new ReportParameter("Periode", periode);
             reportParameter[7] = new ReportParameter("CustName", "customer");
             reportParameter[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
-            localReportSettlement.LocalReport.EnableExternalImages = true;
-            localReportSettlement.LocalReport.DataSources.Clear();
-            localReportSettlement.LocalReport.SetParameters(reportParameter);
-            localReportSettlement.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", jGte));
-            localReportSettlement.LocalReport.Refresh();
+            viewer.LocalReport.EnableExternalImages = true;
+            viewer.LocalReport.DataSources.Clear();
+            viewer.LocalReport.SetParameters(reportParameter);
+            viewer.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
+            viewer.LocalReport.Refresh();
 
             byte[] bytes = null;
             string mimeType;
@@ -244,12 +238,12 @@ namespace RFID_TMS.Controllers
             string fileName = "";
             if (isPdf)
             {
-                bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
-                bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Change Tyre Performance - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
@@ -257,18 +251,15 @@ namespace RFID_TMS.Controllers
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 
-            var url2 = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
+            var fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
             this.Response.Write("<script>");
-            this.Response.Write("window.location.href='" + url2 + "';");
+            this.Response.Write("window.location.href='" + fileUrl + "';");
             this.Response.Write("</script>");
         }
 
         public void ReportScheduleEmployee(string year, string month, bool isPdf = false)
         {
             string modulReportName = "Report Schedule";
-            var id = User.Identity.GetIdUser();
-            var dataset = new DSReports();
-            int vehicleId = 0;
 
 
             var url = Rest.URL_RPT_SCHEDULE_EMPLOYEE.Replace("{year}", Uri.EscapeDataString(year ?? string.Empty)).Replace("{month}", Uri.EscapeDataString(month ?? string.Empty));
@@ -280,7 +271,7 @@ namespace RFID_TMS.Controllers
             objRequest.ServicePoint.ConnectionLeaseTimeout = 1000000;
             objRequest.ServicePoint.MaxIdleTime = 1000000;
             HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse();
-            string byteresult = string.Empty;
+            string responseText = string.Empty;
             if (objResponse.StatusCode == HttpStatusCode.OK)
             {
                 Stream objResponseStream = objResponse.GetResponseStream();
@@ -293,25 +284,24 @@ namespace RFID_TMS.Controllers
                 {
                     objResponseReader = new StreamReader(objResponseStream, Encoding.GetEncoding(objResponse.CharacterSet));
                 }
-                byteresult = objResponseReader.ReadToEnd();
+                responseText = objResponseReader.ReadToEnd();
                 objResponse.Close();
             }
-            var jsonConvert = JsonConvert.DeserializeObject<List<RootDataScheduleGroup>>("[" + byteresult + "]");
-            var jGte = new List<DataScheduleGroup>();
-            foreach (var item2 in jsonConvert)
+            var roots = JsonConvert.DeserializeObject<List<RootDataScheduleGroup>>("[" + responseText + "]");
+            var rows = new List<DataScheduleGroup>();
+            foreach (var root in roots)
             {
-                jGte = item2.data.ToList();
+                rows = root.data.ToList();
             }
             
 
-            var path = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
-            var localReportSettlement = new ReportViewer
+            var viewer = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local
             };
 
 
-            localReportSettlement.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptGroupSchedule.rdlc");
+            viewer.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptGroupSchedule.rdlc");
             string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             var yy = year;
             var mm = "";
@@ -387,11 +377,11 @@ namespace RFID_TMS.Controllers
             reportParameter[6] = new ReportParameter("Periode", periode);
             reportParameter[7] = new ReportParameter("CustName", "customer");
             reportParameter[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
-            localReportSettlement.LocalReport.EnableExternalImages = true;
-            localReportSettlement.LocalReport.DataSources.Clear();
-            localReportSettlement.LocalReport.SetParameters(reportParameter);
-            localReportSettlement.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", jGte));
-            localReportSettlement.LocalReport.Refresh();
+            viewer.LocalReport.EnableExternalImages = true;
+            viewer.LocalReport.DataSources.Clear();
+            viewer.LocalReport.SetParameters(reportParameter);
+            viewer.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
+            viewer.LocalReport.Refresh();
 
             
 
@@ -403,12 +393,12 @@ namespace RFID_TMS.Controllers
             string fileName = "";
             if (isPdf)
             {
-                bytes = localReportSettlement.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("PDF", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
-                bytes = localReportSettlement.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
+                bytes = viewer.LocalReport.Render("Excel", null, out mimeType, out encoding, out fileName, out streams, out warnings);
                 fileName = "Report Schedule - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
@@ -416,9 +406,9 @@ namespace RFID_TMS.Controllers
             download.Write(bytes, 0, bytes.Length);
             download.Close();
 
-            var url2 = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
+            var fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext).Content("~/ReportTemp/" + fileName); ;
             this.Response.Write("<script>");
-            this.Response.Write("window.location.href='" + url2 + "';");
+            this.Response.Write("window.location.href='" + fileUrl + "';");
             this.Response.Write("</script>");
         }
     }

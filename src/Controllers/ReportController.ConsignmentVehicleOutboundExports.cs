@@ -24,7 +24,6 @@ namespace RFID_TMS.Controllers
             string tglawal = StartDate;
             string tglakhir = EndDate;
 
-            var consignmentid = new DSReports();
 
             // Both dates are percent-escaped before going into the URL template, so slashes or
             // spaces in a date do not break the path or query. A null date becomes an empty
@@ -76,7 +75,6 @@ namespace RFID_TMS.Controllers
                 parsData = item.data.ToList();
             }
 
-            var hostbase = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var rpt = new ReportViewer();
             rpt.ProcessingMode = ProcessingMode.Local;
             rpt.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptConsignmentExcel.rdlc");
@@ -201,7 +199,6 @@ namespace RFID_TMS.Controllers
             string tglawal = StartDate;
             string tglakhir = EndDate;
 
-            var tyreoutbound = new DSReports();
 
             // {userid} is replaced with the identity id as it is, with no escaping, unlike the two
             // dates.
@@ -242,7 +239,6 @@ namespace RFID_TMS.Controllers
                 parsData = item.data.ToList();
             }
 
-            var hostbase = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var rpt = new ReportViewer();
             rpt.ProcessingMode = ProcessingMode.Local;
             rpt.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptVehicleRfidRegistration.rdlc");
@@ -345,7 +341,6 @@ namespace RFID_TMS.Controllers
             string tglawal = StartDate;
             string tglakhir = EndDate;
 
-            var tyreoutbound = new DSReports();
 
             // location_id is escaped like the dates, and a null location becomes an empty
             // placeholder.
@@ -385,7 +380,6 @@ namespace RFID_TMS.Controllers
                 parsData = item.data.ToList();
             }
 
-            var hostbase = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var rpt = new ReportViewer();
             rpt.ProcessingMode = ProcessingMode.Local;
             rpt.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptOutbound.rdlc");
@@ -486,7 +480,6 @@ namespace RFID_TMS.Controllers
             string tglawal = StartDate;
             string tglakhir = EndDate;
 
-            var tyreoutbound = new DSReports();
 
             string url = Rest.URL_RPT_OUTBOUND.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? string.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? string.Empty)).Replace("{userid}", userId).Replace("{location_id}", Uri.EscapeDataString(location_id ?? string.Empty));
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
@@ -523,7 +516,6 @@ namespace RFID_TMS.Controllers
                 parsData = item.data.ToList();
             }
 
-            var hostbase = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var rpt = new ReportViewer();
             rpt.ProcessingMode = ProcessingMode.Local;
             // Only the template differs from ReportOutbound. Its parameter names and "DataSet1"

@@ -28,9 +28,7 @@ namespace RFID_TMS.Controllers
             string reportName = "Report Tyre Inbound";
             string start_date = StartDate;
             string end_date = EndDate;
-            DataSet ds = new DSReports();
 
-            int count = 0;
             
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
 
@@ -84,7 +82,6 @@ namespace RFID_TMS.Controllers
             }
 
 
-            var Url = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             ReportViewer report = new ReportViewer();
             report.ProcessingMode = ProcessingMode.Local;
             report.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptInbound.rdlc");
@@ -189,9 +186,7 @@ namespace RFID_TMS.Controllers
             string reportName = "Report Tyre Inbound";
             string start_date = StartDate;
             string end_date = EndDate;
-            DataSet ds = new DSReports();
 
-            int count = 0;
 
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
             var token = GlobarVar.GetToken();
@@ -230,7 +225,6 @@ namespace RFID_TMS.Controllers
             }
 
 
-            var Url = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             ReportViewer report = new ReportViewer();
             report.ProcessingMode = ProcessingMode.Local;
             report.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptInboundExcel.rdlc");
@@ -315,9 +309,7 @@ namespace RFID_TMS.Controllers
             string reportName = "Report Service & Maintenance";
             string start_date = StartDate;
             string end_date = EndDate;
-            DataSet ds = new DSReports();
 
-            int count = 0;
             
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
 
@@ -357,7 +349,6 @@ namespace RFID_TMS.Controllers
             }
 
 
-            var Url = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             ReportViewer report = new ReportViewer();
             report.ProcessingMode = ProcessingMode.Local;
             report.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptServiceAndMaintenance.rdlc");
@@ -441,9 +432,7 @@ namespace RFID_TMS.Controllers
             string reportName = "Report Schedule Maintenance";
             string start_date = StartDate;
             string end_date = EndDate;
-            DataSet ds = new DSReports();
 
-            int count = 0;
 
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
 
@@ -485,7 +474,6 @@ namespace RFID_TMS.Controllers
             }
 
 
-            var Url = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             ReportViewer report = new ReportViewer();
             report.ProcessingMode = ProcessingMode.Local;
             report.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptSchMaintenance.rdlc");

@@ -17,14 +17,11 @@ namespace RFID_TMS.Controllers
     {
         public void ReportTireInspection(string StartDate, string EndDate, bool isPdf = false)
         {
-            String userid = User.Identity.GetIdUser();
             String ReportTitle = "Report Observation & Maintenance";
             String Datestart = StartDate;
             String Dateend = EndDate;
 
-            DataSet ds = new DSReports();
 
-            int i = 0;
             // The dates go into the URL template escaped as path segments. A caller may pass "0"
             // instead of a date, and the periode logic below treats that as "no date".
             string strRptTireInspection = Rest.URL_RPT_TIREINSPECTION.Replace("{date_start}", PathSegment(Datestart)).Replace("{date_end}", PathSegment(Dateend));
@@ -175,9 +172,7 @@ namespace RFID_TMS.Controllers
             String Datestart = StartDate;
             String Dateend = EndDate;
 
-            DataSet ds = new DSReports();
 
-            int i = 0;
             string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptReceive);
 
@@ -317,9 +312,7 @@ namespace RFID_TMS.Controllers
             String Datestart = StartDate;
             String Dateend = EndDate;
 
-            DataSet ds = new DSReports();
 
-            int i = 0;
             string strRptReceive = Rest.URL_RPT_INBOUND_STORE.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptReceive);
 
@@ -361,7 +354,6 @@ namespace RFID_TMS.Controllers
                 src = jd.data.ToList();
             }
 
-            String BaseUrl = this.Request.Url.Scheme + "://" + this.Request.Url.Authority + this.Request.ApplicationPath.TrimEnd('/') + '/';
             ReportViewer RV = new ReportViewer();
             RV.ProcessingMode = ProcessingMode.Local;
             // The detail layout takes the same nine parameters and the "DataSet1" source as the
@@ -450,9 +442,7 @@ namespace RFID_TMS.Controllers
             String Datestart = StartDate;
             String Dateend = EndDate;
 
-            DataSet ds = new DSReports();
 
-            int i = 0;
             string strRptConsignment = Rest.URL_RPT_CONSIGNMENT.Replace("{date_start}", PathSegment(StartDate)).Replace("{date_end}", PathSegment(EndDate));
             HttpWebRequest httpWebRequest = (HttpWebRequest)HttpWebRequest.Create(strRptConsignment);
 
@@ -498,7 +488,6 @@ namespace RFID_TMS.Controllers
 
 
 
-            String BaseUrl = this.Request.Url.Scheme + "://" + this.Request.Url.Authority + this.Request.ApplicationPath.TrimEnd('/') + '/';
             ReportViewer RV = new ReportViewer();
             RV.ProcessingMode = ProcessingMode.Local;
             RV.LocalReport.ReportPath = Server.MapPath(@"~/Rpt/RptConsignment.rdlc");

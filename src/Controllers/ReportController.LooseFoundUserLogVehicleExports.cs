@@ -33,7 +33,6 @@ namespace RFID_TMS.Controllers
             // "null".
             string restUrl = Rest.URL_RPT_TYRE_LOOSE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
-            DataSet ds = new DSReports();
 
             HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
@@ -192,7 +191,6 @@ namespace RFID_TMS.Controllers
 
             string restUrl = Rest.URL_RPT_TYRE_FOUND.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
-            DataSet ds = new DSReports();
 
             HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
@@ -322,7 +320,6 @@ namespace RFID_TMS.Controllers
 
             string restUrl = Rest.URL_RPT_USER_LOG.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
-            DataSet ds = new DSReports();
 
             HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
@@ -451,7 +448,6 @@ namespace RFID_TMS.Controllers
 
             string restUrl = Rest.URL_RPT_CHANGE_VEHICLE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
-            DataSet ds = new DSReports();
 
             HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();

@@ -320,7 +320,6 @@ namespace RFID_TMS.Controllers
         [HttpPost]
         public JObject getRptInboundStoreDetail(string receive_no, string tire_code)
         {
-            string user_id = User.Identity.GetIdUser();
 
             string url = prefix + baseUrl + "/api/Report/getRptReceiveDetailSerialNumber";
 
@@ -445,7 +444,6 @@ namespace RFID_TMS.Controllers
         [HttpPost]
         public JObject getReportConsSN(string receive_no, string tire_code)
         {
-            string user_id = User.Identity.GetIdUser();
 
             string url = prefix + baseUrl + "/api/Report/getRptConsReceiveDetailBySerialNumber";
 
@@ -670,7 +668,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptVehicleChange(string strDateStart, string strDateEnd)
         {
-            string user_id = User.Identity.GetIdUser();
 
             string url = prefix + baseUrl + "/api/Report/getRptVehicleChange/" + EscapeRouteSegment(strDateStart) + "/" + EscapeRouteSegment(strDateEnd);
 
@@ -724,7 +721,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptVehicleChangeDetail(string vhc_change_no)
         {
-            string user_id = User.Identity.GetIdUser();
 
             string url = prefix + baseUrl + "/api/Report/getRptVehicleChangeDetail/" + EscapeRouteSegment(vhc_change_no);
 
@@ -778,7 +774,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptVehicleChangeRdl(string strDateStart, string strDateEnd)
         {
-            string user_id = User.Identity.GetIdUser();
 
             string url = prefix + baseUrl + "/api/Report/getRptVehicleChangeRdl/" + EscapeRouteSegment(strDateStart) + "/" + EscapeRouteSegment(strDateEnd);
 

@@ -34,8 +34,6 @@ namespace RFID_TMS.Controllers
 
             string subject = "Report Tyre";
 
-            DataSet ds = new DSReports();
-            int counter = 0;
            
             
             string url = Rest.URL_RPT_TIRE.Replace("{supplier_id}", EscapeUrlSegment(supplier_id)).
@@ -98,7 +96,6 @@ namespace RFID_TMS.Controllers
 
                 }
 
-                string DetailPhysical = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
 
                 ReportViewer reportView = new ReportViewer();
                 reportView.ProcessingMode = ProcessingMode.Local;
@@ -190,8 +187,6 @@ namespace RFID_TMS.Controllers
             string subject = "Report Tyre Register";
             string date_start = StartDate;
             string date_end = EndDate;
-            DataSet ds = new DSReports();
-            int counter = 0;
             string url = Rest.URL_RPT_TIREREGISTRATION.Replace("{date_start}", EscapeUrlSegment(date_start))
                                                       .Replace("{date_end}", EscapeUrlSegment(date_end))
                                                       .Replace("{userid}", UserId);
@@ -236,7 +231,6 @@ namespace RFID_TMS.Controllers
 
             }
 
-            string DetailPhysical = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
 
             ReportViewer reportView = new ReportViewer();
             reportView.ProcessingMode = ProcessingMode.Local;
@@ -337,8 +331,6 @@ namespace RFID_TMS.Controllers
             string subject = "Report Tyre Activity";
             string date_start = StartDate;
             string date_end = EndDate;
-            DataSet ds = new DSReports();
-            int counter = 0;
           
             
             string url = Rest.URL_RPT_TIREACTIVITY.Replace("{StartDate}", EscapeUrlSegment(date_start))
@@ -385,7 +377,6 @@ namespace RFID_TMS.Controllers
 
             }
 
-            string DetailPhysical = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
 
             ReportViewer reportView = new ReportViewer();
             reportView.ProcessingMode = ProcessingMode.Local;
@@ -611,13 +602,12 @@ namespace RFID_TMS.Controllers
             }
         }
         /// <summary>
-        /// Fetches performance detail for one year, month, day and group. The user id is read but
-        /// not included in this URL.
+        /// Fetches performance detail for one year, month, day and group. The user id is not part
+        /// of this URL.
         /// </summary>
         [HttpGet]
         public JObject getRptChangeTyrePerformanceDetail(string year, string month, string date, string group_id)
         {
-            var UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
             var url = prefix+baseUrl + "/api/Report/getRptChangeTirePerformanceDetail/"+EscapeUrlSegment(year)+"/"+EscapeUrlSegment(month)+"/"+EscapeUrlSegment(date)+"/"+EscapeUrlSegment(group_id);
             var messageRequest = WebRequest.Create(url);
             messageRequest.Method = "GET";
@@ -686,7 +676,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptScheduleEmployee( string year, string month )
         {
-            var UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
             var url = prefix + baseUrl + "/api/Report/getRptScheduleEmployee/"+EscapeUrlSegment(year)+"/"+EscapeUrlSegment(month);
             var messageRequest = WebRequest.Create(url);
             messageRequest.Method = "GET";
@@ -755,7 +744,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptScheduleEmployeeDetail(string tsch_id)
         {
-            var UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
             var url = prefix + baseUrl + "/api/Report/getRptScheduleEmployeeDetail/" + EscapeUrlSegment(tsch_id);
             var messageRequest = WebRequest.Create(url);
             messageRequest.Method = "GET";

@@ -31,8 +31,6 @@ namespace RFID_TMS.Controllers
         public void ReportTop5Tread(bool isPdf = false)
         {
             string title = "Report Top 5 Tread Depth";
-            var reportData = new DSReports();
-            int count = 0;
             string strWebRequest = Rest.URL_RPT_TOP5_TREAD;
             var webRequest = (HttpWebRequest)WebRequest.Create(strWebRequest);
             var token = GlobarVar.GetToken();
@@ -86,7 +84,6 @@ namespace RFID_TMS.Controllers
                 ldataReport = item.data.ToList();
             }
 
-            string address = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             // Local mode renders the .rdlc in this process, and ReportPath must resolve to a file
             // on disk through MapPath.
             var report = new ReportViewer
@@ -169,8 +166,6 @@ namespace RFID_TMS.Controllers
         public void ReportMasterTyre(string brand_id, bool isPdf = false)
         {
             string title = "Report Master Data Tyre";
-            var reportData = new DSReports();
-            int count = 0;
             // The tire code placeholder is always "0", so this report is filtered only by
             // brand_id.
             string strWebRequest = Rest.URL_RPT_MASTER_TIRE.Replace("{brand_tire_id}", EscapeUrlValue(brand_id)).Replace("{tire_code}", "0");
@@ -209,7 +204,6 @@ namespace RFID_TMS.Controllers
                 ldataReport = item.data.ToList();
             }
 
-            string address = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var report = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local,
@@ -276,8 +270,6 @@ namespace RFID_TMS.Controllers
             string title = "Report Tyre Scrap";
             var date_ranfrom = StartDate;
             var date_ranto = EndDate;
-            var reportData = new DSReports();
-            int count = 0;
             // The dates reach the service exactly as received; only the Periode label below parses
             // them.
             string strWebRequest = Rest.URL_RPT_SCRAP.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
@@ -316,7 +308,6 @@ namespace RFID_TMS.Controllers
                 ldataReport = item.data.ToList();
             }
 
-            string address = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var report = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local,
@@ -409,8 +400,6 @@ namespace RFID_TMS.Controllers
             string title = "Report Tyre Dispose";
             var date_ranfrom = StartDate;
             var date_ranto = EndDate;
-            var reportData = new DSReports();
-            int count = 0;
             string strWebRequest = Rest.URL_RPT_DISPOSAL.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
             var webRequest = (HttpWebRequest)WebRequest.Create(strWebRequest);
             var token = GlobarVar.GetToken();
@@ -447,7 +436,6 @@ namespace RFID_TMS.Controllers
                 ldataReport = item.data.ToList();
             }
 
-            string address = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var report = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local,
@@ -531,8 +519,6 @@ namespace RFID_TMS.Controllers
             string title = "Report Tyre Dispose";
             var date_ranfrom = StartDate;
             var date_ranto = EndDate;
-             var reportData = new DSReports();
-            int count = 0;
             string strWebRequest = Rest.URL_RPT_DISPOSAL.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
             var webRequest = (HttpWebRequest)WebRequest.Create(strWebRequest);
             var token = GlobarVar.GetToken();
@@ -570,7 +556,6 @@ namespace RFID_TMS.Controllers
             }
 
 
-            string address = Request.Url.Scheme + "://" + Request.Url.Authority + Request.ApplicationPath.TrimEnd('/') + "/";
             var report = new ReportViewer
             {
                 ProcessingMode = ProcessingMode.Local,

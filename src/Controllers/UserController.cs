@@ -20,7 +20,6 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public ActionResult GetDataUser()
         {
-            int iStart = 0;
             int iLength = 0;
             int hdr_id = (int)0;
             var searchValue = "";

@@ -1,13 +1,5 @@
 using System.Collections.Generic;
 
-namespace RFID_TMS
-{
-    /// <summary>Typed data set the report actions create; the reports are fed from the row lists.</summary>
-    public class DSReports : System.Data.DataSet
-    {
-    }
-}
-
 namespace RFID_TMS.Models.ReportModels
 {
     // Each export reads the backend reply as a Root* object and renders its data rows (Data*),

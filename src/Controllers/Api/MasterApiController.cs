@@ -65,7 +65,6 @@ namespace RFID_TMS.Controllers.Api
         [System.Web.Http.HttpPost]
         public IHttpActionResult UploadFileImg(string folder)
         {
-            HttpResponseMessage result = null;
             var httpRequest = HttpContext.Current.Request;
             if (httpRequest.Files.Count > 0)
             {
