@@ -134,12 +134,12 @@ namespace RFID_TMS.Controllers
             {
                 // Only a fixed message goes to the client. The exception text is written to debug
                 // output only.
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -201,12 +201,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -267,12 +267,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -337,12 +337,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -404,12 +404,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -472,12 +472,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -540,12 +540,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -607,12 +607,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -675,12 +675,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -743,12 +743,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -811,12 +811,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }
@@ -879,12 +879,12 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                string xx = "Internal Error";
+                string message = "Internal Error";
                 Debug.WriteLine("Error : " + ex.Message);
-                JObject snResult = new JObject { { "Message", xx } };
+                JObject errorResult = new JObject { { "Message", message } };
 
-                snResult.Add("Flag", false);
-                return snResult;
+                errorResult.Add("Flag", false);
+                return errorResult;
             }
 
         }

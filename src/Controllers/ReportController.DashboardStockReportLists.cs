@@ -100,11 +100,11 @@ namespace RFID_TMS.Controllers
                 // Any other failure, such as a parse error or a duplicate Flag, is reduced to a
                 // fixed message. The exception text goes only to the debug output and never to the
                 // caller.
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 // Debug.WriteLine is marked Conditional("DEBUG"), so this output exists only in
                 // debug builds.
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -164,9 +164,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -228,9 +228,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -286,9 +286,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -345,9 +345,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -404,9 +404,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -469,9 +469,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -528,9 +528,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -588,9 +588,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -651,9 +651,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -713,9 +713,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -775,9 +775,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -841,9 +841,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -905,9 +905,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }
@@ -965,9 +965,9 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception err)
             {
-                string responseFromServer1 = "Internal Error";
+                string message = "Internal Error";
                 System.Diagnostics.Debug.WriteLine("Error : " + err.Message);
-                JObject obj = new JObject { { "Message", responseFromServer1 } };
+                JObject obj = new JObject { { "Message", message } };
                 obj.Add("Flag", false);
                 return obj;
             }

@@ -21,16 +21,16 @@ namespace RFID_TMS.Controllers
     {
         public void ReportInbound(string StartDate,string EndDate, string location_id, bool isPdf = false)
         {
-           String userid = Models.Extensions.IdentityExtensions.GetIdUser(User.Identity);
+            String userid = User.Identity.GetIdUser();
             // Every user-supplied value is percent-escaped before substitution, so characters such
             // as "&" or "/" in a date or location cannot alter the query of the URL template.
-            String _URL = RFID_TMS.Rest.URL_RPT_INBOUND.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)).Replace("{userid}", EscapeUrlValue(userid)).Replace("{location_id}", EscapeUrlValue(location_id));
+            String url = RFID_TMS.Rest.URL_RPT_INBOUND.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)).Replace("{userid}", EscapeUrlValue(userid)).Replace("{location_id}", EscapeUrlValue(location_id));
             string reportName = "Report Tyre Inbound";
             string start_date = StartDate;
             string end_date = EndDate;
 
             
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 
             var token = GlobarVar.GetToken();
 
@@ -92,18 +92,18 @@ namespace RFID_TMS.Controllers
             // they parsed, and DateTime.Parse throws on any other non-date text.
             if (start_date != "0" && end_date != "0")
             {
-                string StartDate1 = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
-                string EndDate1 = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
+                string fromLabel = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
 
                 // The raw strings are compared, not the parsed dates, so "2024-01-05" and
                 // "05/01/2024" count as different and print as a range of the same day.
                 if (start_date == end_date)
                 {
-                    Periode = "Per " + StartDate1;
+                    Periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    Periode = "Per " + StartDate1 + " / " + EndDate1 ;
+                    Periode = "Per " + fromLabel + " / " + toLabel ;
                 }
             }
 
@@ -167,11 +167,11 @@ namespace RFID_TMS.Controllers
             var urlhelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
             // The file must be written under TempDirectory that maps to the ~/ReportTemp/ folder,
             // or this link will not resolve to it.
-            var imageurl = urlhelper.Content("~/ReportTemp/" + filename);
+            var fileUrl = urlhelper.Content("~/ReportTemp/" + filename);
             // The action returns no ActionResult; it writes a script that redirects the browser to
             // the saved file, so the page must be loaded where script runs.
             Response.Write("<script>");
-            Response.Write("window.location.href='" + imageurl + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
 
@@ -181,14 +181,14 @@ namespace RFID_TMS.Controllers
         /// </summary>
         public void ReportInboundExcel(string StartDate, string EndDate, string location_id, bool isPdf = false)
         {
-            String userid = Models.Extensions.IdentityExtensions.GetIdUser(User.Identity);
-            String _URL = RFID_TMS.Rest.URL_RPT_INBOUND.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)).Replace("{userid}", EscapeUrlValue(userid)).Replace("{location_id}", EscapeUrlValue(location_id));
+            String userid = User.Identity.GetIdUser();
+            String url = RFID_TMS.Rest.URL_RPT_INBOUND.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)).Replace("{userid}", EscapeUrlValue(userid)).Replace("{location_id}", EscapeUrlValue(location_id));
             string reportName = "Report Tyre Inbound";
             string start_date = StartDate;
             string end_date = EndDate;
 
 
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             var token = GlobarVar.GetToken();
 
             request.Headers.Add("Authorization", "Bearer " + token);  
@@ -233,16 +233,16 @@ namespace RFID_TMS.Controllers
 
             if (start_date != "0" && end_date != "0")
             {
-                string StartDate1 = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
-                string EndDate1 = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
+                string fromLabel = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
 
                 if (start_date == end_date)
                 {
-                    Periode = "Per " + StartDate1;
+                    Periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    Periode = "Per " + StartDate1 + " / " + EndDate1;
+                    Periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
 
@@ -293,9 +293,9 @@ namespace RFID_TMS.Controllers
             fs.Close();
 
             var urlhelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            var imageurl = urlhelper.Content("~/ReportTemp/" + filename);
+            var fileUrl = urlhelper.Content("~/ReportTemp/" + filename);
             Response.Write("<script>");
-            Response.Write("window.location.href='" + imageurl + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
 
@@ -305,13 +305,13 @@ namespace RFID_TMS.Controllers
         /// </summary>
         public void ReportService(string StartDate, string EndDate, bool isPdf = false)
         {
-            String _URL = RFID_TMS.Rest.URL_RPT_SERVICE.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate));
+            String url = RFID_TMS.Rest.URL_RPT_SERVICE.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate));
             string reportName = "Report Service & Maintenance";
             string start_date = StartDate;
             string end_date = EndDate;
 
             
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 
             var token = GlobarVar.GetToken();
 
@@ -357,16 +357,16 @@ namespace RFID_TMS.Controllers
 
             if (start_date != "0" && end_date != "0")
             {
-                string StartDate1 = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
-                string EndDate1 = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
+                string fromLabel = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
 
                 if (start_date == end_date)
                 {
-                    Periode = "Per " + StartDate1;
+                    Periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    Periode = "Per " + StartDate1 + " / " + EndDate1;
+                    Periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
 
@@ -416,9 +416,9 @@ namespace RFID_TMS.Controllers
             fs.Close();
 
             var urlhelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            var imageurl = urlhelper.Content("~/ReportTemp/" + filename);
+            var fileUrl = urlhelper.Content("~/ReportTemp/" + filename);
             Response.Write("<script>");
-            Response.Write("window.location.href='" + imageurl + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
 
@@ -428,13 +428,13 @@ namespace RFID_TMS.Controllers
         /// </summary>
         public void ReportSchMaintenance(string StartDate, string EndDate, bool isPdf = false)
         {
-            String _URL = RFID_TMS.Rest.URL_RPT_SCH_MAINTENANCE.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate));
+            String url = RFID_TMS.Rest.URL_RPT_SCH_MAINTENANCE.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate));
             string reportName = "Report Schedule Maintenance";
             string start_date = StartDate;
             string end_date = EndDate;
 
 
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_URL);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 
             var token = GlobarVar.GetToken();
 
@@ -482,16 +482,16 @@ namespace RFID_TMS.Controllers
 
             if (start_date != "0" && end_date != "0")
             {
-                string StartDate1 = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
-                string EndDate1 = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
+                string fromLabel = DateTime.Parse(start_date).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(end_date).ToString("dd-MMMM-yyyy");
 
                 if (start_date == end_date)
                 {
-                    Periode = "Per " + StartDate1;
+                    Periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    Periode = "Per " + StartDate1 + " / " + EndDate1;
+                    Periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
 
@@ -541,9 +541,9 @@ namespace RFID_TMS.Controllers
             fs.Close();
 
             var urlhelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            var imageurl = urlhelper.Content("~/ReportTemp/" + filename);
+            var fileUrl = urlhelper.Content("~/ReportTemp/" + filename);
             Response.Write("<script>");
-            Response.Write("window.location.href='" + imageurl + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
 

@@ -47,15 +47,15 @@ namespace RFID_TMS.Controllers
             string results = string.Empty;
             if (httpWebResponse.StatusCode == HttpStatusCode.OK)
             {
-                Stream responStream = httpWebResponse.GetResponseStream();
+                Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
                 if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
-                    streamReader = new StreamReader(responStream);
+                    streamReader = new StreamReader(responseStream);
                 }
                 else
                 {
-                    streamReader = new StreamReader(responStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
+                    streamReader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
                 }
                 results = streamReader.ReadToEnd();
 
@@ -78,7 +78,6 @@ namespace RFID_TMS.Controllers
                 src = jd.data.ToList();
             }
 
-            String BaseUrl = this.Request.Url.Scheme + "://" + this.Request.Url.Authority + this.Request.ApplicationPath.TrimEnd('/') + '/';
             ReportViewer RV = new ReportViewer();
             RV.ProcessingMode = ProcessingMode.Local;
             RV.LocalReport.ReportPath = Server.MapPath(@"~/Rpt/RptTireInspection.rdlc");
@@ -102,21 +101,21 @@ namespace RFID_TMS.Controllers
             // The parameter names must match those declared in RptTireInspection.rdlc.
             // SetParameters throws if a name is unknown to the report. This report takes eight
             // parameters, with no HTitle.
-            ReportParameter[] rpt = new ReportParameter[8];
-            rpt[0] = new ReportParameter("HLogo1", "LOGO");
-            rpt[1] = new ReportParameter("HAddress", "Example Street 1, Sample City");
-            rpt[2] = new ReportParameter("HPhoneHome", "Telp : 0215550100");
-            rpt[3] = new ReportParameter("HFax", "5550100200");
-            rpt[4] = new ReportParameter("HPhoneDirect", "5550100300");
-            rpt[5] = new ReportParameter("HReportName", ReportTitle);
-            rpt[6] = new ReportParameter("Periode", periode);
-            rpt[7] = new ReportParameter("CustName", "Example Customer Ltd");
+            ReportParameter[] parameters = new ReportParameter[8];
+            parameters[0] = new ReportParameter("HLogo1", "LOGO");
+            parameters[1] = new ReportParameter("HAddress", "Example Street 1, Sample City");
+            parameters[2] = new ReportParameter("HPhoneHome", "Telp : 0215550100");
+            parameters[3] = new ReportParameter("HFax", "5550100200");
+            parameters[4] = new ReportParameter("HPhoneDirect", "5550100300");
+            parameters[5] = new ReportParameter("HReportName", ReportTitle);
+            parameters[6] = new ReportParameter("Periode", periode);
+            parameters[7] = new ReportParameter("CustName", "Example Customer Ltd");
 
             RV.LocalReport.EnableExternalImages = true;
             // Parameters are set before the data source is added. The name "DataSet1" must match
             // the dataset name inside the rdlc, or rendering fails.
             RV.LocalReport.DataSources.Clear();
-            RV.LocalReport.SetParameters(rpt);
+            RV.LocalReport.SetParameters(parameters);
             RV.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", src));
             RV.LocalReport.Refresh();
 
@@ -189,15 +188,15 @@ namespace RFID_TMS.Controllers
             string results = string.Empty;
             if (httpWebResponse.StatusCode == HttpStatusCode.OK)
             {
-                Stream responStream = httpWebResponse.GetResponseStream();
+                Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
                 if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
-                    streamReader = new StreamReader(responStream);
+                    streamReader = new StreamReader(responseStream);
                 }
                 else
                 {
-                    streamReader = new StreamReader(responStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
+                    streamReader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
                 }
                 results = streamReader.ReadToEnd();
 
@@ -214,7 +213,6 @@ namespace RFID_TMS.Controllers
                 src = jd.data.ToList();
             }
 
-            String BaseUrl = this.Request.Url.Scheme + "://" + this.Request.Url.Authority + this.Request.ApplicationPath.TrimEnd('/') + '/';
             ReportViewer RV = new ReportViewer();
             RV.ProcessingMode = ProcessingMode.Local;
             RV.LocalReport.ReportPath = Server.MapPath(@"~/Rpt/RptReceive.rdlc");
@@ -228,14 +226,14 @@ namespace RFID_TMS.Controllers
                 // cannot read. This runs after the service has already been called with the same
                 // strings.
                 DateTime dateStart = DateTime.Parse(Datestart);
-                String bmc = dateStart.ToString("dd-MMMM-yyyy");
+                String fromLabel = dateStart.ToString("dd-MMMM-yyyy");
                 DateTime dateEnd = DateTime.Parse(Dateend);
-                String bmd = dateEnd.ToString("dd-MMMM-yyyy");
+                String toLabel = dateEnd.ToString("dd-MMMM-yyyy");
                 // The check for a single date compares the original strings, not the parsed dates.
                 // Two spellings of the same day still produce a range label.
                 if (Datestart == Dateend)
-                    periode = "Per " + bmc;
-                else periode = "Per " + bmc + " / " + bmd;
+                    periode = "Per " + fromLabel;
+                else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (Datestart == "0")
             {
@@ -245,20 +243,20 @@ namespace RFID_TMS.Controllers
 
             // The inbound store report declares nine parameters, including HTitle. The array size
             // and the names must match RptReceive.rdlc.
-            ReportParameter[] rpt = new ReportParameter[9];
-            rpt[0] = new ReportParameter("HLogo1", "Logo1");
-            rpt[1] = new ReportParameter("HAddress", "Alamat");
-            rpt[2] = new ReportParameter("HPhoneHome", "Telp");
-            rpt[3] = new ReportParameter("HFax", "Fax");
-            rpt[4] = new ReportParameter("HPhoneDirect", "Phone");
-            rpt[5] = new ReportParameter("HReportName", ReportTitle);
-            rpt[6] = new ReportParameter("Periode", periode);
-            rpt[7] = new ReportParameter("CustName", "customer");
-            rpt[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
+            ReportParameter[] parameters = new ReportParameter[9];
+            parameters[0] = new ReportParameter("HLogo1", "Logo1");
+            parameters[1] = new ReportParameter("HAddress", "Alamat");
+            parameters[2] = new ReportParameter("HPhoneHome", "Telp");
+            parameters[3] = new ReportParameter("HFax", "Fax");
+            parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
+            parameters[5] = new ReportParameter("HReportName", ReportTitle);
+            parameters[6] = new ReportParameter("Periode", periode);
+            parameters[7] = new ReportParameter("CustName", "customer");
+            parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
 
             RV.LocalReport.EnableExternalImages = true;
             RV.LocalReport.DataSources.Clear();
-            RV.LocalReport.SetParameters(rpt);
+            RV.LocalReport.SetParameters(parameters);
 
             // RptReceive.rdlc must define its dataset as "DataSet1", with fields matching the
             // DataReceive properties.
@@ -329,15 +327,15 @@ namespace RFID_TMS.Controllers
             string results = string.Empty;
             if (httpWebResponse.StatusCode == HttpStatusCode.OK)
             {
-                Stream responStream = httpWebResponse.GetResponseStream();
+                Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
                 if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
-                    streamReader = new StreamReader(responStream);
+                    streamReader = new StreamReader(responseStream);
                 }
                 else
                 {
-                    streamReader = new StreamReader(responStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
+                    streamReader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
                 }
                 results = streamReader.ReadToEnd();
 
@@ -364,12 +362,12 @@ namespace RFID_TMS.Controllers
             if (Datestart != "0" && Dateend != "0")
             {
                 DateTime dateStart = DateTime.Parse(Datestart);
-                String bmc = dateStart.ToString("dd-MMMM-yyyy");
+                String fromLabel = dateStart.ToString("dd-MMMM-yyyy");
                 DateTime dateEnd = DateTime.Parse(Dateend);
-                String bmd = dateEnd.ToString("dd-MMMM-yyyy");
+                String toLabel = dateEnd.ToString("dd-MMMM-yyyy");
                 if (Datestart == Dateend)
-                    periode = "Per " + bmc;
-                else periode = "Per " + bmc + " / " + bmd;
+                    periode = "Per " + fromLabel;
+                else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (Datestart == "0")
             {
@@ -377,20 +375,20 @@ namespace RFID_TMS.Controllers
             }
 
 
-            ReportParameter[] rpt = new ReportParameter[9];
-            rpt[0] = new ReportParameter("HLogo1", "Logo1");
-            rpt[1] = new ReportParameter("HAddress", "Alamat");
-            rpt[2] = new ReportParameter("HPhoneHome", "Telp");
-            rpt[3] = new ReportParameter("HFax", "Fax");
-            rpt[4] = new ReportParameter("HPhoneDirect", "Phone");
-            rpt[5] = new ReportParameter("HReportName", ReportTitle);
-            rpt[6] = new ReportParameter("Periode", periode);
-            rpt[7] = new ReportParameter("CustName", "customer");
-            rpt[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
+            ReportParameter[] parameters = new ReportParameter[9];
+            parameters[0] = new ReportParameter("HLogo1", "Logo1");
+            parameters[1] = new ReportParameter("HAddress", "Alamat");
+            parameters[2] = new ReportParameter("HPhoneHome", "Telp");
+            parameters[3] = new ReportParameter("HFax", "Fax");
+            parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
+            parameters[5] = new ReportParameter("HReportName", ReportTitle);
+            parameters[6] = new ReportParameter("Periode", periode);
+            parameters[7] = new ReportParameter("CustName", "customer");
+            parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
 
             RV.LocalReport.EnableExternalImages = true;
             RV.LocalReport.DataSources.Clear();
-            RV.LocalReport.SetParameters(rpt);
+            RV.LocalReport.SetParameters(parameters);
 
             RV.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", src));
 
@@ -459,15 +457,15 @@ namespace RFID_TMS.Controllers
             string results = string.Empty;
             if (httpWebResponse.StatusCode == HttpStatusCode.OK)
             {
-                Stream responStream = httpWebResponse.GetResponseStream();
+                Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = null;
                 if (string.IsNullOrEmpty(httpWebResponse.CharacterSet))
                 {
-                    streamReader = new StreamReader(responStream);
+                    streamReader = new StreamReader(responseStream);
                 }
                 else
                 {
-                    streamReader = new StreamReader(responStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
+                    streamReader = new StreamReader(responseStream, System.Text.Encoding.GetEncoding(httpWebResponse.CharacterSet));
                 }
                 results = streamReader.ReadToEnd();
 
@@ -496,12 +494,12 @@ namespace RFID_TMS.Controllers
             if (Datestart != "0" && Dateend != "0")
             {
                 DateTime dateStart = DateTime.Parse(Datestart);
-                String bmc = dateStart.ToString("dd-MMMM-yyyy");
+                String fromLabel = dateStart.ToString("dd-MMMM-yyyy");
                 DateTime dateEnd = DateTime.Parse(Dateend);
-                String bmd = dateEnd.ToString("dd-MMMM-yyyy");
+                String toLabel = dateEnd.ToString("dd-MMMM-yyyy");
                 if (Datestart == Dateend)
-                    periode = "Per " + bmc;
-                else periode = "Per " + bmc + " / " + bmd;
+                    periode = "Per " + fromLabel;
+                else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (Datestart == "0")
             {
@@ -510,20 +508,20 @@ namespace RFID_TMS.Controllers
 
 
             // RptConsignment.rdlc must declare these nine parameter names, including HTitle.
-            ReportParameter[] rpt = new ReportParameter[9];
-            rpt[0] = new ReportParameter("HLogo1", "Logo1");
-            rpt[1] = new ReportParameter("HAddress", "Alamat");
-            rpt[2] = new ReportParameter("HPhoneHome", "Telp");
-            rpt[3] = new ReportParameter("HFax", "Fax");
-            rpt[4] = new ReportParameter("HPhoneDirect", "Phone");
-            rpt[5] = new ReportParameter("HReportName", ReportTitle);
-            rpt[6] = new ReportParameter("Periode", periode);
-            rpt[7] = new ReportParameter("CustName", "customer");
-            rpt[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
+            ReportParameter[] parameters = new ReportParameter[9];
+            parameters[0] = new ReportParameter("HLogo1", "Logo1");
+            parameters[1] = new ReportParameter("HAddress", "Alamat");
+            parameters[2] = new ReportParameter("HPhoneHome", "Telp");
+            parameters[3] = new ReportParameter("HFax", "Fax");
+            parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
+            parameters[5] = new ReportParameter("HReportName", ReportTitle);
+            parameters[6] = new ReportParameter("Periode", periode);
+            parameters[7] = new ReportParameter("CustName", "customer");
+            parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
 
             RV.LocalReport.EnableExternalImages = true;
             RV.LocalReport.DataSources.Clear();
-            RV.LocalReport.SetParameters(rpt);
+            RV.LocalReport.SetParameters(parameters);
 
             RV.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", src));
 

@@ -34,21 +34,21 @@ namespace RFID_TMS.Controllers
             string restUrl = Rest.URL_RPT_TYRE_LOOSE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
 
-            HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
-            WER.Headers.Add("Authorization", "Bearer " + tokenHeader);
+            request.Headers.Add("Authorization", "Bearer " + tokenHeader);
             // With KeepAlive false, the connection is closed after this one response instead of
             // being pooled for reuse.
-            WER.KeepAlive = false;
+            request.KeepAlive = false;
             // Timeout is in milliseconds, so 1000000 ms is 1000 seconds, about 16.7 minutes. A
             // long-running report query is therefore not cut off at the 100-second default.
-            WER.Timeout = 1000000;
-            WER.ServicePoint.ConnectionLeaseTimeout = 1000000;
-            WER.ServicePoint.MaxIdleTime = 1000000;
+            request.Timeout = 1000000;
+            request.ServicePoint.ConnectionLeaseTimeout = 1000000;
+            request.ServicePoint.MaxIdleTime = 1000000;
             // GetResponse throws a WebException for error statuses such as 401 or 500, so the OK
             // check below only separates 200 from other success codes. For any non-200 success
             // code, strresp stays empty.
-            HttpWebResponse response = (HttpWebResponse)WER.GetResponse();
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             string strresp = String.Empty;
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -82,15 +82,12 @@ namespace RFID_TMS.Controllers
             {
                 ListData = res.data.ToList();
             }
-
-            string PathV = Request.Url.Scheme + "://" + Request.Url.Authority +
-             Request.ApplicationPath.TrimEnd('/') + "/";
             var ReportViewer1 = new Microsoft.Reporting.WinForms.ReportViewer();
             ReportViewer1.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Local;
             ReportViewer1.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptTyreLose.rdlc");
 
 
-            string Priod = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             // "0" in either date means no range was chosen. With both dates set, the period reads
             // "Per <from>" when the dates are equal and "Per <from> / <to>" otherwise. If only the
             // end date is "0", the period stays as today's date without the "Per" prefix.
@@ -100,13 +97,13 @@ namespace RFID_TMS.Controllers
                 // format that culture accepts, or this line throws FormatException. The output
                 // format dd-MMMM-yyyy gives a two-digit day, the full month name and a four-digit
                 // year.
-                string DF = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
-                string DT = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
-                if (DocFrom == DocTo) Priod = "Per " + DF; else Priod = "Per " + DF + " / " + DT;
+                string fromLabel = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
+                if (DocFrom == DocTo) periode = "Per " + fromLabel; else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (DocFrom == @"0")
             {
-                Priod = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             // Each name below must match a parameter defined in the .rdlc file. SetParameters
             // throws if a name is unknown, and the array must hold no null entries when it is
@@ -119,7 +116,7 @@ namespace RFID_TMS.Controllers
             parameters[3] = new ReportParameter("HFax", "Fax");
             parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
             parameters[5] = new ReportParameter("HReportName", RptHeadNamed);
-            parameters[6] = new ReportParameter("Periode", Priod);
+            parameters[6] = new ReportParameter("Periode", periode);
 
             parameters[7] = new ReportParameter("CustName", "customer");
             parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
@@ -160,19 +157,19 @@ namespace RFID_TMS.Controllers
             // TempDirectory is joined by plain concatenation, so it must end with a path
             // separator. It must also be the physical folder behind ~/ReportTemp/, because that is
             // the URL the browser is sent to.
-            FileStream fs = System.IO.File.Create(TempDirectory + fileName, (int)renderedBytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, renderedBytes.Length);
             fs.Write(renderedBytes, 0, renderedBytes.Length);
             fs.Close();
 
             // Content turns the app-relative path into a URL that includes the application's
             // virtual directory, so the link still works when the site is hosted below the root.
-            String cntnt_result = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
+            String fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
               .Content("~/ReportTemp/" + fileName);
 
             // The action returns void and writes the script straight to the response. The browser
             // then navigates to the saved file, and this is how the download happens.
             Response.Write("<script>");
-            Response.Write("window.location.href='" + cntnt_result + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
         #endregion
@@ -192,15 +189,15 @@ namespace RFID_TMS.Controllers
             string restUrl = Rest.URL_RPT_TYRE_FOUND.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
 
-            HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
-            WER.Headers.Add("Authorization", "Bearer " + tokenHeader);
-            WER.KeepAlive = false;
+            request.Headers.Add("Authorization", "Bearer " + tokenHeader);
+            request.KeepAlive = false;
             // 1000000 ms is about 16.7 minutes before the request times out.
-            WER.Timeout = 1000000;
-            WER.ServicePoint.ConnectionLeaseTimeout = 1000000;
-            WER.ServicePoint.MaxIdleTime = 1000000;
-            HttpWebResponse response = (HttpWebResponse)WER.GetResponse();
+            request.Timeout = 1000000;
+            request.ServicePoint.ConnectionLeaseTimeout = 1000000;
+            request.ServicePoint.MaxIdleTime = 1000000;
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             string strresp = String.Empty;
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -229,26 +226,23 @@ namespace RFID_TMS.Controllers
             {
                 ListData = res.data.ToList();
             }
-
-            string PathV = Request.Url.Scheme + "://" + Request.Url.Authority +
-             Request.ApplicationPath.TrimEnd('/') + "/";
             var ReportViewer1 = new Microsoft.Reporting.WinForms.ReportViewer();
             ReportViewer1.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Local;
             ReportViewer1.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptTyreFound.rdlc");
 
 
-            string Priod = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             // "0" means no date. If only EndDate is "0", the period stays as today's date without
             // "Per".
             if (DocFrom != @"0" && DocTo != @"0")
             {
-                string DF = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
-                string DT = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
-                if (DocFrom == DocTo) Priod = "Per " + DF; else Priod = "Per " + DF + " / " + DT;
+                string fromLabel = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
+                if (DocFrom == DocTo) periode = "Per " + fromLabel; else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (DocFrom == @"0")
             {
-                Priod = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             // These parameter names must exist in RptTyreFound.rdlc.
             ReportParameter[] parameters = new ReportParameter[9]; // set banyak parameter
@@ -259,7 +253,7 @@ namespace RFID_TMS.Controllers
             parameters[3] = new ReportParameter("HFax", "Fax");
             parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
             parameters[5] = new ReportParameter("HReportName", RptHeadNamed);
-            parameters[6] = new ReportParameter("Periode", Priod);
+            parameters[6] = new ReportParameter("Periode", periode);
 
             parameters[7] = new ReportParameter("CustName", "customer");
             parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
@@ -292,15 +286,15 @@ namespace RFID_TMS.Controllers
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must
             // end with a separator and back ~/ReportTemp/.
-            FileStream fs = System.IO.File.Create(TempDirectory + fileName, (int)renderedBytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, renderedBytes.Length);
             fs.Write(renderedBytes, 0, renderedBytes.Length);
             fs.Close();
 
-            String cntnt_result = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
+            String fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
               .Content("~/ReportTemp/" + fileName);
 
             Response.Write("<script>");
-            Response.Write("window.location.href='" + cntnt_result + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
         #endregion
@@ -321,15 +315,15 @@ namespace RFID_TMS.Controllers
             string restUrl = Rest.URL_RPT_USER_LOG.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
 
-            HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
-            WER.Headers.Add("Authorization", "Bearer " + tokenHeader);
-            WER.KeepAlive = false;
+            request.Headers.Add("Authorization", "Bearer " + tokenHeader);
+            request.KeepAlive = false;
             // 1000000 ms is about 16.7 minutes before the request times out.
-            WER.Timeout = 1000000;
-            WER.ServicePoint.ConnectionLeaseTimeout = 1000000;
-            WER.ServicePoint.MaxIdleTime = 1000000;
-            HttpWebResponse response = (HttpWebResponse)WER.GetResponse();
+            request.Timeout = 1000000;
+            request.ServicePoint.ConnectionLeaseTimeout = 1000000;
+            request.ServicePoint.MaxIdleTime = 1000000;
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             string strresp = String.Empty;
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -358,26 +352,23 @@ namespace RFID_TMS.Controllers
             {
                 ListData = res.data.ToList();
             }
-
-            string PathV = Request.Url.Scheme + "://" + Request.Url.Authority +
-             Request.ApplicationPath.TrimEnd('/') + "/";
             var ReportViewer1 = new Microsoft.Reporting.WinForms.ReportViewer();
             ReportViewer1.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Local;
             ReportViewer1.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptUserLog.rdlc");
 
 
-            string Priod = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             // "0" means no date. If only EndDate is "0", the period stays as today's date without
             // "Per".
             if (DocFrom != @"0" && DocTo != @"0")
             {
-                string DF = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
-                string DT = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
-                if (DocFrom == DocTo) Priod = "Per " + DF; else Priod = "Per " + DF + " / " + DT;
+                string fromLabel = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
+                if (DocFrom == DocTo) periode = "Per " + fromLabel; else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (DocFrom == @"0")
             {
-                Priod = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             // These parameter names must exist in RptUserLog.rdlc.
             ReportParameter[] parameters = new ReportParameter[9]; // set banyak parameter
@@ -388,7 +379,7 @@ namespace RFID_TMS.Controllers
             parameters[3] = new ReportParameter("HFax", "Fax");
             parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
             parameters[5] = new ReportParameter("HReportName", RptHeadNamed);
-            parameters[6] = new ReportParameter("Periode", Priod);
+            parameters[6] = new ReportParameter("Periode", periode);
 
             parameters[7] = new ReportParameter("CustName", "customer");
             parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
@@ -421,15 +412,15 @@ namespace RFID_TMS.Controllers
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must
             // end with a separator and back ~/ReportTemp/.
-            FileStream fs = System.IO.File.Create(TempDirectory + fileName, (int)renderedBytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, renderedBytes.Length);
             fs.Write(renderedBytes, 0, renderedBytes.Length);
             fs.Close();
 
-            String cntnt_result = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
+            String fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
               .Content("~/ReportTemp/" + fileName);
 
             Response.Write("<script>");
-            Response.Write("window.location.href='" + cntnt_result + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
         #endregion
@@ -449,15 +440,15 @@ namespace RFID_TMS.Controllers
             string restUrl = Rest.URL_RPT_CHANGE_VEHICLE.Replace("{date_start}", Uri.EscapeDataString(StartDate ?? String.Empty)).Replace("{date_end}", Uri.EscapeDataString(EndDate ?? String.Empty));
 
 
-            HttpWebRequest WER = (HttpWebRequest)HttpWebRequest.Create(restUrl);
+            HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(restUrl);
             String tokenHeader = Models.GlobarVar.GetToken();
-            WER.Headers.Add("Authorization", "Bearer " + tokenHeader);
-            WER.KeepAlive = false;
+            request.Headers.Add("Authorization", "Bearer " + tokenHeader);
+            request.KeepAlive = false;
             // 1000000 ms is about 16.7 minutes before the request times out.
-            WER.Timeout = 1000000;
-            WER.ServicePoint.ConnectionLeaseTimeout = 1000000;
-            WER.ServicePoint.MaxIdleTime = 1000000;
-            HttpWebResponse response = (HttpWebResponse)WER.GetResponse();
+            request.Timeout = 1000000;
+            request.ServicePoint.ConnectionLeaseTimeout = 1000000;
+            request.ServicePoint.MaxIdleTime = 1000000;
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             string strresp = String.Empty;
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -486,26 +477,23 @@ namespace RFID_TMS.Controllers
             {
                 ListData = res.data.ToList();
             }
-
-            string PathV = Request.Url.Scheme + "://" + Request.Url.Authority +
-             Request.ApplicationPath.TrimEnd('/') + "/";
             var ReportViewer1 = new Microsoft.Reporting.WinForms.ReportViewer();
             ReportViewer1.ProcessingMode = Microsoft.Reporting.WinForms.ProcessingMode.Local;
             ReportViewer1.LocalReport.ReportPath = Server.MapPath("~/Rpt/RptChangeVehicle.rdlc");
 
 
-            string Priod = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             // "0" means no date. If only EndDate is "0", the period stays as today's date without
             // "Per".
             if (DocFrom != @"0" && DocTo != @"0")
             {
-                string DF = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
-                string DT = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
-                if (DocFrom == DocTo) Priod = "Per " + DF; else Priod = "Per " + DF + " / " + DT;
+                string fromLabel = DateTime.Parse(DocFrom).ToString("dd-MMMM-yyyy");
+                string toLabel = DateTime.Parse(DocTo).ToString("dd-MMMM-yyyy");
+                if (DocFrom == DocTo) periode = "Per " + fromLabel; else periode = "Per " + fromLabel + " / " + toLabel;
             }
             else if (DocFrom == @"0")
             {
-                Priod = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             // These parameter names must exist in RptChangeVehicle.rdlc.
             ReportParameter[] parameters = new ReportParameter[9]; // set banyak parameter
@@ -516,7 +504,7 @@ namespace RFID_TMS.Controllers
             parameters[3] = new ReportParameter("HFax", "Fax");
             parameters[4] = new ReportParameter("HPhoneDirect", "Phone");
             parameters[5] = new ReportParameter("HReportName", RptHeadNamed);
-            parameters[6] = new ReportParameter("Periode", Priod);
+            parameters[6] = new ReportParameter("Periode", periode);
 
             parameters[7] = new ReportParameter("CustName", "customer");
             parameters[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
@@ -549,15 +537,15 @@ namespace RFID_TMS.Controllers
 
             // A same-day rerun overwrites the earlier file of the same name. TempDirectory must
             // end with a separator and back ~/ReportTemp/.
-            FileStream fs = System.IO.File.Create(TempDirectory + fileName, (int)renderedBytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, renderedBytes.Length);
             fs.Write(renderedBytes, 0, renderedBytes.Length);
             fs.Close();
 
-            String cntnt_result = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
+            String fileUrl = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext)
               .Content("~/ReportTemp/" + fileName);
 
             Response.Write("<script>");
-            Response.Write("window.location.href='" + cntnt_result + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
         #endregion

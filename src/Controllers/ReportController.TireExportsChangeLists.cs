@@ -85,14 +85,14 @@ namespace RFID_TMS.Controllers
                 // The body is wrapped in square brackets so a single JSON object parses as a list
                 // of one RootTire. If the status was not OK, responseJson stays empty and the text
                 // parsed is just "[]".
-                List<RootTire> myDeserializedObjList = JsonConvert.DeserializeObject<List<RootTire>>("[" + responseJson + "]");
-                List<DataTire> myList = new List<DataTire>();
+                List<RootTire> roots = JsonConvert.DeserializeObject<List<RootTire>>("[" + responseJson + "]");
+                List<DataTire> rows = new List<DataTire>();
                 // Each pass replaces myList instead of appending to it, so only the data of the
                 // last root object reaches the report. With the bracket wrapping there is normally
                 // exactly one root.
-                foreach (RootTire item in myDeserializedObjList)
+                foreach (RootTire item in roots)
                 {
-                    myList = item.data.ToList();
+                    rows = item.data.ToList();
 
                 }
 
@@ -123,7 +123,7 @@ namespace RFID_TMS.Controllers
                 reportView.LocalReport.SetParameters(parameters);
                 // "DataSet1" must match the dataset name inside the .rdlc. The list's element type
                 // supplies the field names the report binds to.
-                reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", myList));
+                reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
 
 
                 // Rendering happens here, on the server, in local processing mode. No report
@@ -136,7 +136,7 @@ namespace RFID_TMS.Controllers
                 string extension = "";
                 String[] streams;
                 Warning[] warnings;
-                string createfile = "";
+                string fileName = "";
 
                 // isPdf picks the renderer. "Excel" here is the legacy binary format, which is why
                 // the file gets the .xls extension rather than .xlsx.
@@ -145,17 +145,17 @@ namespace RFID_TMS.Controllers
                     bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
                     // The file name carries the day (ddMMyyyy) and a unique part, so no request
                     // overwrites another's file.
-                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
+                    fileName = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
                 }
                 else
                 {
                     bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                    createfile = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
+                    fileName = "Report Tyre - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
                 }
 
                 // The file is written under TempDirectory. The link built below assumes that
                 // folder is the one served at ~/ReportTemp/.
-                FileStream fs = System.IO.File.Create(TempDirectory + createfile, bytes.Length);
+                FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
                 fs.Write(bytes, 0, bytes.Length);
                 fs.Close();
 
@@ -163,12 +163,12 @@ namespace RFID_TMS.Controllers
                 UrlHelper u = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
                 // u.Content resolves the "~" against the application root, so the link still works
                 // when the site runs in a virtual directory.
-                string file = u.Content("~/ReportTemp/" + createfile);
+                string fileUrl = u.Content("~/ReportTemp/" + fileName);
                 // The method returns void and writes a small script into the response. The browser
                 // then navigates to the saved file, and that navigation is what starts the
                 // download.
                 Response.Write("<script>");
-                Response.Write("window.location.href='" + file + "';");
+                Response.Write("window.location.href='" + fileUrl + "';");
                 Response.Write("</script>");
 
             
@@ -183,7 +183,7 @@ namespace RFID_TMS.Controllers
         {
             
             
-            string UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
+            string UserId = User.Identity.GetIdUser();
             string subject = "Report Tyre Register";
             string date_start = StartDate;
             string date_end = EndDate;
@@ -223,11 +223,11 @@ namespace RFID_TMS.Controllers
 
             }
 
-            List<RootTireRegister> myDeserializedObjList = JsonConvert.DeserializeObject<List<RootTireRegister>>("[" + responseJson + "]");
-            List<DataTireRegister> myList = new List<DataTireRegister>();
-            foreach (RootTireRegister item in myDeserializedObjList)
+            List<RootTireRegister> roots = JsonConvert.DeserializeObject<List<RootTireRegister>>("[" + responseJson + "]");
+            List<DataTireRegister> rows = new List<DataTireRegister>();
+            foreach (RootTireRegister item in roots)
             {
-                myList = item.data.ToList();
+                rows = item.data.ToList();
 
             }
 
@@ -283,7 +283,7 @@ namespace RFID_TMS.Controllers
             reportView.LocalReport.EnableExternalImages = true;
             reportView.LocalReport.DataSources.Clear();
             reportView.LocalReport.SetParameters(parameters);
-            reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", myList));
+            reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
 
 
             reportView.LocalReport.Refresh();
@@ -294,28 +294,28 @@ namespace RFID_TMS.Controllers
             string extension = "";
             String[] streams;
             Warning[] warnings;
-            string createfile = "";
+            string fileName = "";
             
             if (isPdf)
             {
                 bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
+                fileName = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
+                fileName = "Report Tyre RFID Reg - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
-            FileStream fs = System.IO.File.Create(TempDirectory + createfile, bytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);
             fs.Close();
 
 
             UrlHelper u = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            string file = u.Content("~/ReportTemp/" + createfile);
+            string fileUrl = u.Content("~/ReportTemp/" + fileName);
             Response.Write("<script>");
-            Response.Write("window.location.href='" + file + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
         
@@ -327,7 +327,7 @@ namespace RFID_TMS.Controllers
         public void ReportTireActivity(string StartDate, string EndDate, bool isPdf = false)
         {
             
-            string UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
+            string UserId = User.Identity.GetIdUser();
             string subject = "Report Tyre Activity";
             string date_start = StartDate;
             string date_end = EndDate;
@@ -369,11 +369,11 @@ namespace RFID_TMS.Controllers
 
             }
 
-            List<RootTireActivity> myDeserializedObjList = JsonConvert.DeserializeObject<List<RootTireActivity>>("[" + responseJson + "]");
-            List<DataTireActivity> myList = new List<DataTireActivity>();
-            foreach (RootTireActivity item in myDeserializedObjList)
+            List<RootTireActivity> roots = JsonConvert.DeserializeObject<List<RootTireActivity>>("[" + responseJson + "]");
+            List<DataTireActivity> rows = new List<DataTireActivity>();
+            foreach (RootTireActivity item in roots)
             {
-                myList = item.data.ToList();
+                rows = item.data.ToList();
 
             }
 
@@ -422,7 +422,7 @@ namespace RFID_TMS.Controllers
             reportView.LocalReport.EnableExternalImages = true;
             reportView.LocalReport.DataSources.Clear();
             reportView.LocalReport.SetParameters(parameters);
-            reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", myList));
+            reportView.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
 
 
             reportView.LocalReport.Refresh();
@@ -433,28 +433,28 @@ namespace RFID_TMS.Controllers
             string extension = "";
             String[] streams;
             Warning[] warnings;
-            string createfile = "";
+            string fileName = "";
 
             if (isPdf)
             {
                 bytes = reportView.LocalReport.Render("PDF", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
+                fileName = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = reportView.LocalReport.Render("Excel", null, out mimeType, out encoding, out extension, out streams, out warnings);
-                createfile = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
+                fileName = "Report Tyre Activity - " + DateTime.Now.ToString("ddMMyyyy") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
-            FileStream fs = System.IO.File.Create(TempDirectory + createfile, bytes.Length);
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
             fs.Write(bytes, 0, bytes.Length);
             fs.Close();
 
 
             UrlHelper u = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            string file = u.Content("~/ReportTemp/" + createfile);
+            string fileUrl = u.Content("~/ReportTemp/" + fileName);
             Response.Write("<script>");
-            Response.Write("window.location.href='" + file + "';");
+            Response.Write("window.location.href='" + fileUrl + "';");
             Response.Write("</script>");
         }
 
@@ -466,7 +466,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptChangeTyre(string strDateStart, string strDateEnd)
         {
-            var UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
+            var UserId = User.Identity.GetIdUser();
             // prefix and baseUrl are joined with no separator, so prefix must end where baseUrl
             // begins.
             var url = prefix+baseUrl + "/api/Report/getRptChangeTire/" + EscapeUrlSegment(strDateStart) + "/" + EscapeUrlSegment(strDateEnd) + "/"+ UserId;
@@ -521,7 +521,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                var calfront = "Internal Error";
+                var message = "Internal Error";
 
 
 
@@ -529,7 +529,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = new JObject { { "Message", calfront } };
+                JObject result = new JObject { { "Message", message } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -541,7 +541,7 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public JObject getRptChangeTyrePerformance(string strDateStart, string strDateEnd)
         {
-            var UserId = RFID_TMS.Models.Extensions.IdentityExtensions.GetIdUser(this.User.Identity);
+            var UserId = User.Identity.GetIdUser();
             var url = prefix + baseUrl + "/api/Report/getRptChangeTirePerformance/" + EscapeUrlSegment(strDateStart) + "/" + EscapeUrlSegment(strDateEnd) + "/" + UserId;
             var messageRequest = WebRequest.Create(url);
             messageRequest.Method = "GET";
@@ -588,7 +588,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                var calfront = "Internal Error";
+                var message = "Internal Error";
 
 
 
@@ -596,7 +596,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = new JObject { { "Message", calfront } };
+                JObject result = new JObject { { "Message", message } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -654,7 +654,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                var calfront = "Internal Error";
+                var message = "Internal Error";
 
 
 
@@ -662,7 +662,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = new JObject { { "Message", calfront } };
+                JObject result = new JObject { { "Message", message } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -722,7 +722,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                var calfront = "Internal Error";
+                var message = "Internal Error";
 
 
 
@@ -730,7 +730,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = new JObject { { "Message", calfront } };
+                JObject result = new JObject { { "Message", message } };
                 result.Add("Flag", false);
                 return result;
             }
@@ -790,7 +790,7 @@ namespace RFID_TMS.Controllers
             {
 
 
-                var calfront = "Internal Error";
+                var message = "Internal Error";
 
 
 
@@ -798,7 +798,7 @@ namespace RFID_TMS.Controllers
 
                 System.Diagnostics.Debug.WriteLine("Error : " + e.Message);
 
-                JObject result = new JObject { { "Message", calfront } };
+                JObject result = new JObject { { "Message", message } };
                 result.Add("Flag", false);
                 return result;
             }

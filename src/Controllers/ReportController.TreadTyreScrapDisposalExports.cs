@@ -74,14 +74,14 @@ namespace RFID_TMS.Controllers
             }
             // The service returns a single JSON object. Wrapping it in brackets turns it into a
             // one-element array so it deserializes as a list.
-            var dataReport = JsonConvert.DeserializeObject<List<RootDataReportTop5Tread>>("[" + strResponse + "]");
-            var ldataReport = new List<DataReportTop5Tread>();
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportTop5Tread>>("[" + strResponse + "]");
+            var rows = new List<DataReportTop5Tread>();
             // Each item replaces ldataReport, so only the last root's data is kept. That is always
             // the single wrapped object. A null data property makes ToList throw
             // ArgumentNullException.
-            foreach (RootDataReportTop5Tread item in dataReport)
+            foreach (RootDataReportTop5Tread item in roots)
             {
-                ldataReport = item.data.ToList();
+                rows = item.data.ToList();
             }
 
             // Local mode renders the .rdlc in this process, and ReportPath must resolve to a file
@@ -93,7 +93,7 @@ namespace RFID_TMS.Controllers
             };
 
             // dd-MMMM-yyyy spells out the month name in the server's current culture.
-            string DownloadDate = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             ReportParameter[] arrReportParam = new ReportParameter[9];
             arrReportParam[0] = new ReportParameter("HLogo1", "Logo1");
             arrReportParam[1] = new ReportParameter("HAddress", "Alamat");
@@ -101,7 +101,7 @@ namespace RFID_TMS.Controllers
             arrReportParam[3] = new ReportParameter("HFax", "Fax");
             arrReportParam[4] = new ReportParameter("HPhoneDirect", "Phone");
             arrReportParam[5] = new ReportParameter("HReportName", title);
-            arrReportParam[6] = new ReportParameter("Periode", "Per " + DownloadDate);
+            arrReportParam[6] = new ReportParameter("Periode", "Per " + periode);
             arrReportParam[7] = new ReportParameter("CustName", "customer");
             arrReportParam[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
             // This lets the report load image URLs that are not embedded in the .rdlc.
@@ -112,7 +112,7 @@ namespace RFID_TMS.Controllers
             report.LocalReport.SetParameters(arrReportParam);
             // "DataSet1" must equal the dataset name defined in the .rdlc, or rendering fails for
             // a missing data source.
-            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", ldataReport));
+            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
             report.LocalReport.Refresh();
 
             byte[] bytes = null;
@@ -122,7 +122,7 @@ namespace RFID_TMS.Controllers
             String[] streams = null;
             Warning[] warnings = null;
 
-            string newFile1 = "";
+            string fileName = "";
 
             if (isPdf)
             {
@@ -131,12 +131,12 @@ namespace RFID_TMS.Controllers
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
                 // The name carries the day and a unique part, so no request overwrites another's
                 // file.
-                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
+                fileName = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
+                fileName = "Report Tyre Top 5 Tread - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
@@ -144,14 +144,14 @@ namespace RFID_TMS.Controllers
             // TempDirectory is joined by plain concatenation, so it must end with a path
             // separator. The redirect below finds the file only if this folder is the one served
             // at ~/ReportTemp/.
-            FileStream ff = System.IO.File.Create(TempDirectory + newFile1, bytes.Length);
-            ff.Write(bytes, 0, bytes.Length);
-            ff.Close();
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Close();
 
             var urlHelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
             // The file name contains spaces and is put into the URL as it is. The browser resolves
             // it as a relative link to the temporary folder.
-            string urlString = urlHelper.Content("~/ReportTemp/" + newFile1);
+            string urlString = urlHelper.Content("~/ReportTemp/" + fileName);
             Response.Write("<script>");
             // The URL sits inside single quotes in the script, so a file name containing a quote
             // would end the string early.
@@ -197,11 +197,11 @@ namespace RFID_TMS.Controllers
                 webResponse.Close();
 
             }
-            var dataReport = JsonConvert.DeserializeObject<List<RootDataMasterTyre>>("[" + strResponse + "]");
-            var ldataReport = new List<DataMasterTyre>();
-            foreach (RootDataMasterTyre item in dataReport)
+            var roots = JsonConvert.DeserializeObject<List<RootDataMasterTyre>>("[" + strResponse + "]");
+            var rows = new List<DataMasterTyre>();
+            foreach (RootDataMasterTyre item in roots)
             {
-                ldataReport = item.data.ToList();
+                rows = item.data.ToList();
             }
 
             var report = new ReportViewer
@@ -210,7 +210,7 @@ namespace RFID_TMS.Controllers
                 LocalReport = { ReportPath = Server.MapPath(@"~/Rpt/RptMasterTyre.rdlc") }
             };
 
-            string DownloadDate = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
             ReportParameter[] arrReportParam = new ReportParameter[9];
             arrReportParam[0] = new ReportParameter("HLogo1", "Logo1");
             arrReportParam[1] = new ReportParameter("HAddress", "Alamat");
@@ -218,13 +218,13 @@ namespace RFID_TMS.Controllers
             arrReportParam[3] = new ReportParameter("HFax", "Fax");
             arrReportParam[4] = new ReportParameter("HPhoneDirect", "Phone");
             arrReportParam[5] = new ReportParameter("HReportName", title);
-            arrReportParam[6] = new ReportParameter("Periode", "Per " + DownloadDate);
+            arrReportParam[6] = new ReportParameter("Periode", "Per " + periode);
             arrReportParam[7] = new ReportParameter("CustName", "customer");
             arrReportParam[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
             report.LocalReport.EnableExternalImages = true;
             report.LocalReport.DataSources.Clear();
             report.LocalReport.SetParameters(arrReportParam);
-            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", ldataReport));
+            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
             report.LocalReport.Refresh();
 
             byte[] bytes = null;
@@ -234,27 +234,27 @@ namespace RFID_TMS.Controllers
             String[] streams = null;
             Warning[] warnings = null;
 
-            string newFile1 = "";
+            string fileName = "";
 
             if(isPdf)
             {
                 bytes = report.LocalReport.Render("PDF", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
+                fileName = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".pdf";
             }
             else
             {
                 bytes = report.LocalReport.Render("Excel", null, out mimetype, out encoding, out extension, out streams, out warnings);
-                newFile1 = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
+                fileName = "Report Master Tyre - " + DateTime.Now.ToString("yyyyMMdd") + " " + Guid.NewGuid().ToString("N") + ".xls";
             }
 
 
 
-            FileStream ff = System.IO.File.Create(TempDirectory + newFile1, bytes.Length);
-            ff.Write(bytes, 0, bytes.Length);
-            ff.Close();
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Close();
 
             var urlHelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
-            string urlString = urlHelper.Content("~/ReportTemp/" + newFile1);
+            string urlString = urlHelper.Content("~/ReportTemp/" + fileName);
             Response.Write("<script>");
             Response.Write("window.location.href='" + urlString + "';");
             Response.Write("</script>");
@@ -268,8 +268,8 @@ namespace RFID_TMS.Controllers
         public void ReportTireScrap(string StartDate, string EndDate, bool isPdf = false)
         {
             string title = "Report Tyre Scrap";
-            var date_ranfrom = StartDate;
-            var date_ranto = EndDate;
+            var dateFrom = StartDate;
+            var dateTo = EndDate;
             // The dates reach the service exactly as received; only the Periode label below parses
             // them.
             string strWebRequest = Rest.URL_RPT_SCRAP.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
@@ -301,11 +301,11 @@ namespace RFID_TMS.Controllers
                 webResponse.Close();
 
             }
-            var dataReport = JsonConvert.DeserializeObject<List<RootDataReportScrap>>("[" + strResponse + "]");
-            var ldataReport = new List<DataReportScrap>();
-            foreach (RootDataReportScrap item in dataReport)
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportScrap>>("[" + strResponse + "]");
+            var rows = new List<DataReportScrap>();
+            foreach (RootDataReportScrap item in roots)
             {
-                ldataReport = item.data.ToList();
+                rows = item.data.ToList();
             }
 
             var report = new ReportViewer
@@ -316,30 +316,30 @@ namespace RFID_TMS.Controllers
 
             // This default is used as the label without the "Per " prefix when neither branch
             // below runs. That happens only when StartDate is not "0" and EndDate is "0".
-            string DownloadDate = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
 
             // "0" stands for "no date" in either parameter. Both values must be real dates before
             // they are parsed.
-            if (date_ranfrom != "0" && date_ranto != "0")
+            if (dateFrom != "0" && dateTo != "0")
             {
                 // DateTime.Parse uses the server culture and throws FormatException on text it
                 // cannot read. That happens after the service call has already succeeded.
-                var date_ranted = DateTime.Parse(date_ranfrom).ToString("dd-MMMM-yyyy");
-                var date_rantet = DateTime.Parse(date_ranto).ToString("dd-MMMM-yyyy");
+                var fromLabel = DateTime.Parse(dateFrom).ToString("dd-MMMM-yyyy");
+                var toLabel = DateTime.Parse(dateTo).ToString("dd-MMMM-yyyy");
                 // This compares the raw strings, not the parsed dates, so the same day written two
                 // different ways gets the two-date "from / to" label.
-                if (date_ranfrom == date_ranto)
+                if (dateFrom == dateTo)
                 {
-                    DownloadDate = "Per " + date_ranted;
+                    periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    DownloadDate = "Per " + date_ranted + " / " + date_rantet;
+                    periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
-            else if (date_ranfrom == "0")
+            else if (dateFrom == "0")
             {
-                DownloadDate = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             ReportParameter[] arrReportParam = new ReportParameter[9];
             arrReportParam[0] = new ReportParameter("HLogo1", "Logo1");
@@ -348,13 +348,13 @@ namespace RFID_TMS.Controllers
             arrReportParam[3] = new ReportParameter("HFax", "Fax");
             arrReportParam[4] = new ReportParameter("HPhoneDirect", "Phone");
             arrReportParam[5] = new ReportParameter("HReportName", title);
-            arrReportParam[6] = new ReportParameter("Periode", DownloadDate);
+            arrReportParam[6] = new ReportParameter("Periode", periode);
             arrReportParam[7] = new ReportParameter("CustName", "customer");
             arrReportParam[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
             report.LocalReport.EnableExternalImages = true;
             report.LocalReport.DataSources.Clear();
             report.LocalReport.SetParameters(arrReportParam);
-            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", ldataReport));
+            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
             report.LocalReport.Refresh();
 
             byte[] bytes = null;
@@ -380,9 +380,9 @@ namespace RFID_TMS.Controllers
             }
 
 
-            FileStream ff = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
-            ff.Write(bytes, 0, bytes.Length);
-            ff.Close();
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Close();
 
             var urlHelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
             string urlString = urlHelper.Content("~/ReportTemp/" + fileName);
@@ -398,8 +398,8 @@ namespace RFID_TMS.Controllers
         public void ReportTireDisposal(string StartDate, string EndDate, bool isPdf = false)
         {
             string title = "Report Tyre Dispose";
-            var date_ranfrom = StartDate;
-            var date_ranto = EndDate;
+            var dateFrom = StartDate;
+            var dateTo = EndDate;
             string strWebRequest = Rest.URL_RPT_DISPOSAL.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
             var webRequest = (HttpWebRequest)WebRequest.Create(strWebRequest);
             var token = GlobarVar.GetToken();
@@ -429,11 +429,11 @@ namespace RFID_TMS.Controllers
                 webResponse.Close();
 
             }
-            var dataReport = JsonConvert.DeserializeObject<List<RootDataReportDisposal>>("[" + strResponse + "]");
-            var ldataReport = new List<DataReportDisposal>();
-            foreach (RootDataReportDisposal item in dataReport)
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportDisposal>>("[" + strResponse + "]");
+            var rows = new List<DataReportDisposal>();
+            foreach (RootDataReportDisposal item in roots)
             {
-                ldataReport = item.data.ToList();
+                rows = item.data.ToList();
             }
 
             var report = new ReportViewer
@@ -442,25 +442,25 @@ namespace RFID_TMS.Controllers
                 LocalReport = { ReportPath = Server.MapPath(@"~/Rpt/RptDisposal.rdlc") }
             };
 
-            string DownloadDate = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
 
             // Same "0" rule and label building as in ReportTireScrap.
-            if (date_ranfrom != "0" && date_ranto != "0")
+            if (dateFrom != "0" && dateTo != "0")
             {
-                var date_ranted = DateTime.Parse(date_ranfrom).ToString("dd-MMMM-yyyy");
-                var date_rantet = DateTime.Parse(date_ranto).ToString("dd-MMMM-yyyy");
-                if (date_ranfrom == date_ranto)
+                var fromLabel = DateTime.Parse(dateFrom).ToString("dd-MMMM-yyyy");
+                var toLabel = DateTime.Parse(dateTo).ToString("dd-MMMM-yyyy");
+                if (dateFrom == dateTo)
                 {
-                    DownloadDate = "Per " + date_ranted;
+                    periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    DownloadDate = "Per " + date_ranted + " / " + date_rantet;
+                    periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
-            else if (date_ranfrom == "0")
+            else if (dateFrom == "0")
             {
-                DownloadDate = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             ReportParameter[] arrReportParam = new ReportParameter[9];
             arrReportParam[0] = new ReportParameter("HLogo1", "Logo1");
@@ -469,13 +469,13 @@ namespace RFID_TMS.Controllers
             arrReportParam[3] = new ReportParameter("HFax", "Fax");
             arrReportParam[4] = new ReportParameter("HPhoneDirect", "Phone");
             arrReportParam[5] = new ReportParameter("HReportName", title);
-            arrReportParam[6] = new ReportParameter("Periode", DownloadDate);
+            arrReportParam[6] = new ReportParameter("Periode", periode);
             arrReportParam[7] = new ReportParameter("CustName", "customer");
             arrReportParam[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
             report.LocalReport.EnableExternalImages = true;
             report.LocalReport.DataSources.Clear();
             report.LocalReport.SetParameters(arrReportParam);
-            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", ldataReport));
+            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
             report.LocalReport.Refresh();
 
             byte[] bytes = null;
@@ -499,9 +499,9 @@ namespace RFID_TMS.Controllers
             }
 
 
-            FileStream ff = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
-            ff.Write(bytes, 0, bytes.Length);
-            ff.Close();
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Close();
 
             var urlHelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
             string urlString = urlHelper.Content("~/ReportTemp/" + fileName);
@@ -517,8 +517,8 @@ namespace RFID_TMS.Controllers
         public void ReportTireDisposalExcel(string StartDate, string EndDate, bool isPdf = false)
         {
             string title = "Report Tyre Dispose";
-            var date_ranfrom = StartDate;
-            var date_ranto = EndDate;
+            var dateFrom = StartDate;
+            var dateTo = EndDate;
             string strWebRequest = Rest.URL_RPT_DISPOSAL.Replace("{date_start}", EscapeUrlValue(StartDate)).Replace("{date_end}", EscapeUrlValue(EndDate)); ;
             var webRequest = (HttpWebRequest)WebRequest.Create(strWebRequest);
             var token = GlobarVar.GetToken();
@@ -548,11 +548,11 @@ namespace RFID_TMS.Controllers
                 webResponse.Close();
 
             }
-            var dataReport = JsonConvert.DeserializeObject<List<RootDataReportDisposal>>("[" + strResponse + "]");
-            var ldataReport = new List<DataReportDisposal>();
-            foreach (RootDataReportDisposal item in dataReport)
+            var roots = JsonConvert.DeserializeObject<List<RootDataReportDisposal>>("[" + strResponse + "]");
+            var rows = new List<DataReportDisposal>();
+            foreach (RootDataReportDisposal item in roots)
             {
-                ldataReport = item.data.ToList();
+                rows = item.data.ToList();
             }
 
 
@@ -562,25 +562,25 @@ namespace RFID_TMS.Controllers
                 LocalReport = { ReportPath = Server.MapPath(@"~/Rpt/RptDisposalExcel.rdlc") }
             };
 
-            string DownloadDate = DateTime.Now.ToString("dd-MMMM-yyyy");
+            string periode = DateTime.Now.ToString("dd-MMMM-yyyy");
 
             // Same "0" rule and label building as in ReportTireScrap.
-            if (date_ranfrom != "0" && date_ranto != "0")
+            if (dateFrom != "0" && dateTo != "0")
             {
-                var date_ranted = DateTime.Parse(date_ranfrom).ToString("dd-MMMM-yyyy");
-                var date_rantet = DateTime.Parse(date_ranto).ToString("dd-MMMM-yyyy");
-                if (date_ranfrom == date_ranto)
+                var fromLabel = DateTime.Parse(dateFrom).ToString("dd-MMMM-yyyy");
+                var toLabel = DateTime.Parse(dateTo).ToString("dd-MMMM-yyyy");
+                if (dateFrom == dateTo)
                 {
-                    DownloadDate = "Per " + date_ranted;
+                    periode = "Per " + fromLabel;
                 }
                 else
                 {
-                    DownloadDate = "Per " + date_ranted + " / " + date_rantet;
+                    periode = "Per " + fromLabel + " / " + toLabel;
                 }
             }
-            else if (date_ranfrom == "0")
+            else if (dateFrom == "0")
             {
-                DownloadDate = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
+                periode = "Per " + DateTime.Now.ToString("dd-MMMM-yyyy");
             }
             ReportParameter[] arrReportParam = new ReportParameter[9];
             arrReportParam[0] = new ReportParameter("HLogo1", "Logo1");
@@ -589,13 +589,13 @@ namespace RFID_TMS.Controllers
             arrReportParam[3] = new ReportParameter("HFax", "Fax");
             arrReportParam[4] = new ReportParameter("HPhoneDirect", "Phone");
             arrReportParam[5] = new ReportParameter("HReportName", title);
-            arrReportParam[6] = new ReportParameter("Periode", DownloadDate);
+            arrReportParam[6] = new ReportParameter("Periode", periode);
             arrReportParam[7] = new ReportParameter("CustName", "customer");
             arrReportParam[8] = new ReportParameter("HTitle", "RFID for Tyre Management System");
             report.LocalReport.EnableExternalImages = true;
             report.LocalReport.DataSources.Clear();
             report.LocalReport.SetParameters(arrReportParam);
-            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", ldataReport));
+            report.LocalReport.DataSources.Add(new ReportDataSource("DataSet1", rows));
             report.LocalReport.Refresh();
 
             byte[] bytes = null;
@@ -618,9 +618,9 @@ namespace RFID_TMS.Controllers
             }
 
             // This writes to the same path as ReportTireDisposal for the same day and format.
-            FileStream ff = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
-            ff.Write(bytes, 0, bytes.Length);
-            ff.Close();
+            FileStream fs = System.IO.File.Create(TempDirectory + fileName, bytes.Length);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Close();
 
             var urlHelper = new UrlHelper(System.Web.HttpContext.Current.Request.RequestContext);
             string urlString = urlHelper.Content("~/ReportTemp/" + fileName);
