@@ -35,7 +35,7 @@ namespace RFID_TMS.Controllers
             {
                 if (modelState.Errors.Count > 0)
                 {
-                    msgStr = modelState.Errors[0].ErrorMessage.ToString();
+                    msgStr = modelState.Errors[0].ErrorMessage;
                 }
             }
             return msgStr;
@@ -106,18 +106,18 @@ namespace RFID_TMS.Controllers
                                 k => k.Parent,
                                 m => m.Menu_ID,
                                  (k, m) => new { k, m })
-                        .Where(h__TransparentIdentifier0 => h__TransparentIdentifier0.k.Parent == parent)
-                        .Select(h__TransparentIdentifier0 => new
+                        .Where(km => km.k.Parent == parent)
+                        .Select(km => new
                         {
-                            Menu_ID = h__TransparentIdentifier0.k.Menu_ID,
-                            Parent = h__TransparentIdentifier0.k.Parent,
-                            Parent_Name = h__TransparentIdentifier0.m.Menu_Name,
-                            Menu_Name = h__TransparentIdentifier0.k.Menu_Name,
-                            Description = h__TransparentIdentifier0.k.Description,                                 
-                            Url = h__TransparentIdentifier0.k.Url,
-                            Status = h__TransparentIdentifier0.k.Status,
-                            Sorting = h__TransparentIdentifier0.k.Sorting,
-                            Flag = h__TransparentIdentifier0.k.Flag
+                            Menu_ID = km.k.Menu_ID,
+                            Parent = km.k.Parent,
+                            Parent_Name = km.m.Menu_Name,
+                            Menu_Name = km.k.Menu_Name,
+                            Description = km.k.Description,                                 
+                            Url = km.k.Url,
+                            Status = km.k.Status,
+                            Sorting = km.k.Sorting,
+                            Flag = km.k.Flag
                         }).ToList();
 
             var queryDataList = queryData.AsEnumerable()
@@ -148,18 +148,18 @@ namespace RFID_TMS.Controllers
                                     k => k.Parent,
                                     m => m.Menu_ID,
                                     (k, m) => new { k, m })
-                            .Where(h__TransparentIdentifier0 => h__TransparentIdentifier0.k.Menu_ID == Menu_ID)
-                            .Select(h__TransparentIdentifier0 => new
+                            .Where(km => km.k.Menu_ID == Menu_ID)
+                            .Select(km => new
                             {
-                                Menu_ID = h__TransparentIdentifier0.k.Menu_ID,
-                                Parent = h__TransparentIdentifier0.k.Parent,
-                                Parent_Name = h__TransparentIdentifier0.m.Menu_Name,
-                                Menu_Name = h__TransparentIdentifier0.k.Menu_Name,
-                                Description = h__TransparentIdentifier0.k.Description,                                     
-                                Url = h__TransparentIdentifier0.k.Url,
-                                Status = h__TransparentIdentifier0.k.Status,
-                                Sorting = h__TransparentIdentifier0.k.Sorting,
-                                Flag = h__TransparentIdentifier0.k.Flag
+                                Menu_ID = km.k.Menu_ID,
+                                Parent = km.k.Parent,
+                                Parent_Name = km.m.Menu_Name,
+                                Menu_Name = km.k.Menu_Name,
+                                Description = km.k.Description,                                     
+                                Url = km.k.Url,
+                                Status = km.k.Status,
+                                Sorting = km.k.Sorting,
+                                Flag = km.k.Flag
                             }).ToList();
 
             var queryDataList = queryData.AsEnumerable()
@@ -523,7 +523,7 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                var json = Json(new { message = false, keterangan = (ex.Message).ToString(), response = response });
+                var json = Json(new { message = false, keterangan = ex.Message, response = response });
                 return json;
             }
         }
@@ -541,7 +541,7 @@ namespace RFID_TMS.Controllers
             {
                 SqlConnection conn = new SqlConnection(con);
                 conn.Open();
-                List<dynamic> pallets = conn.Query(sql, new { RoleId = model.RoleId, Menu_ID = model.Menu_ID }).ToList();
+                List<dynamic> rows = conn.Query(sql, new { RoleId = model.RoleId, Menu_ID = model.Menu_ID }).ToList();
                 conn.Close();
 
                 keterangan = "Delete Succesfully";
@@ -552,7 +552,7 @@ namespace RFID_TMS.Controllers
             catch (Exception ex)
             {
                 message = false;
-                keterangan = "# Delete Failed, " + ex.Message.ToString();
+                keterangan = "# Delete Failed, " + ex.Message;
                 return Json(new { message, keterangan });
             }
         }
@@ -703,7 +703,7 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception ex)
             {
-                var json = Json(new { message = false, keterangan = (ex.Message).ToString(), response = response });
+                var json = Json(new { message = false, keterangan = ex.Message, response = response });
                 return json;
             }
         }

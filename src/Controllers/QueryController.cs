@@ -60,11 +60,11 @@ namespace RFID_TMS.Controllers
 
             } catch (Exception ecx)
             {
-                message = ecx.Message.ToString();
+                message = ecx.Message;
             }
 
-            var resukt = Json(new { result = "", message = message, success = success }, JsonRequestBehavior.AllowGet);
-            return resukt;
+            var errorResult = Json(new { result = "", message = message, success = success }, JsonRequestBehavior.AllowGet);
+            return errorResult;
             
         }
     }

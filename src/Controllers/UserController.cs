@@ -20,12 +20,8 @@ namespace RFID_TMS.Controllers
         [HttpGet]
         public ActionResult GetDataUser()
         {
-            int iLength = 0;
-            int hdr_id = (int)0;
             var searchValue = "";
 
-            int limit = Convert.ToInt32(hdr_id);
-            int start = Convert.ToInt32(iLength);
 
             var header = from AspNetUsers in db.AspNetUsers
                        select AspNetUsers;
@@ -86,7 +82,7 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception exc)
             {
-                Msg = "Failed to modify.  " + "\n" + exc.Message.ToString();
+                Msg = "Failed to modify.  " + "\n" + exc.Message;
             }
             var resultx = Json(new { success = s, Msg = Msg, records = records });
             return resultx;
@@ -122,7 +118,7 @@ namespace RFID_TMS.Controllers
             }
             catch (Exception exc)
             {
-                Msg = "Delete not succes. " + "\n" + exc.Message.ToString();
+                Msg = "Delete not succes. " + "\n" + exc.Message;
             }
 
             var resultx = Json(new { success = s, Msg = Msg, records = records });

@@ -35,7 +35,7 @@ namespace RFID_TMS.Controllers.Api
 
                 SqlConnection db = new SqlConnection(con);
                 db.Open();
-                List<Object> Data = (List<Object>)(db.Query<Object>(query, new { Parent = Parent, Role = Role }, null, true, 0, null).ToList());
+                List<Object> Data = db.Query<Object>(query, new { Parent = Parent, Role = Role }, commandTimeout: 0).ToList();
                 db.Close();
                 return Json(new
                 {
@@ -47,7 +47,7 @@ namespace RFID_TMS.Controllers.Api
             {
                 return Json(new
                 {
-                    status = ex.Message.ToString(),
+                    status = ex.Message,
                     msg = ""
                 });
             }
@@ -94,7 +94,7 @@ namespace RFID_TMS.Controllers.Api
             }
             catch (Exception ex)
             {
-                error = ex.Message.ToString();
+                error = ex.Message;
             }
 
             if (error == "")
@@ -128,7 +128,7 @@ namespace RFID_TMS.Controllers.Api
                 query += "ORDER BY Menu_ID ASC" + Environment.NewLine;
                 SqlConnection db = new SqlConnection(con);
                 db.Open();
-                List<Object> Data = (List<Object>)(db.Query<Object>(query, null, null, true, 0, null).ToList());
+                List<Object> Data = db.Query<Object>(query, commandTimeout: 0).ToList();
                 db.Close();
                 return Json(new
                 {
@@ -139,7 +139,7 @@ namespace RFID_TMS.Controllers.Api
             {
                 return Json(new
                 {
-                    status = ex.Message.ToString(),
+                    status = ex.Message,
                     msg = ""
                 });
             }
@@ -155,7 +155,7 @@ namespace RFID_TMS.Controllers.Api
 
                 SqlConnection db = new SqlConnection(con);
                 db.Open();
-                List<Object> Data = (List<Object>)(db.Query<Object>(query, new { name_user = name_user }, null, true, 0, null).ToList());
+                List<Object> Data = db.Query<Object>(query, new { name_user = name_user }, commandTimeout: 0).ToList();
                 db.Close();
                 return Json(new
                 {
@@ -166,7 +166,7 @@ namespace RFID_TMS.Controllers.Api
             {
                 return Json(new
                 {
-                    status = ex.Message.ToString(),
+                    status = ex.Message,
                     msg = ""
                 });
             }

@@ -35,7 +35,7 @@ namespace RFID_TMS.Controllers.Api
                         HttpPostedFile postedFile = httpRequest.Files[file];
                         string file_name = ((id != null) && (id != "")) ? id : postedFile.FileName;
                         var folder_path = HttpContext.Current.Server.MapPath("~/img/img-karyawan");
-                        if (!Directory.Exists(folder_path)) { DirectoryInfo f_no = Directory.CreateDirectory(folder_path); }
+                        if (!Directory.Exists(folder_path)) { Directory.CreateDirectory(folder_path); }
                         var filePath = ResolvePathInside(folder_path, file_name);
                         if (!ImageExtensions.Contains(Path.GetExtension(filePath).ToLowerInvariant())) throw new InvalidOperationException("Only image files are allowed");
 
@@ -56,7 +56,7 @@ namespace RFID_TMS.Controllers.Api
             }
             catch (Exception ex)
             {
-                error = ex.Message.ToString();
+                error = ex.Message;
                 return Json(new { chk = false, msg = error, filename = "" });
             }
 
