@@ -87,7 +87,7 @@ namespace RFID_TMS.Controllers
                 // parsed is just "[]".
                 List<RootTire> roots = JsonConvert.DeserializeObject<List<RootTire>>("[" + responseJson + "]");
                 List<DataTire> rows = new List<DataTire>();
-                // Each pass replaces myList instead of appending to it, so only the data of the
+                // Each pass replaces rows instead of appending to it, so only the data of the
                 // last root object reaches the report. With the bracket wrapping there is normally
                 // exactly one root.
                 foreach (RootTire item in roots)

@@ -76,7 +76,7 @@ namespace RFID_TMS.Controllers
             // one-element array so it deserializes as a list.
             var roots = JsonConvert.DeserializeObject<List<RootDataReportTop5Tread>>("[" + strResponse + "]");
             var rows = new List<DataReportTop5Tread>();
-            // Each item replaces ldataReport, so only the last root's data is kept. That is always
+            // Each item replaces rows, so only the last root's data is kept. That is always
             // the single wrapped object. A null data property makes ToList throw
             // ArgumentNullException.
             foreach (RootDataReportTop5Tread item in roots)
